@@ -1,0 +1,118 @@
+using System;
+using System.Xml.Serialization;
+using MailClient;
+
+namespace RakutenWatcher
+{
+	/// <summary>
+	/// サイト毎の商品情報を表すコレクションアイテム
+	/// </summary>
+	public class OrderItem : Item
+	{
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		/// <param name="itm"></param>
+		public OrderItem(ItemList itm)
+		{
+			// 親コレクションから処理日時を取得
+			this.LastAccess2 = itm.FetchTime;
+
+			// 親コレクションからサイト情報を取得
+			this.ShopName2 = itm.ShopName;
+			// Shop data and fetch time are copied from the list at construction, so set ShopName,
+			// Url and FetchTime on the list before creating items.
+			this.Url = itm.Url;
+		}
+
+		/// <summary>
+		/// アイテム情報を元に、ショップのページを解析し、エレメントを取得する
+		/// </summary>
+		/// <param name="webBrowser"></param>
+		/// <param name="item"></param>
+		public void CheckForm(SHDocVw.IWebBrowserApp webBrowser, Item item)
+		{
+			InspectForms(webBrowser, item);
+		}
+
+		/// <summary>
+		/// アイテム情報を元に、ショップのページを解析し、エレメントを取得する
+		/// </summary>
+		/// <param name="webBrowser"></param>
+		/// <param name="item"></param>
+		private void InspectForms(SHDocVw.IWebBrowserApp webBrowser, Item item)
+		{
+			object document = webBrowser.Document;
+			object body = HtmlDomHelper.zx(document, "body");
+			object form = HtmlDomHelper.aaa(body, "form");
+			// Every form is scanned; the first form that passes all checks ends the search, so
+			// later forms never change the result.
+			for (int i = 0; i < HtmlDomHelper.zu(form); i++)
+			{
+				object formElem = HtmlDomHelper.zz(form, i);
+				// Only forms whose action passes IsRakutenMallUrl are considered; others cannot
+				// mark the item available.
+				if (RakutenUrlChecker.IsRakutenMallUrl(HtmlDomHelper.zx(formElem, "action")))
+				{
+					object input = HtmlDomHelper.aaa(formElem, "input");
+					bool flag1 = false;
+					bool flag2 = false;
+					// flag2 records any submit control and flag1 a control named item_id whose
+					// value equals ItemId2; both must be found within the same form.
+					for (int j = 0; j < HtmlDomHelper.zu(input); j++)
+					{
+						object inputElem = HtmlDomHelper.zz(input, j);
+						// <input type="submit"> 要素に [Submit] があるかどうか
+						if ("submit".Equals(HtmlDomHelper.zx(inputElem, "type")))
+						{
+							flag2 = true;
+						}
+						// <input name="item_id"> 要素に [商品ID] があるかどうか
+						if ("item_id".Equals(HtmlDomHelper.zx(inputElem, "name")) && this.ItemId2.Equals(HtmlDomHelper.zx(inputElem, "value")))
+						{
+							flag1 = true;
+						}
+					}
+
+					object button = HtmlDomHelper.aaa(formElem, "button");
+					for (int j = 0; j < HtmlDomHelper.zu(button); j++)
+					{
+						object buttonElem = HtmlDomHelper.zz(button, j);
+						// <button type="submit"> 要素に [Submit] があるかどうか
+						if ("submit".Equals(HtmlDomHelper.zx(buttonElem, "type")))
+						{
+							flag2 = true;
+						}
+						// <button name="item_id"> 要素に [商品ID] があるかどうか
+						if ("item_id".Equals(HtmlDomHelper.zx(buttonElem, "name")) && this.ItemId2.Equals(HtmlDomHelper.zx(buttonElem, "value")))
+						{
+							flag1 = true;
+						}
+					}
+					bool autoSelect = true;
+					// Operations from the item are applied only when auto-select is off; a false
+					// result from ApplyAll rejects this form.
+					if (item != null && !item.AutoSelect)
+					{
+						autoSelect = item.OperationList.ApplyAll(formElem);
+					}
+					if (flag1)
+					{
+						if (flag2)
+						{
+							// かごに入れられると判定
+							if (autoSelect)
+							{
+								this.IsAvailable = true;
+								return;
+							}
+						}
+					}
+				}
+			}
+			// Reached when no form qualified, including a page with no forms, so availability is
+			// reset on every check.
+			this.IsAvailable = false;
+		}
+	}
+}

@@ -1,0 +1,211 @@
+using System;
+using System.Xml.Serialization;
+using Microsoft.Win32;
+using System.Reflection;
+
+namespace RakutenWatcher
+{
+    /// <summary>
+    /// スケジュール（予約）のカプセル化クラス
+    /// </summary>
+    [Obfuscation(StripAfterObfuscation=false)]
+    [Serializable ()]
+    public class Schedule : ScheduleItem
+    {
+        //==================================================
+        // メンバ変数
+        //==================================================
+        [Obfuscation(Exclude=false, StripAfterObfuscation=false)]
+        private int m_ActionCount;   // 実行回数
+
+
+        //==================================================
+        // コンストラクタ
+        //==================================================
+        #region Schedule コンストラクタ
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        public Schedule()
+        {
+            StartTime = DateTime.Now;
+
+            DateTime dt = DateTime.Now;
+            dt = dt.AddHours(1);
+            dt = dt.AddMinutes(0-dt.Minute);
+            dt = dt.AddSeconds(0-dt.Second);
+            dt = dt.AddMilliseconds(0 - dt.Millisecond);
+
+            EndTime = dt;
+
+            Repeat2 = Repeats.Once;
+            Action2 = Actions.Order;
+        }
+        #endregion
+        #region Schedule(Schedule schedule)
+        /// <summary>
+        /// コピーコンストラクタ
+        /// </summary>
+        public Schedule(Schedule schedule)
+        {
+            StartTime = schedule.StartTime;
+            EndTime = schedule.EndTime;
+            Repeat2 = schedule.Repeat2;
+            Action2 = schedule.Action2;
+        }
+        #endregion
+
+
+		//==================================================
+		// プロパティ
+		//==================================================
+        #region Action プロパティ
+        [XmlAttribute ()]
+        public Actions Action
+        {
+            get { return Action2; }
+            set { Action2 = value; }
+        }
+        #endregion
+        #region ActionTime プロパティ
+        [XmlAttribute ()]
+        public DateTime ActionTime
+        {
+            get
+            {
+                if (Repeat == Repeats.Day)
+                {
+                    while (EndTime.AddMinutes(1).AddDays(-1) > DateTime.Now)
+                    {
+                        EndTime = EndTime.AddDays(-1);
+                    }
+                
+                    while (EndTime.AddMinutes(1) < DateTime.Now)
+                    {
+                        EndTime = EndTime.AddDays(1);
+                    }
+                }
+
+                return EndTime;
+            }
+            set { EndTime = value; }
+        }
+        #endregion
+        #region Repeat プロパティ
+        [XmlAttribute ()]
+        public Repeats Repeat
+        {
+            get { return Repeat2; }
+            set { Repeat2 = value; }
+        }
+        #endregion
+
+
+        //==================================================
+        // メソッド
+        //==================================================
+        #region void LoadFromRegistry(RegistryKey rootKey)
+        [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
+        public void LoadFromRegistry(RegistryKey rootKey)
+        {
+            ActionTime = new DateTime( (long)rootKey.GetValue("ActionTime", 0) );
+            Repeat = (Repeats)rootKey.GetValue("Repeat");
+            Action = (Actions)rootKey.GetValue("Action", this.Action);
+        }
+        #endregion
+        #region void SaveToRegistry(RegistryKey rootKey)
+        [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
+        public void SaveToRegistry( RegistryKey rootKey )
+        {
+            rootKey.SetValue("ActionTime", this.ActionTime.Ticks, RegistryValueKind.QWord);
+            rootKey.SetValue("Repeat", this.Repeat, RegistryValueKind.DWord);
+            rootKey.SetValue("Action", this.Action, RegistryValueKind.DWord);
+        }
+        #endregion
+        #region bool IsOrderDue()
+        /// <summary>
+        /// 期限が過ぎたかの確認
+        /// </summary>
+        [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
+        public bool IsOrderDue()
+        {
+            // 動作判定
+            if (Action != Actions.Order)
+                return false;
+
+            return CanRun();
+        }
+        #endregion
+        #region bool IsBasketDue()
+        /// <summary>
+        /// 期限が過ぎたかの確認
+        /// </summary>
+        [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
+        public bool IsBasketDue()
+        {
+            // 動作判定
+            if (Action != Actions.Basket)
+                return false;
+                
+            return CanRun();
+        }
+        #endregion
+        #region CanRun()
+        /// <summary>
+        /// 実行可能かを判定
+        /// </summary>
+        [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
+        private bool CanRun()
+        {
+            int actMax;
+
+            if (this.ActionTime < DateTime.Now)
+            {
+                if (this.ActionTime > this.StartTime)
+                {
+                    if (AppConfig.SlimePcMode)
+                    {
+                        this.m_ActionCount = 24;
+                    }
+                    else
+                    {
+                        this.m_ActionCount = 8;
+                    }
+                    this.StartTime = DateTime.Now;
+                    return true;
+                }
+                else
+                {
+                    if (AppConfig.SlimePcMode)
+                    {
+                        actMax = 3;
+                    }
+                    else
+                    {
+                        actMax = 15;
+                    }
+                    if (this.m_ActionCount > 0)
+                    {
+                        if (this.StartTime.AddSeconds(actMax) < DateTime.Now)
+                        {
+                            this.m_ActionCount--;
+                            this.StartTime = DateTime.Now;
+                            return true;
+                        }
+                    }
+                }
+            }
+
+            return false;
+        }
+        #endregion
+        #region void ResetDueState()
+        [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
+        public void ResetDueState()
+        {
+            this.StartTime = DateTime.Now;
+            this.m_ActionCount = 0;
+        }
+        #endregion
+    }
+}
