@@ -9,13 +9,13 @@ namespace COMClass
 	/// </summary>
 	public class COMBase {
     /// <summary>
-    /// The member type comes from a fixed CLSID rather than target.GetType(), so every call is
-    /// dispatched late through that type against the target object.
+    /// The member type is target.GetType(), so every call is dispatched late through the target's
+    /// own type.
     /// </summary>
     public COMBase(object target) 
     {
       m_Target = target;
-      m_Type = System.Type.GetTypeFromCLSID(new Guid(GUID_MSHTML));
+      m_Type = target.GetType();
     }
     protected object getProperty(String name)
     {

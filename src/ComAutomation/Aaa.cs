@@ -22,9 +22,8 @@ namespace ComAutomation
         public ComObjectWrapper(object documentObj)
         {
             m_Document = documentObj;
-            // All member calls go through late-bound IDispatch on the type with this CLSID,
-            // applied to whatever document object was passed in.
-            m_Type = Type.GetTypeFromCLSID(new Guid(ComClassId));
+            // All member calls go late-bound through the document object's own type.
+            m_Type = documentObj.GetType();
         }
 
         protected object GetProperty(string name)

@@ -32,10 +32,10 @@ namespace MailClient
 
 	public enum Level
 	{
-		Lowest = 0,
-		Low = 1,
-		High = 2,
-		Highest = 3
+		Success = 0,
+		TCPConnectioonClosed = 1,
+		ServerStatusNotOK = 2,
+		UserNameNotOK = 3
 	}
 }
 
@@ -43,24 +43,24 @@ namespace RakutenWatcher
 {
 	internal enum Phase
 	{
-		Idle = 0,
-		Running = 1,
-		Paused = 2,
-		Stopped = 3
+		Check = 0,
+		Basket = 1,
+		Order = 2,
+		WebService = 3
 	}
 
 	internal enum Slot
 	{
-		Slot0 = 0,
-		Slot1 = 1,
-		Slot2 = 2,
-		Slot3 = 3,
-		Slot4 = 4,
-		Slot5 = 5,
-		Slot6 = 6,
-		Slot7 = 7,
-		Slot8 = 8,
-		Slot9 = 9,
+		Item = 0,
+		ItemForm = 1,
+		CartAdded = 2,
+		Cart = 3,
+		Purchase = 4,
+		Orderer = 5,
+		Delivery = 6,
+		Points = 7,
+		Confirm = 8,
+		Accepted = 9,
 		Slot10 = 10
 	}
 

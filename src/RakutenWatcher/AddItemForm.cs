@@ -533,11 +533,11 @@ namespace RakutenWatcher
 			this.page_index=0;
 			this.page_get=false;
 			
-			string str=AppConfig.cx(this.txtURL.Text);
+			string str=AppConfig.NormalizeUrl(this.txtURL.Text);
 			txtURL.Text=str;
 			webPaser.CurrentUrl=str;
 			webPaser.Navigate(str);
-			if(AppConfig.bdw)
+			if(AppConfig.IsDebug)
 				webPaser.window.Visible=true;
 			webPaser.StartWait();
 			txtURL.ReadOnly=true;
@@ -618,7 +618,7 @@ namespace RakutenWatcher
 				
 				// The controls are unlocked here only when no name lookup phase follows; otherwise
 				// the lookup branch below unlocks them when all items are done.
-				if(!webPaser.HasNameMismatch || this.network.bdy.Account.WebServiceError)
+				if(!webPaser.HasNameMismatch || this.network.Setting.Account.WebServiceError)
 				{
 					timWatcher.Enabled=false;
 					this.UseWaitCursor=false;
@@ -643,7 +643,7 @@ namespace RakutenWatcher
 					// Once a service error is flagged, no more lookups are made: every item is
 					// named "ID:" plus its id and page_index is pushed to the end so the phase
 					// finishes on this tick.
-					if(this.network.bdy.Account.WebServiceError)
+					if(this.network.Setting.Account.WebServiceError)
 					{
 						for(i=0;i<webPaser.CurrentPage.ItemCount;i++)
 						{
@@ -652,9 +652,9 @@ namespace RakutenWatcher
 						}
 					}
 					else 
-					if(this.network.bed.AddMilliseconds((double)1000)<=DateTime.Now)
+					if(this.network.LastTime.AddMilliseconds((double)1000)<=DateTime.Now)
 					{
-						this.network.bed=DateTime.Now;
+						this.network.LastTime=DateTime.Now;
 						this.page_get=true;
 						WaitCallback callback = new WaitCallback(thRead_Carousel_Site);
 						ThreadPool.QueueUserWorkItem(callback,this);
@@ -710,7 +710,7 @@ namespace RakutenWatcher
 			OrderItem Webitem=NewItem.webPaser.CurrentPage[NewItem.page_index];
 			
 			RakutenClient pointService=new RakutenClient(NewItem.Config); 
-			pointService.DeveloperId=NewItem.network.bdy.Account.DeveloperId;
+			pointService.DeveloperId=NewItem.network.Setting.Account.DeveloperId;
 			string CAROUSEL_URL=Webitem.ExtractShopSlug();
 
 			if(CAROUSEL_URL!=null)
@@ -735,7 +735,7 @@ namespace RakutenWatcher
 				// Sets the shared error flag so the timer stops issuing lookups and the form falls
 				// back to ID names.
 				if(pointService.HasServiceError)
-					NewItem.network.bdy.Account.WebServiceError=true;
+					NewItem.network.Setting.Account.WebServiceError=true;
 				NewItem.page_index++;
 				NewItem.page_get=false;
 			}
@@ -782,7 +782,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			RwItems AllItems=network.bdx.AllItems;
+			RwItems AllItems=network.Sets.AllItems;
 			OrderItem Item=m_page[cmbItem.SelectedIndex];
 			if(AllItems.ContainsItem(Item))
 			{
@@ -802,12 +802,12 @@ namespace RakutenWatcher
 			m_item.Units=int.Parse(txtUnits.Text);
 
 			// Point use is taken from account settings, not chosen in this dialog.
-			if(network.bdy.Account.PointUse)
+			if(network.Setting.Account.PointUse)
 				m_item.PointUseType=PointUse.All;
 			else
 				m_item.PointUseType=PointUse.None;
-			m_item.PointPriority=network.bdy.Account.PointPriority;
-			m_item.QuickOrder=network.bdy.Account.QuickOrder;
+			m_item.PointPriority=network.Setting.Account.PointPriority;
+			m_item.QuickOrder=network.Setting.Account.QuickOrder;
 			this.Close();
 		}
 
@@ -844,9 +844,9 @@ namespace RakutenWatcher
 		/// </summary>
 		private void NewItemDialog_Shown(object sender, System.EventArgs e)
 		{
-			cmbSpeed.SelectedIndex=((GeneralOptions) network.bdy.General).IntervalIndex;
-			cmbAction.SelectedIndex=(int) network.bdy.General.Action;
-			this.chkSendMail.Checked=network.bdy.General.SendMail;
+			cmbSpeed.SelectedIndex=((GeneralOptions) network.Setting.General).IntervalIndex;
+			cmbAction.SelectedIndex=(int) network.Setting.General.Action;
+			this.chkSendMail.Checked=network.Setting.General.SendMail;
 
 			timWatcher.Enabled=false;
 			btnOK.Enabled=false;

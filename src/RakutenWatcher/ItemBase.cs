@@ -148,7 +148,7 @@ namespace RakutenWatcher
 		/// </summary>
 		protected string ItemId2;
 
-		protected string ShopCode2;
+		protected string ItemTitle;
 
 		protected string Units2;
 		

@@ -180,7 +180,7 @@ namespace RakutenWatcher
                 }
                 DateTime next = DateTime.MaxValue;
                 bool isError = false;
-                if (Watcher.Core.bdy.Account.WebServiceError)
+                if (Watcher.Core.Setting.Account.WebServiceError)
                 {
                     // 楽天ウェブサービスの設定が無効
                     isError = true;
@@ -199,9 +199,9 @@ namespace RakutenWatcher
                     next = last.AddSeconds(5);
                     // The warning is written once and IsErrorMsg is shared through the account, so
                     // only the first item to hit this condition logs it.
-                    if (Watcher.Core.bdy.Account.WebServiceError && !Watcher.Core.bdy.Account.IsErrorMsg)
+                    if (Watcher.Core.Setting.Account.WebServiceError && !Watcher.Core.Setting.Account.IsErrorMsg)
                     {
-                        Watcher.Core.bdy.Account.IsErrorMsg = true;
+                        Watcher.Core.Setting.Account.IsErrorMsg = true;
                         Log log = new Log();
                         log.Type = LogTypes.Warning;
                         log.Message = "楽天ウェブサービスの設定が無効のため、最小「1分毎」で監視します。";
@@ -284,7 +284,7 @@ namespace RakutenWatcher
         {
             ItemMonitor item = (ItemMonitor)state;
             RakutenClient client = new RakutenClient(item.Watcher);
-            client.DeveloperId = item.Watcher.Core.bdy.Account.DeveloperId;
+            client.DeveloperId = item.Watcher.Core.Setting.Account.DeveloperId;
             if (item.ShopCode != null)
             {
                 Item rst = client.FindItemByCode(item.ShopCode, item.ItemId);
@@ -322,7 +322,7 @@ namespace RakutenWatcher
                 if (client.HasServiceError)
                 {
                     // The service error is logged only once per run of failures. errorLogged is
-                    // reset on the next successful call, and AppContext.ce().bed is set to five
+                    // reset on the next successful call, and AppConfig.GetInstance().LastTime is set to five
                     // seconds from now at the same point.
                     if (!item.errorLogged)
                     {
@@ -332,8 +332,8 @@ namespace RakutenWatcher
                         item.WriteLog(log);
 
                         item.errorLogged = true;
-                        AppContext context = AppContext.ce();
-                        context.bed = DateTime.Now.AddSeconds(5);
+                        AppConfig context = AppConfig.GetInstance();
+                        context.LastTime = DateTime.Now.AddSeconds(5);
                     }
 
                     // An invalid developer ID sets the account-wide WebServiceError flag, so from
@@ -342,7 +342,7 @@ namespace RakutenWatcher
                     if (client.DeveloperIdInvalid)
                     {
                         // デベロッパーIDが無効
-                        item.Watcher.Core.bdy.Account.WebServiceError = true;
+                        item.Watcher.Core.Setting.Account.WebServiceError = true;
                         Log log = new Log();
                         log.Type = LogTypes.Error;
                         log.Message = InvalidDeveloperIdMessage;
@@ -370,7 +370,7 @@ namespace RakutenWatcher
                 shopWatcher = browser;
                 shopWatcher.PageHandler = this;
                 bool isError = false;
-                if (Watcher.Core.bdy.Account.WebServiceError)
+                if (Watcher.Core.Setting.Account.WebServiceError)
                 {
                     isError = true;
                 }
@@ -389,7 +389,7 @@ namespace RakutenWatcher
                 {
                     shopWatcher.SelectedItem = this;
                     shopWatcher.CurrentUrl = this.URL;
-                    String url = this.Watcher.Core.cy(URL, false);
+                    String url = this.Watcher.Core.ConvertUrl(URL, false);
                     // If navigation throws, the browser just assigned is returned to the pool and
                     // the item stays idle. No timeout is logged.
                     try
@@ -627,7 +627,7 @@ namespace RakutenWatcher
         {
             // An empty AlartFile uses the system exclamation sound. A file that cannot be loaded
             // or played also falls back to it.
-            if (Watcher.Core.bdy.General.AlartFile.Equals(""))
+            if (Watcher.Core.Setting.General.AlartFile.Equals(""))
             {
                 System.Media.SystemSounds.Exclamation.Play();
             }
@@ -635,7 +635,7 @@ namespace RakutenWatcher
             {
                 try
                 {
-                    System.Media.SoundPlayer sp = new System.Media.SoundPlayer(Watcher.Core.bdy.General.AlartFile);
+                    System.Media.SoundPlayer sp = new System.Media.SoundPlayer(Watcher.Core.Setting.General.AlartFile);
                     sp.Play();
                 }
                 catch (Exception)
@@ -648,9 +648,9 @@ namespace RakutenWatcher
         void OpenInBrowser()
         {
             // The first assignment is overwritten at once, so the opened address always comes from
-            // Watcher.Core.cy(URL).
+            // Watcher.Core.ConvertUrl(URL).
             string urlstr = URL;
-            urlstr = Watcher.Core.cy(URL);
+            urlstr = Watcher.Core.ConvertUrl(URL);
             System.Diagnostics.Process.Start(urlstr);
         }
 
@@ -675,7 +675,7 @@ namespace RakutenWatcher
                 shopWatcher = browser;
                 shopWatcher.PageHandler = this;
                 running = true;
-                if (AppContext.bdw)
+                if (AppConfig.IsDebug)
                 {
                     shopWatcher.window.Visible = true;
                 }
@@ -690,8 +690,8 @@ namespace RakutenWatcher
             phase = Phase.Order;
             slot = Slot.Item;
             string urlstr = URL;
-            urlstr = Watcher.Core.cy(URL);
-            if (AppContext.bdw)
+            urlstr = Watcher.Core.ConvertUrl(URL);
+            if (AppConfig.IsDebug)
             {
                 shopWatcher.window.Visible = true;
             }
@@ -710,7 +710,7 @@ namespace RakutenWatcher
             phase = Phase.Basket;
             slot = Slot.Item;
             string urlstr = URL;
-            urlstr = Watcher.Core.cy(urlstr);
+            urlstr = Watcher.Core.ConvertUrl(urlstr);
             this.running = true;
             shopWatcher.CurrentUrl = URL;
             shopWatcher.Navigate(urlstr);
@@ -719,7 +719,7 @@ namespace RakutenWatcher
 
         private void WriteLog(Log log)
         {
-            Watcher.Core.bea.uu(log);
+            Watcher.Core.Logs.PrependLog(log);
             Watcher.EnqueueLog(log);
         }
 
@@ -730,7 +730,7 @@ namespace RakutenWatcher
         private static void SendOrderMail(Object state)
         {
             ItemMonitor item = (ItemMonitor)state;
-            RwMail mail = item.Watcher.Core.bdy.Mail;
+            RwMail mail = item.Watcher.Core.Setting.Mail;
             if (mail.AddressBook.Length == 0)
             {
                 return;
@@ -754,13 +754,13 @@ namespace RakutenWatcher
             }
             try
             {
-                    SmtpMessage smtp = new SmtpMessage(mail.Setting.SMTP.Name, mail.Setting.SMTP.Port);
-                    smtp.bee = new System.Net.Mail.MailAddress(mail.Setting.FromAddress, mail.Setting.FromName);
-                    smtp.bef = string.Format(OrderMailSubject, item.ItemName);
-                    smtp.beg = string.Format(OrderMailBodyFormat, item.ItemName, item.ShopName);
+                    ZenvaRa.SmtpUtil smtp = new ZenvaRa.SmtpUtil(mail.Setting.SMTP.Name, mail.Setting.SMTP.Port);
+                    smtp.From = new System.Net.Mail.MailAddress(mail.Setting.FromAddress, mail.Setting.FromName);
+                    smtp.Subject = string.Format(OrderMailSubject, item.ItemName);
+                    smtp.Body = string.Format(OrderMailBodyFormat, item.ItemName, item.ShopName);
                     // The date and time appended to the body come from LastAccess, not from the
                     // moment of sending.
-                    smtp.beg += string.Format("{0}", item.LastAccess.ToString("yyyy/MM/dd H:mm:ss"));
+                    smtp.Body += string.Format("{0}", item.LastAccess.ToString("yyyy/MM/dd H:mm:ss"));
                     for (int ii = 0; ii < mail.AddressBook.Length; ii++)
                     {
                         MailAddressInfo addr = mail.AddressBook[ii];
@@ -772,7 +772,7 @@ namespace RakutenWatcher
                         {
                             case MailTypes.To: // To
                                 {
-                                    smtp.beh.Add(mailaddr);
+                                    smtp.To.Add(mailaddr);
                                 }
                                 continue;
                             case MailTypes.Cc: // Cc
@@ -791,9 +791,9 @@ namespace RakutenWatcher
                     }
                     if (mail.Setting.SMTP.SmtpAuth)
                     {
-                        smtp.bel = new System.Net.NetworkCredential(mail.Setting.SMTP.User, mail.Setting.SMTP.Password);
+                        smtp.Credentials = new System.Net.NetworkCredential(mail.Setting.SMTP.User, mail.Setting.SMTP.Password);
                     }
-                    smtp.dl();
+                    smtp.Send();
             }
             catch (Exception)
             {
@@ -807,7 +807,7 @@ namespace RakutenWatcher
         private static void SendOnSaleMail(Object state)
         {
             ItemMonitor item = (ItemMonitor)state;
-            RwMail mail = item.Watcher.Core.bdy.Mail;
+            RwMail mail = item.Watcher.Core.Setting.Mail;
             Pop3Client pop = null;
             if (mail.Setting.SMTP.PopBeforeSmtp)
             {
@@ -824,17 +824,17 @@ namespace RakutenWatcher
             }
             try
             {
-                    SmtpMessage smtp = new SmtpMessage(mail.Setting.SMTP.Name, mail.Setting.SMTP.Port);
-                    smtp.bee = new System.Net.Mail.MailAddress(mail.Setting.FromAddress, mail.Setting.FromName);
-                    smtp.bef = string.Format(OnSaleSubject, item.ItemName);
-                    smtp.beg = string.Format(OnSaleMailBodyFormat, item.Watcher.Core.cy(item.URL), item.ItemName, item.ShopName);
+                    ZenvaRa.SmtpUtil smtp = new ZenvaRa.SmtpUtil(mail.Setting.SMTP.Name, mail.Setting.SMTP.Port);
+                    smtp.From = new System.Net.Mail.MailAddress(mail.Setting.FromAddress, mail.Setting.FromName);
+                    smtp.Subject = string.Format(OnSaleSubject, item.ItemName);
+                    smtp.Body = string.Format(OnSaleMailBodyFormat, item.Watcher.Core.ConvertUrl(item.URL), item.ItemName, item.ShopName);
                     // The stock line is added whenever Rest is not null, including when it is
                     // empty.
                     if (item.Rest != null)
                     {
-                        smtp.beg += string.Format(StockStatusLine, item.Rest);
+                        smtp.Body += string.Format(StockStatusLine, item.Rest);
                     }
-                    smtp.beg += string.Format("{0}", item.LastAccess.ToString("yyyy/MM/dd H:mm:ss"));
+                    smtp.Body += string.Format("{0}", item.LastAccess.ToString("yyyy/MM/dd H:mm:ss"));
                     for (int ii = 0; ii < mail.AddressBook.Length; ii++)
                     {
                         MailAddressInfo addr = mail.AddressBook[ii];
@@ -846,17 +846,17 @@ namespace RakutenWatcher
                         {
                             case MailTypes.To: // To
                                 {
-                                    smtp.beh.Add(mailaddr);
+                                    smtp.To.Add(mailaddr);
                                 }
                                 continue;
                             case MailTypes.Cc: // Cc
                                 {
-                                    smtp.bei.Add(mailaddr);
+                                    smtp.CC.Add(mailaddr);
                                 }
                                 continue;
                             case MailTypes.Bcc: // Bcc
                                 {
-                                    smtp.bej.Add(mailaddr);
+                                    smtp.Bcc.Add(mailaddr);
                                 }
                                 continue;
                             default:
@@ -867,9 +867,9 @@ namespace RakutenWatcher
                     }
                     if (mail.Setting.SMTP.SmtpAuth)
                     {
-                        smtp.bel = new System.Net.NetworkCredential(mail.Setting.SMTP.User, mail.Setting.SMTP.Password);
+                        smtp.Credentials = new System.Net.NetworkCredential(mail.Setting.SMTP.User, mail.Setting.SMTP.Password);
                     }
-                    smtp.dl();
+                    smtp.Send();
             }
             catch (Exception)
             {
@@ -1152,7 +1152,7 @@ namespace RakutenWatcher
             Object disp = browser.Document;
             // Each page is identified by its title text. A title that is expected but arrives in
             // an unexpected slot aborts the run, so the order flow cannot skip or repeat steps.
-            string id = (string)DomHelper.zx(disp, "title");
+            string id = (string)ZenvaRa.THTML.getProperty(disp, "title");
             if ("買い物かご".Equals(id))
             {
                 //買い物かご
@@ -1278,10 +1278,10 @@ namespace RakutenWatcher
                 // mail.
                 lastNotify = DateTime.Now;
 
-                // With AppContext.bdw set, the failed browser stays visible for inspection. It is
+                // With AppConfig.IsDebug set, the failed browser stays visible for inspection. It is
                 // detached from this monitor and swapped for a fresh ShopWatcher before release,
                 // so the visible one is never handed back to the worker pool.
-                if (AppContext.bdw)
+                if (AppConfig.IsDebug)
                 {
                     shopWatcher.PageHandler = null;
                     shopWatcher.CurrentUrl = null;
@@ -1296,24 +1296,24 @@ namespace RakutenWatcher
         private void HandleBasketPage(IWebBrowserApp browser)
         {
             // The shop lookup result is not used here.
-            Watcher.Core.beb.wl(ShopCode);
+            Watcher.Core.ShopInfo.FindShop(ShopCode);
 
-            Object submits = DomHelper.aab(browser.Document, "submit");
+            Object submits = ZenvaRa.THTML.getElementsByName(browser.Document, "submit");
             // When no "submit" elements exist, the normal and quick buttons are looked up under
             // their separate names.
-            Object quitesubmits = DomHelper.aab(browser.Document, "submit");
-            if (DomHelper.zu(submits) == 0)
+            Object quitesubmits = ZenvaRa.THTML.getElementsByName(browser.Document, "submit");
+            if (ZenvaRa.THTML.length(submits) == 0)
             {
-                submits = DomHelper.aab(browser.Document, "normal_step");
-                quitesubmits = DomHelper.aab(browser.Document, "quick_step");
+                submits = ZenvaRa.THTML.getElementsByName(browser.Document, "normal_step");
+                quitesubmits = ZenvaRa.THTML.getElementsByName(browser.Document, "quick_step");
             }
 
             //クイック購入ボタンが存在
             Object quitesubmit = null;
-            for (int i = 0; i < DomHelper.zu(quitesubmits); i++)
+            for (int i = 0; i < ZenvaRa.THTML.length(quitesubmits); i++)
             {
-                Object ob = DomHelper.zz(quitesubmits, i);
-                Object val = DomHelper.zx(ob, "value");
+                Object ob = ZenvaRa.THTML.getItem(quitesubmits, i);
+                Object val = ZenvaRa.THTML.getProperty(ob, "value");
                 if (val is string)
                 {
                     String text = (string)val;
@@ -1325,17 +1325,17 @@ namespace RakutenWatcher
                 }
             }
 
-            if (DomHelper.zu(submits) > 0)
+            if (ZenvaRa.THTML.length(submits) > 0)
             {
                 // If every button's value names a quick purchase, submit2 stays as the first
                 // button.
-                Object submit = DomHelper.zz(submits, 0);
+                Object submit = ZenvaRa.THTML.getItem(submits, 0);
                 //次へ進む
                 Object submit2 = submit;
-                for (int i = 0; i < DomHelper.zu(submits); i++)
+                for (int i = 0; i < ZenvaRa.THTML.length(submits); i++)
                 {
-                    Object ob = DomHelper.zz(submits, i);
-                    Object val = DomHelper.zx(ob, "value");
+                    Object ob = ZenvaRa.THTML.getItem(submits, i);
+                    Object val = ZenvaRa.THTML.getProperty(ob, "value");
                     if (val is string)
                     {
                         String text = (string)val;
@@ -1357,7 +1357,7 @@ namespace RakutenWatcher
                 {
                     upsubmit = submit2;
                 }
-                DomHelper.zy(upsubmit, "click");
+                ZenvaRa.THTML.callFunction(upsubmit, "click");
 
                 // The next slot depends on whether a cart button could be clicked after the first
                 // click.
@@ -1379,16 +1379,16 @@ namespace RakutenWatcher
         private void EnterLogin(IWebBrowserApp browser)
         {
             //ログインIDの入力
-            Object ids = DomHelper.aab(browser.Document, "u");
-            Object passwords = DomHelper.aab(browser.Document, "p");
+            Object ids = ZenvaRa.THTML.getElementsByName(browser.Document, "u");
+            Object passwords = ZenvaRa.THTML.getElementsByName(browser.Document, "p");
             // Login fields are filled with the account credentials only when both fields exist.
             // Otherwise the run aborts.
-            if (DomHelper.zu(ids) > 0 && DomHelper.zu(passwords) > 0)
+            if (ZenvaRa.THTML.length(ids) > 0 && ZenvaRa.THTML.length(passwords) > 0)
             {
-                Object id = DomHelper.zz(ids, 0);
-                Object password = DomHelper.zz(passwords, 0);
-                DomHelper.zv(id, "value", this.Watcher.Core.bdy.Account.UserId);
-                DomHelper.zv(password, "value", this.Watcher.Core.bdy.Account.Password);
+                Object id = ZenvaRa.THTML.getItem(ids, 0);
+                Object password = ZenvaRa.THTML.getItem(passwords, 0);
+                ZenvaRa.THTML.setProperty(id, "value", this.Watcher.Core.Setting.Account.UserId);
+                ZenvaRa.THTML.setProperty(password, "value", this.Watcher.Core.Setting.Account.Password);
             }
             else
             {
@@ -1397,18 +1397,18 @@ namespace RakutenWatcher
             }
             //「次へ」の選択
             {
-                Object goingnext = DomHelper.aab(browser.Document, "login_submit");
-                for (int i = 0; i < DomHelper.zu(goingnext); i++)
+                Object goingnext = ZenvaRa.THTML.getElementsByName(browser.Document, "login_submit");
+                for (int i = 0; i < ZenvaRa.THTML.length(goingnext); i++)
                 {
-                    Object gne = DomHelper.zz(goingnext, i);
-                    String val = (String)DomHelper.zx(gne, "value");
+                    Object gne = ZenvaRa.THTML.getItem(goingnext, i);
+                    String val = (String)ZenvaRa.THTML.getProperty(gne, "value");
                     if (val != null)
                     {
                         val = val.Trim();
                     }
                     if ("次へ".Equals(val))
                     {
-                        DomHelper.zy(gne, "click");
+                        ZenvaRa.THTML.callFunction(gne, "click");
                         slot = Slot.Orderer;
                         this.shopWatcher.StartWait();
                         return;
@@ -1416,18 +1416,18 @@ namespace RakutenWatcher
                 }
             }
             {
-                Object goingnext = DomHelper.aab(browser.Document, "submit");
-                for (int i = 0; i < DomHelper.zu(goingnext); i++)
+                Object goingnext = ZenvaRa.THTML.getElementsByName(browser.Document, "submit");
+                for (int i = 0; i < ZenvaRa.THTML.length(goingnext); i++)
                 {
-                    Object gne = DomHelper.zz(goingnext, i);
-                    String val = (String)DomHelper.zx(gne, "value");
+                    Object gne = ZenvaRa.THTML.getItem(goingnext, i);
+                    String val = (String)ZenvaRa.THTML.getProperty(gne, "value");
                     if (val != null)
                     {
                         val = val.Trim();
                     }
                     if ("次へ".Equals(val))
                     {
-                        DomHelper.zy(gne, "click");
+                        ZenvaRa.THTML.callFunction(gne, "click");
                         slot = Slot.Orderer;
                         this.shopWatcher.StartWait();
                         return;
@@ -1440,18 +1440,18 @@ namespace RakutenWatcher
         private void HandleShippingPage(IWebBrowserApp browser)
         {
             //「次へ」の選択
-            Object goingnext = DomHelper.aab(browser.Document, "submit");
-            for (int jj = 0; jj < DomHelper.zu(goingnext); jj++)
+            Object goingnext = ZenvaRa.THTML.getElementsByName(browser.Document, "submit");
+            for (int jj = 0; jj < ZenvaRa.THTML.length(goingnext); jj++)
             {
-                Object gne = DomHelper.zz(goingnext, jj);
-                String val = (String)DomHelper.zx(gne, "value");
+                Object gne = ZenvaRa.THTML.getItem(goingnext, jj);
+                String val = (String)ZenvaRa.THTML.getProperty(gne, "value");
                 if (val != null)
                 {
                     val = val.Trim();
                 }
                 if ("次へ".Equals(val))
                 {
-                    DomHelper.zy(gne, "click");
+                    ZenvaRa.THTML.callFunction(gne, "click");
                     slot = Slot.Orderer;
                     this.shopWatcher.StartWait();
                     return;
@@ -1464,15 +1464,15 @@ namespace RakutenWatcher
         {
             // Every use_point element whose value is "true" is checked, unless point use is set to
             // No.
-            if (PointUseType != PointUse.No)
+            if (PointUseType != PointUse.None)
             {
-                Object use_points = DomHelper.aab(browser.Document, "use_point");
-                for (int jj = 0; jj < DomHelper.zu(use_points); jj++)
+                Object use_points = ZenvaRa.THTML.getElementsByName(browser.Document, "use_point");
+                for (int jj = 0; jj < ZenvaRa.THTML.length(use_points); jj++)
                 {
-                    Object gne = DomHelper.zz(use_points, jj);
-                    if ("true".Equals(DomHelper.zx(gne, "value")))
+                    Object gne = ZenvaRa.THTML.getItem(use_points, jj);
+                    if ("true".Equals(ZenvaRa.THTML.getProperty(gne, "value")))
                     {
-                        DomHelper.zv(gne, "checked", true);
+                        ZenvaRa.THTML.setProperty(gne, "checked", true);
                     }
                 }
             }
@@ -1494,42 +1494,42 @@ namespace RakutenWatcher
             if (this.Notes == null)
             {
                 int ii = 0;
-                Object inputs = DomHelper.aab(browser.Document, "note_" + ii);
-                while (DomHelper.zu(inputs) > 0)
+                Object inputs = ZenvaRa.THTML.getElementsByName(browser.Document, "note_" + ii);
+                while (ZenvaRa.THTML.length(inputs) > 0)
                 {
-                    for (int jj = 0; jj < DomHelper.zu(inputs); jj++)
+                    for (int jj = 0; jj < ZenvaRa.THTML.length(inputs); jj++)
                     {
-                        Object inp = DomHelper.zz(inputs, jj);
-                        DomHelper.zv(inp, "value", "");
+                        Object inp = ZenvaRa.THTML.getItem(inputs, jj);
+                        ZenvaRa.THTML.setProperty(inp, "value", "");
                     }
                     ii++;
-                    inputs = DomHelper.aab(browser.Document, "note_" + ii);
+                    inputs = ZenvaRa.THTML.getElementsByName(browser.Document, "note_" + ii);
                 }
             }
             else
             {
                 foreach (Note note in this.Notes)
                 {
-                    Object inputs = DomHelper.aab(browser.Document, note.Name);
-                    if (DomHelper.zu(inputs) > 0)
+                    Object inputs = ZenvaRa.THTML.getElementsByName(browser.Document, note.Name);
+                    if (ZenvaRa.THTML.length(inputs) > 0)
                     {
-                        Object inp = DomHelper.zz(inputs, 0);
-                        DomHelper.zv(inp, "value", note.Value);
+                        Object inp = ZenvaRa.THTML.getItem(inputs, 0);
+                        ZenvaRa.THTML.setProperty(inp, "value", note.Value);
                     }
                 }
             }
             {
                 //ボタン名の取得
-                Object buttons = DomHelper.aab(browser.Document, "B004");
+                Object buttons = ZenvaRa.THTML.getElementsByName(browser.Document, "B004");
                 // B004 is preferred. If it is absent, the first "submit" element is clicked.
-                if (DomHelper.zu(buttons) == 0)
+                if (ZenvaRa.THTML.length(buttons) == 0)
                 {
-                    buttons = DomHelper.aab(browser.Document, "submit");
+                    buttons = ZenvaRa.THTML.getElementsByName(browser.Document, "submit");
                 }
-                if (DomHelper.zu(buttons) > 0)
+                if (ZenvaRa.THTML.length(buttons) > 0)
                 {
-                    Object button = DomHelper.zz(buttons, 0);
-                    DomHelper.zy(button, "click");
+                    Object button = ZenvaRa.THTML.getItem(buttons, 0);
+                    ZenvaRa.THTML.callFunction(button, "click");
                     slot = Slot.Points; //ポイント利用方法の選択へ
                     this.shopWatcher.StartWait();
                     return;
@@ -1548,10 +1548,10 @@ namespace RakutenWatcher
         /// <returns>-</returns>
         private bool SelectPayment(IWebBrowserApp browser)
         {
-            Object radioes = DomHelper.aab(browser.Document, "payment");
-            if (DomHelper.zu(radioes) == 0)
+            Object radioes = ZenvaRa.THTML.getElementsByName(browser.Document, "payment");
+            if (ZenvaRa.THTML.length(radioes) == 0)
             {
-                radioes = DomHelper.aab(browser.Document, "pymntId");
+                radioes = ZenvaRa.THTML.getElementsByName(browser.Document, "pymntId");
             }
             bool ff = false;
 
@@ -1560,22 +1560,22 @@ namespace RakutenWatcher
             // skipped.
             string[] pays = new string[4];
             pays[0] = this.Payment;
-            pays[1] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.bdy.Account.Payment1 + 1];
-            pays[2] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.bdy.Account.Payment2 + 1];
-            pays[3] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.bdy.Account.Payment3 + 1];
+            pays[1] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Setting.Account.Payment1 + 1];
+            pays[2] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Setting.Account.Payment2 + 1];
+            pays[3] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Setting.Account.Payment3 + 1];
             foreach (string pay in pays)
             {
                 if (pay != null && pay != "")
                 {
-                    for (int jj = 0; jj < DomHelper.zu(radioes); jj++)
+                    for (int jj = 0; jj < ZenvaRa.THTML.length(radioes); jj++)
                     {
-                        Object radi = DomHelper.zz(radioes, jj);
+                        Object radi = ZenvaRa.THTML.getItem(radioes, jj);
                         String val = GetLabelText(browser, radi);
                         // A radio matches when the candidate text starts with the radio's label
                         // text.
                         if (pay.StartsWith(val))
                         {
-                            DomHelper.zv(radi, "checked", true);
+                            ZenvaRa.THTML.setProperty(radi, "checked", true);
                             ff = true;
                             break;
                         }
@@ -1591,19 +1591,19 @@ namespace RakutenWatcher
             //
             if (this.ShopCode != null)
             {
-                Shop paid = this.Watcher.Core.beb.wl(this.ShopCode);
+                Shop paid = this.Watcher.Core.ShopInfo.FindShop(this.ShopCode);
                 if (paid == null)
                 {
                     paid = new Shop();
                     paid.ShopCode = this.ShopCode;
                     paid.ShopName = this.ShopName;
                     paid.ShopUrl = this.ShopUrl;
-                    this.Watcher.Core.beb.wk(paid);
+                    this.Watcher.Core.ShopInfo.AddShop(paid);
                 }
-                paid.Payment = new string[DomHelper.zu(radioes)];
-                for (int jj = 0; jj < DomHelper.zu(radioes); jj++)
+                paid.Payment = new string[ZenvaRa.THTML.length(radioes)];
+                for (int jj = 0; jj < ZenvaRa.THTML.length(radioes); jj++)
                 {
-                    Object radi = DomHelper.zz(radioes, jj);
+                    Object radi = ZenvaRa.THTML.getItem(radioes, jj);
                     String val = GetLabelText(browser, radi);
                     paid.Payment[jj] = val;
                 }
@@ -1613,11 +1613,11 @@ namespace RakutenWatcher
             //
             if (!ff)
             {
-                if (DomHelper.zu(radioes) > 0)
+                if (ZenvaRa.THTML.length(radioes) > 0)
                 {
-                    Object radi = DomHelper.zz(radioes, 0);
+                    Object radi = ZenvaRa.THTML.getItem(radioes, 0);
                     String inner = GetLabelText(browser, radi);
-                    DomHelper.zv(radi, "checked", true);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                     Log log = new Log();
                     log.Type = LogTypes.Debug;
                     log.Message = string.Format(
@@ -1636,21 +1636,21 @@ namespace RakutenWatcher
 
         private bool SelectDelivery(IWebBrowserApp browser)
         {
-            Object radioes = DomHelper.aab(browser.Document, "delivery");
-            if (DomHelper.zu(radioes) == 0)
+            Object radioes = ZenvaRa.THTML.getElementsByName(browser.Document, "delivery");
+            if (ZenvaRa.THTML.length(radioes) == 0)
             {
-                radioes = DomHelper.aab(browser.Document, "dlvId");
+                radioes = ZenvaRa.THTML.getElementsByName(browser.Document, "dlvId");
             }
             bool ff = false;
-            for (int jj = 0; jj < DomHelper.zu(radioes); jj++)
+            for (int jj = 0; jj < ZenvaRa.THTML.length(radioes); jj++)
             {
-                Object radi = DomHelper.zz(radioes, jj);
+                Object radi = ZenvaRa.THTML.getItem(radioes, jj);
                 String val = GetLabelText(browser, radi);
                 // A null Delivery selects the first option. Otherwise the label must match
                 // exactly.
                 if (this.Delivery == val || this.Delivery == null)
                 {
-                    DomHelper.zv(radi, "checked", true);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                     ff = true;
                     break;
                 }
@@ -1658,29 +1658,29 @@ namespace RakutenWatcher
 
             #region 配送方法
             // 配送方法の保存
-            Shop del = this.Watcher.Core.beb.wl(this.ShopCode);
+            Shop del = this.Watcher.Core.ShopInfo.FindShop(this.ShopCode);
             if (del == null)
             {
                 del = new Shop();
                 del.ShopCode = this.ShopCode;
                 del.ShopName = this.ShopName;
                 del.ShopUrl = this.ShopUrl;
-                this.Watcher.Core.beb.wk(del);
+                this.Watcher.Core.ShopInfo.AddShop(del);
             }
-            del.Delivery = new string[DomHelper.zu(radioes)];
-            for (int jj = 0; jj < DomHelper.zu(radioes); jj++)
+            del.Delivery = new string[ZenvaRa.THTML.length(radioes)];
+            for (int jj = 0; jj < ZenvaRa.THTML.length(radioes); jj++)
             {
-                Object radi = DomHelper.zz(radioes, jj);
+                Object radi = ZenvaRa.THTML.getItem(radioes, jj);
                 String val = GetLabelText(browser, radi);
                 del.Delivery[jj] = val;
             }
             // 配送方法の保存おわり
             if (!ff)
             {
-                if (DomHelper.zu(radioes) > 0)
+                if (ZenvaRa.THTML.length(radioes) > 0)
                 {
-                    Object radi = DomHelper.zz(radioes, 0);
-                    DomHelper.zv(radi, "checked", true);
+                    Object radi = ZenvaRa.THTML.getItem(radioes, 0);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                 }
                 else
                 {
@@ -1695,40 +1695,40 @@ namespace RakutenWatcher
         {
             try
             {
-                Shop shop = this.Watcher.Core.beb.wl(this.ShopCode);
+                Shop shop = this.Watcher.Core.ShopInfo.FindShop(this.ShopCode);
                 if (shop == null)
                 {
                     return;
                 }
-                Object tables = DomHelper.aaa(browser.Document, "table");
+                Object tables = ZenvaRa.THTML.getElementsByTagName(browser.Document, "table");
                 List<Note> notes = new List<Note>();
-                for (int ii = 0; ii < DomHelper.zu(tables); ii++)
+                for (int ii = 0; ii < ZenvaRa.THTML.length(tables); ii++)
                 {
-                    Object table = DomHelper.zz(tables, ii);
-                    Object trs = DomHelper.aaa(table, "tr");
+                    Object table = ZenvaRa.THTML.getItem(tables, ii);
+                    Object trs = ZenvaRa.THTML.getElementsByTagName(table, "tr");
                     // A notes table is recognised by a single textarea named note_0 in its third
                     // row. Labels are then read from odd rows and textareas from the even rows
                     // that follow.
-                    if (DomHelper.zu(trs) >= 3)
+                    if (ZenvaRa.THTML.length(trs) >= 3)
                     {
-                        Object items = DomHelper.zz(trs, 2);
-                        Object cells = DomHelper.aaa(items, "textarea");
-                        if (DomHelper.zu(cells) == 1)
+                        Object items = ZenvaRa.THTML.getItem(trs, 2);
+                        Object cells = ZenvaRa.THTML.getElementsByTagName(items, "textarea");
+                        if (ZenvaRa.THTML.length(cells) == 1)
                         {
-                            if ("note_0".Equals(DomHelper.zx(DomHelper.zz(cells, 0), "name")))
+                            if ("note_0".Equals(ZenvaRa.THTML.getProperty(ZenvaRa.THTML.getItem(cells, 0), "name")))
                             {
-                                for (int jj = 2; jj < DomHelper.zu(trs); jj += 2)
+                                for (int jj = 2; jj < ZenvaRa.THTML.length(trs); jj += 2)
                                 {
-                                    Object respectivnumber = DomHelper.zz(trs, jj - 1);
-                                    Object items2 = DomHelper.zz(trs, jj);
-                                    Object cells2 = DomHelper.aaa(items2, "textarea");
-                                    if (DomHelper.zu(cells2) == 1)
+                                    Object respectivnumber = ZenvaRa.THTML.getItem(trs, jj - 1);
+                                    Object items2 = ZenvaRa.THTML.getItem(trs, jj);
+                                    Object cells2 = ZenvaRa.THTML.getElementsByTagName(items2, "textarea");
+                                    if (ZenvaRa.THTML.length(cells2) == 1)
                                     {
-                                        Object item = DomHelper.zz(cells2, 0);
+                                        Object item = ZenvaRa.THTML.getItem(cells2, 0);
                                         Note nt = new Note();
-                                        nt.Name = (string)DomHelper.zx(item, "name");
-                                        nt.Value = (string)DomHelper.zx(item, "innerText");
-                                        nt.Label = (string)DomHelper.zx(respectivnumber, "innerText");
+                                        nt.Name = (string)ZenvaRa.THTML.getProperty(item, "name");
+                                        nt.Value = (string)ZenvaRa.THTML.getProperty(item, "innerText");
+                                        nt.Label = (string)ZenvaRa.THTML.getProperty(respectivnumber, "innerText");
                                         notes.Add(nt);
                                     }
                                 }
@@ -1763,15 +1763,15 @@ namespace RakutenWatcher
                 // Returns the inner text of the label whose htmlFor equals the element's id. It
                 // returns null when none matches, and also on any exception, such as an element
                 // without an id.
-                String id = (String)DomHelper.zx(obj, "id");
-                Object labels = DomHelper.aaa(browser.Document, "label");
-                for (int jj = 0; jj < DomHelper.zu(labels); jj++)
+                String id = (String)ZenvaRa.THTML.getProperty(obj, "id");
+                Object labels = ZenvaRa.THTML.getElementsByTagName(browser.Document, "label");
+                for (int jj = 0; jj < ZenvaRa.THTML.length(labels); jj++)
                 {
-                    Object label = DomHelper.zz(labels, jj);
-                    Object htmlfor = DomHelper.zx(label, "htmlFor");
+                    Object label = ZenvaRa.THTML.getItem(labels, jj);
+                    Object htmlfor = ZenvaRa.THTML.getProperty(label, "htmlFor");
                     if (id.Equals(htmlfor))
                     {
-                        String inner = (String)DomHelper.zx(label, "innerText");
+                        String inner = (String)ZenvaRa.THTML.getProperty(label, "innerText");
                         return inner;
                     }
                 }
@@ -1787,40 +1787,40 @@ namespace RakutenWatcher
         {
             bool kk = false;
             //ポイント利用方法の選択
-            Object use_way = DomHelper.aab(browser.Document, "use_way");
-            for (int jj = 0; jj < DomHelper.zu(use_way); jj++)
+            Object use_way = ZenvaRa.THTML.getElementsByName(browser.Document, "use_way");
+            for (int jj = 0; jj < ZenvaRa.THTML.length(use_way); jj++)
             {
-                Object radi = DomHelper.zz(use_way, jj);        //選択（ラジオの文字列）
-                Object val = DomHelper.zx(radi, "value");     //保存（valueの値）
+                Object radi = ZenvaRa.THTML.getItem(use_way, jj);        //選択（ラジオの文字列）
+                Object val = ZenvaRa.THTML.getProperty(radi, "value");     //保存（valueの値）
                 // The all/part choice is made through use_way values "all"/"part" and use_type
                 // values "0"/"1". A match in either group counts as success.
                 if (PointUseType == PointUse.All && "all".Equals(val))
                 {
-                    DomHelper.zv(radi, "checked", true);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                     kk = true;
                     break;
                 }
                 if (PointUseType == PointUse.Part && "part".Equals(val))
                 {
-                    DomHelper.zv(radi, "checked", true);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                     kk = true;
                     break;
                 }
             }
-            Object use_type = DomHelper.aab(browser.Document, "use_type");
-            for (int jj = 0; jj < DomHelper.zu(use_type); jj++)
+            Object use_type = ZenvaRa.THTML.getElementsByName(browser.Document, "use_type");
+            for (int jj = 0; jj < ZenvaRa.THTML.length(use_type); jj++)
             {
-                Object radi = DomHelper.zz(use_type, jj);        //選択（ラジオの文字列）
-                Object val = DomHelper.zx(radi, "value");     //保存（valueの値）
+                Object radi = ZenvaRa.THTML.getItem(use_type, jj);        //選択（ラジオの文字列）
+                Object val = ZenvaRa.THTML.getProperty(radi, "value");     //保存（valueの値）
                 if (PointUseType == PointUse.All && "0".Equals(val))
                 {
-                    DomHelper.zv(radi, "checked", true);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                     kk = true;
                     break;
                 }
                 if (PointUseType == PointUse.Part && "1".Equals(val))
                 {
-                    DomHelper.zv(radi, "checked", true);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                     kk = true;
                     break;
                 }
@@ -1841,39 +1841,39 @@ namespace RakutenWatcher
             // exists.
             if (PointNum != null)
             {
-                Object num_points = DomHelper.aab(browser.Document, "num_point");
-                if (DomHelper.zu(num_points) > 0)
+                Object num_points = ZenvaRa.THTML.getElementsByName(browser.Document, "num_point");
+                if (ZenvaRa.THTML.length(num_points) > 0)
                 {
-                    Object num_point = DomHelper.zz(num_points, 0);
-                    DomHelper.zv(num_point, "value", PointNum);   //保存（valueの値）
+                    Object num_point = ZenvaRa.THTML.getItem(num_points, 0);
+                    ZenvaRa.THTML.setProperty(num_point, "value", PointNum);   //保存（valueの値）
                 }
             }
-            Object priority = DomHelper.aab(browser.Document, "priority_of_point");
-            for (int jj = 0; jj < DomHelper.zu(priority); jj++)
+            Object priority = ZenvaRa.THTML.getElementsByName(browser.Document, "priority_of_point");
+            for (int jj = 0; jj < ZenvaRa.THTML.length(priority); jj++)
             {
-                Object radi = DomHelper.zz(priority, jj);        //選択（ラジオの文字列）
-                Object val = DomHelper.zx(radi, "value");     //保存（valueの値）
+                Object radi = ZenvaRa.THTML.getItem(priority, jj);        //選択（ラジオの文字列）
+                Object val = ZenvaRa.THTML.getProperty(radi, "value");     //保存（valueの値）
                 // Priority value "1" means Price and "2" means Point. If nothing matches, the page
                 // default is left as it is.
-                if (PointPriority == PointPriority.Price && "1".Equals(val))
+                if (PointPriority == PointPriority.Cash && "1".Equals(val))
                 {
-                    DomHelper.zv(radi, "checked", true);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                     break;
                 }
                 if (PointPriority == PointPriority.Point && "2".Equals(val))
                 {
-                    DomHelper.zv(radi, "checked", true);
+                    ZenvaRa.THTML.setProperty(radi, "checked", true);
                     break;
                 }
             }
             //ポイント使用の優先性の次へ
             {
                 //ボタン名の取得
-                Object buttons = DomHelper.aab(browser.Document, "submit");
-                if (DomHelper.zu(buttons) > 0)
+                Object buttons = ZenvaRa.THTML.getElementsByName(browser.Document, "submit");
+                if (ZenvaRa.THTML.length(buttons) > 0)
                 {
-                    Object button = DomHelper.zz(buttons, 0);
-                    DomHelper.zy(button, "click");
+                    Object button = ZenvaRa.THTML.getItem(buttons, 0);
+                    ZenvaRa.THTML.callFunction(button, "click");
                     slot = Slot.Confirm;  
                     this.shopWatcher.StartWait(); 
                     return;
@@ -1887,14 +1887,14 @@ namespace RakutenWatcher
 
         private void ConfirmOrder(IWebBrowserApp browser)
         {
-            Object inputs = DomHelper.aaa(browser.Document, "input");
-            for (int ii = 0; ii < DomHelper.zu(inputs); ii++)
+            Object inputs = ZenvaRa.THTML.getElementsByTagName(browser.Document, "input");
+            for (int ii = 0; ii < ZenvaRa.THTML.length(inputs); ii++)
             {
-                Object input = DomHelper.zz(inputs, ii);
-                Object type = DomHelper.zx(input, "type");
+                Object input = ZenvaRa.THTML.getItem(inputs, ii);
+                Object type = ZenvaRa.THTML.getProperty(input, "type");
                 if ("checkbox".Equals(type))
                 {
-                    String name = (String)DomHelper.zx(input, "name");
+                    String name = (String)ZenvaRa.THTML.getProperty(input, "name");
                     if (name != null)
                     {
                         // Mail-magazine, shop-rating and newsletter opt-in checkboxes are cleared
@@ -1904,28 +1904,28 @@ namespace RakutenWatcher
                             name.IndexOf("newscheck_") >= 0 ||
                             name.IndexOf("news_check") >= 0)
                         {
-                            DomHelper.zv(input, "checked", false);
+                            ZenvaRa.THTML.setProperty(input, "checked", false);
                         }
                     }
                 }
             }
             //「注文する」の選択
-            Object goingorders = DomHelper.aab(browser.Document, "B001");
+            Object goingorders = ZenvaRa.THTML.getElementsByName(browser.Document, "B001");
             // The commit button is searched for under B001, then commit_order, then commit.
-            if (DomHelper.zu(goingorders) == 0)
+            if (ZenvaRa.THTML.length(goingorders) == 0)
             {
-                goingorders = DomHelper.aab(browser.Document, "commit_order");
+                goingorders = ZenvaRa.THTML.getElementsByName(browser.Document, "commit_order");
             }
-            if (DomHelper.zu(goingorders) == 0)
+            if (ZenvaRa.THTML.length(goingorders) == 0)
             {
-                goingorders = DomHelper.aab(browser.Document, "commit");
+                goingorders = ZenvaRa.THTML.getElementsByName(browser.Document, "commit");
             }
-            if (DomHelper.zu(goingorders) > 0)
+            if (ZenvaRa.THTML.length(goingorders) > 0)
             {
-                // With AppContext.bdw set, the flow stops short of clicking the commit button and
+                // With AppConfig.IsDebug set, the flow stops short of clicking the commit button and
                 // goes straight to CompleteOrder, so logging, mail and auto-stop still run without
                 // placing an order.
-                if (AppContext.bdw)
+                if (AppConfig.IsDebug)
                 {
                     Log log = new Log();
                     log.Type = LogTypes.Debug;
@@ -1934,8 +1934,8 @@ namespace RakutenWatcher
                     CompleteOrder(browser);
                     return;
                 }
-                Object gor = DomHelper.zz(goingorders, 0);
-                DomHelper.zy(gor, "click");
+                Object gor = ZenvaRa.THTML.getItem(goingorders, 0);
+                ZenvaRa.THTML.callFunction(gor, "click");
                 slot = Slot.Accepted; 
                 this.shopWatcher.StartWait(); 
             }
@@ -1952,7 +1952,7 @@ namespace RakutenWatcher
             log.Message = string.Format(OrderCompletedMessage, this.ItemName, this.ShopName);
             WriteLog(log);
 
-            this.owner.Core.cw();
+            this.owner.Core.Save();
 
             if (this.SendMail)
             {
@@ -1973,7 +1973,7 @@ namespace RakutenWatcher
             this.ReleaseWatcher();
             //停止にする
             this.Watched = false;
-            Group group = this.Watcher.Core.bdx.Root.FindGroup(GroupKey);
+            Group group = this.Watcher.Core.Sets.Root.FindGroup(GroupKey);
             if (group.AutoStop)
             {
                 //当該グループ
@@ -2040,7 +2040,7 @@ namespace RakutenWatcher
             if (!shopWatcher.IsTimedOut && shopWatcher.HasItems)
             {
                 // ちゃんと取れている
-                for (int ii = 0; ii < shopWatcher.CurrentPage.bhm; ii++)
+                for (int ii = 0; ii < shopWatcher.CurrentPage.ItemCount; ii++)
                 {
                     Item item = shopWatcher.CurrentPage[ii];
                     if (ItemId.Equals(item.ItemId))
@@ -2107,9 +2107,9 @@ namespace RakutenWatcher
                 if (Basket)
                 {
                     // This retry budget is spent by the busy-page handling in OnBrowserNavigated:
-                    // 40 retries when AppContext.bec is set, otherwise 5. Each retry goes back one
+                    // 40 retries when AppConfig.SlimePcMode is set, otherwise 5. Each retry goes back one
                     // page and waits again.
-                    if (AppContext.bec)
+                    if (AppConfig.SlimePcMode)
                     {
                         retryCount = 40;
                     }
@@ -2140,42 +2140,42 @@ namespace RakutenWatcher
         {
             // The item form is read from the active browser's document rather than from the
             // event's pDisp.
-            IWebBrowserApp browser = (IWebBrowserApp)shopWatcher.window.bgn.ActiveXInstance;
+            IWebBrowserApp browser = (IWebBrowserApp)shopWatcher.window.webBrowser1.ActiveXInstance;
             Object document = browser.Document;
-            Object body = DomHelper.zx(document, "body");
-            Object forms = DomHelper.aaa(body, "form");
-            for (int i = 0; i < DomHelper.zu(forms); i++)
+            Object body = ZenvaRa.THTML.getProperty(document, "body");
+            Object forms = ZenvaRa.THTML.getElementsByTagName(body, "form");
+            for (int i = 0; i < ZenvaRa.THTML.length(forms); i++)
             {
-                Object form = DomHelper.zz(forms, i);
+                Object form = ZenvaRa.THTML.getItem(forms, i);
                 // Only forms posting to a mall address are considered. A form is used only if it
                 // carries an item_id equal to ItemId and some submit input or button.
-                if (RakutenUrlChecker.IsRakutenMallUrl(DomHelper.zx(form, "action")))
+                if (RakutenUrlChecker.IsRakutenMallUrl(ZenvaRa.THTML.getProperty(form, "action")))
                 {
-                    Object inputs = DomHelper.aaa(form, "input");
+                    Object inputs = ZenvaRa.THTML.getElementsByTagName(form, "input");
                     bool item_id_found = false;
                     bool type_submit_found = false;
                     Object target_button = null;
-                    for (int j = 0; j < DomHelper.zu(inputs); j++)
+                    for (int j = 0; j < ZenvaRa.THTML.length(inputs); j++)
                     {
-                        Object input = DomHelper.zz(inputs, j);
-                        if ("submit".Equals(DomHelper.zx(input, "type")))
+                        Object input = ZenvaRa.THTML.getItem(inputs, j);
+                        if ("submit".Equals(ZenvaRa.THTML.getProperty(input, "type")))
                         {
                             type_submit_found = true;
                         }
-                        if ("item_id".Equals(DomHelper.zx(input, "name")) && ItemId.Equals(DomHelper.zx(input, "value")))
+                        if ("item_id".Equals(ZenvaRa.THTML.getProperty(input, "name")) && ItemId.Equals(ZenvaRa.THTML.getProperty(input, "value")))
                         {
                             item_id_found = true;
                         }                        
-                        if ("units".Equals(DomHelper.zx(input, "name")))
+                        if ("units".Equals(ZenvaRa.THTML.getProperty(input, "name")))
                         {
                             target_button = input;
                         }
                     }
-                    Object buttons = DomHelper.aaa(form, "button");
-                    for (int j = 0; j < DomHelper.zu(buttons); j++)
+                    Object buttons = ZenvaRa.THTML.getElementsByTagName(form, "button");
+                    for (int j = 0; j < ZenvaRa.THTML.length(buttons); j++)
                     {
-                        Object input = DomHelper.zz(buttons, j);
-                        if ("submit".Equals(DomHelper.zx(input, "type")))
+                        Object input = ZenvaRa.THTML.getItem(buttons, j);
+                        if ("submit".Equals(ZenvaRa.THTML.getProperty(input, "type")))
                         {
                             type_submit_found = true;
                         }
@@ -2189,29 +2189,29 @@ namespace RakutenWatcher
                             // default is kept.
                             if (target_button != null)
                             {
-                                DomHelper.zv(target_button, "value", Units.ToString());
+                                ZenvaRa.THTML.setProperty(target_button, "value", Units.ToString());
                             }
                             else
                             {
-                                Object selects = DomHelper.aaa(form, "select");
+                                Object selects = ZenvaRa.THTML.getElementsByTagName(form, "select");
                                 Object target_select = null;
-                                for (int j = 0; j < DomHelper.zu(selects); j++)
+                                for (int j = 0; j < ZenvaRa.THTML.length(selects); j++)
                                 {
-                                    Object iSelect = DomHelper.zz(selects, j);
-                                    if ("units".Equals(DomHelper.zx(iSelect, "name")))
+                                    Object iSelect = ZenvaRa.THTML.getItem(selects, j);
+                                    if ("units".Equals(ZenvaRa.THTML.getProperty(iSelect, "name")))
                                     {
                                         target_select = iSelect;
                                     }
                                 }
                                 if (target_select != null)
                                 {
-                                    Object options = DomHelper.aaa(target_select, "option");
-                                    for (int j = 0; j < DomHelper.zu(options); j++)
+                                    Object options = ZenvaRa.THTML.getElementsByTagName(target_select, "option");
+                                    for (int j = 0; j < ZenvaRa.THTML.length(options); j++)
                                     {
-                                        Object opt = DomHelper.zz(options, j);
-                                        if (Units.ToString().Equals(DomHelper.zx(opt, "value")))
+                                        Object opt = ZenvaRa.THTML.getItem(options, j);
+                                        if (Units.ToString().Equals(ZenvaRa.THTML.getProperty(opt, "value")))
                                         {
-                                            DomHelper.zv(target_select, "selectedIndex", j);
+                                            ZenvaRa.THTML.setProperty(target_select, "selectedIndex", j);
                                         }
                                     }
                                 }
@@ -2222,11 +2222,11 @@ namespace RakutenWatcher
                             if (AutoSelect)
                             {
                                 SelectFirstRadios(inputs);
-                                OperationList.ahk(form);
+                                OperationList.ApplyAll(form);
                             }
                             else
                             {
-                                if (!OperationList.ahk(form))
+                                if (!OperationList.ApplyAll(form))
                                 {
                                     Abort("色／サイズ等選択不可");
                                     return;
@@ -2235,13 +2235,13 @@ namespace RakutenWatcher
                             if (phase == Phase.Basket)
                             {
                                 //買い物カゴへ入れる
-                                DomHelper.zy(form, "submit", null);
+                                ZenvaRa.THTML.callFunction(form, "submit", null);
                                 slot = Slot.CartAdded;
                                 this.shopWatcher.StartWait();
                             }
                             else if (phase == Phase.Order)
                             {
-                                DomHelper.zy(form, "submit", null);
+                                ZenvaRa.THTML.callFunction(form, "submit", null);
                                 slot = Slot.CartAdded;
                                 this.shopWatcher.StartWait();
                             }
@@ -2258,9 +2258,9 @@ namespace RakutenWatcher
         {
             // The basket run ends by detaching the current URL and returning the browser idle.
             // Unlike CompleteOrder, the item stays watched.
-            ScheduleList.ahd();
+            ScheduleList.ResetSchedules();
 
-            this.owner.Core.cw();
+            this.owner.Core.Save();
             this.shopWatcher.CurrentUrl = null;
 
             Log log = new Log();
@@ -2283,16 +2283,16 @@ namespace RakutenWatcher
             // Only the first radio of each name is checked, so each group ends up with its first
             // option selected.
             System.Collections.ObjectModel.Collection<string> names = new System.Collections.ObjectModel.Collection<string>();
-            for (int ii = 0; ii < DomHelper.zu(arr); ii++)
+            for (int ii = 0; ii < ZenvaRa.THTML.length(arr); ii++)
             {
-                object item = DomHelper.zz(arr, ii);
-                if ("radio".Equals(DomHelper.zx(item, "type")))
+                object item = ZenvaRa.THTML.getItem(arr, ii);
+                if ("radio".Equals(ZenvaRa.THTML.getProperty(item, "type")))
                 {
-                    String name = DomHelper.zx(item, "name").ToString();
+                    String name = ZenvaRa.THTML.getProperty(item, "name").ToString();
                     if (!names.Contains(name))
                     {
                         names.Add(name);
-                        DomHelper.zv(item, "checked", true);
+                        ZenvaRa.THTML.setProperty(item, "checked", true);
                     }
                 }
             }
@@ -2305,10 +2305,10 @@ namespace RakutenWatcher
         {
             IWebBrowserApp browser = (IWebBrowserApp)arg;
             Object document = browser.Document;
-            Object body = DomHelper.zx(document, "body");
+            Object body = ZenvaRa.THTML.getProperty(document, "body");
             // The page counts as busy when its text contains either the access-concentration
             // notice or the not-accepting-orders notice.
-            string str1 = DomHelper.zx(body, "innerText").ToString();
+            string str1 = ZenvaRa.THTML.getProperty(body, "innerText").ToString();
             string str2 = "現在、アクセスが集中し、ページを閲覧しにくい状態になっております";
             if (str1.IndexOf(str2) >= 0)
             {
@@ -2324,14 +2324,14 @@ namespace RakutenWatcher
         private bool ClickCartSubmit(object arg)
         {
             IWebBrowserApp browser = (IWebBrowserApp)arg;
-            Object buttons = DomHelper.aab(browser.Document, "submit");
-            if(DomHelper.zu(buttons) > 0)
+            Object buttons = ZenvaRa.THTML.getElementsByName(browser.Document, "submit");
+            if(ZenvaRa.THTML.length(buttons) > 0)
             {
-                Object button = DomHelper.zz(buttons, 0);
-                Object str = DomHelper.zx(button, "value");
+                Object button = ZenvaRa.THTML.getItem(buttons, 0);
+                Object str = ZenvaRa.THTML.getProperty(button, "value");
                 // The first "submit" element is always clicked. true is returned only if its value
                 // contains the text for going to the cart.
-                DomHelper.zy(button, "click");
+                ZenvaRa.THTML.callFunction(button, "click");
 
                 String text = "";
                 if (str is String)

@@ -584,15 +584,15 @@ namespace RakutenWatcher
 			// 
 			// iglTreeImage
 			// 
-			this.iglTreeImage.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("iglTreeImage.ImageStream")));
+			// ImageListStreamer は Mono で作れないので、同じキーの画像を 1 枚ずつ読む
 			this.iglTreeImage.TransparentColor = System.Drawing.Color.Transparent;
-			this.iglTreeImage.Images.SetKeyName(0, "root");
-			this.iglTreeImage.Images.SetKeyName(1, "group");
-			this.iglTreeImage.Images.SetKeyName(2, "group_open");
-			this.iglTreeImage.Images.SetKeyName(3, "group_stop");
-			this.iglTreeImage.Images.SetKeyName(4, "item_stop");
-			this.iglTreeImage.Images.SetKeyName(5, "root_stop");
-			this.iglTreeImage.Images.SetKeyName(6, "item");
+			this.iglTreeImage.Images.Add("root", ((System.Drawing.Image)(resources.GetObject("root"))));
+			this.iglTreeImage.Images.Add("group", ((System.Drawing.Image)(resources.GetObject("group"))));
+			this.iglTreeImage.Images.Add("group_open", ((System.Drawing.Image)(resources.GetObject("group_open"))));
+			this.iglTreeImage.Images.Add("group_stop", ((System.Drawing.Image)(resources.GetObject("group_stop"))));
+			this.iglTreeImage.Images.Add("item_stop", ((System.Drawing.Image)(resources.GetObject("item_stop"))));
+			this.iglTreeImage.Images.Add("root_stop", ((System.Drawing.Image)(resources.GetObject("root_stop"))));
+			this.iglTreeImage.Images.Add("item", ((System.Drawing.Image)(resources.GetObject("item"))));
 			// 
 			// splRightContainer
 			// 
@@ -1595,7 +1595,7 @@ namespace RakutenWatcher
 			if (IsGroupNode(node)) {
 				// グループを削除
 				Group group = parentGroup.FindGroup(node.Tag);
-				parentGroup.GroupList.RemoveGroup(group);
+				parentGroup.GroupList.Remove(group);
 			} else {
 				// 商品を削除
 				Item item = parentGroup.FindItem(node.Tag);
@@ -1620,7 +1620,7 @@ namespace RakutenWatcher
 			Group group = new Group();
 			group.Name = GetNewGroupName(node);
 			group.Watched = Core.Setting.General.AutoStart;
-			parentGroup.GroupList.AddGroup(group);
+			parentGroup.GroupList.Add(group);
 
 			// 表示を作成
 			var childNode = new TreeNode();
@@ -1948,7 +1948,7 @@ namespace RakutenWatcher
 			BrowserForm browser = new BrowserForm();
 			LoginSession session = new LoginSession(this, browser.webBrowser1);
 
-			session.LoginId = Core.Setting.Account.UserId;
+			session.UserId = Core.Setting.Account.UserId;
 			session.Password = Core.Setting.Account.Password;
 
 			session.Login();
@@ -2251,7 +2251,7 @@ namespace RakutenWatcher
 				}
 				// Order and basket each try to borrow a worker. With a one-worker pool, only the
 				// first to ask gets one on a tick.
-				if (IsExeced((Item)item) && !item.IsRunning && item.ScheduleList.IsInOrderRange()) {
+				if (IsExeced((Item)item) && !item.IsRunning && item.ScheduleList.HasDueOrder()) {
 					ShopWatcher thread = GetThread();
 					if (thread != null) {
 						item.StartOrderWithSession(thread);
@@ -2261,7 +2261,7 @@ namespace RakutenWatcher
 						}
 					}
 				}
-				if (IsExeced((Item)item) && !item.IsRunning && item.ScheduleList.IsInBasketRange()) {
+				if (IsExeced((Item)item) && !item.IsRunning && item.ScheduleList.HasDueBasket()) {
 					ShopWatcher thread = GetThread();
 					if (thread != null) {
 						item.AttachBasketSession(thread);

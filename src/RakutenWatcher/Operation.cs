@@ -91,23 +91,23 @@ namespace RakutenWatcher
         {
         //////////////////////////////////////////////////
             // ドロップダウングループボックスの選択
-            object selects = c.HtmlDomHelper.GetElementsByTagName(doc, "select");
+            object selects = ZenvaRa.THTML.getElementsByTagName(doc, "select");
 
-            for (int i = 0; i < c.HtmlDomHelper.GetLength(selects); i++)
+            for (int i = 0; i < ZenvaRa.THTML.length(selects); i++)
             {
-                object select = c.HtmlDomHelper.GetItem(selects, i);
+                object select = ZenvaRa.THTML.getItem(selects, i);
 
-                if (this.Name.Equals(c.HtmlDomHelper.GetAttribute(select, "name")))
+                if (this.Name.Equals(ZenvaRa.THTML.getProperty(select, "name")))
                 {
-                    object options = c.HtmlDomHelper.GetElementsByTagName(select, "option");
+                    object options = ZenvaRa.THTML.getElementsByTagName(select, "option");
 
-                    for (int j = 0, jlen = c.HtmlDomHelper.GetLength(options); j < jlen; j++)
+                    for (int j = 0, jlen = ZenvaRa.THTML.length(options); j < jlen; j++)
                     {
-                        object option = c.HtmlDomHelper.GetItem(options, j);
+                        object option = ZenvaRa.THTML.getItem(options, j);
 
-                        if (this.Value.Equals(c.HtmlDomHelper.GetAttribute(option, "value")))
+                        if (this.Value.Equals(ZenvaRa.THTML.getProperty(option, "value")))
                         {
-                            c.HtmlDomHelper.SetAttribute(select, "selectedIndex", j);
+                            ZenvaRa.THTML.setProperty(select, "selectedIndex", j);
 
                             return true;
                         }
@@ -117,15 +117,15 @@ namespace RakutenWatcher
 
         //////////////////////////////////////////////////
             // チェックボックスのチェック有無
-            object radios = c.HtmlDomHelper.GetElementsByTagName(doc, "input");
+            object radios = ZenvaRa.THTML.getElementsByTagName(doc, "input");
 
-            for (int i = 0; i < c.HtmlDomHelper.GetLength(radios); i++)
+            for (int i = 0; i < ZenvaRa.THTML.length(radios); i++)
             {
-                object check = c.HtmlDomHelper.GetItem(radios, i);
+                object check = ZenvaRa.THTML.getItem(radios, i);
 
-                if (this.Name.Equals(c.HtmlDomHelper.GetAttribute(check, "name")) && this.Value.Equals(c.HtmlDomHelper.GetAttribute(check, "value")))
+                if (this.Name.Equals(ZenvaRa.THTML.getProperty(check, "name")) && this.Value.Equals(ZenvaRa.THTML.getProperty(check, "value")))
                 {
-                    c.HtmlDomHelper.SetAttribute(check, "checked", true);
+                    ZenvaRa.THTML.setProperty(check, "checked", true);
 
                     return true;
                 }

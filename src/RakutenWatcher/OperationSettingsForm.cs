@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Web;
 using System.Windows.Forms;
+using WebBrowser = SHDocVw.WebBrowser;
 using MailClient;
 namespace RakutenWatcher
 {
@@ -286,7 +287,7 @@ namespace RakutenWatcher
             this.notes = this.CurrentItem.Notes;
             // When shop is null, only the blank payment and delivery entries remain, and notes
             // come from the item alone.
-            Shop shop = this.Shops.Core.beb.wl(this.CurrentItem.ShopCode);
+            Shop shop = this.Shops.Core.ShopInfo.FindShop(this.CurrentItem.ShopCode);
             this.cmbPayment.Text = "";
             this.cmbPayment.Items.Clear();
             // Index 0 is always a blank entry, so a count of 1 means there are no choices and the
@@ -378,7 +379,7 @@ namespace RakutenWatcher
         private string FormatSchedule(int i, Schedule schedule)
         {
             string text;
-            if (schedule.Repeat == Repeats.None)
+            if (schedule.Repeat == Repeats.Once)
             {
                 // Example: schedule 2, run daily at 07:30, reads "2: 07:30, 毎日, " followed by its
                 // action label. The number is 1-based, and seconds are not shown.
@@ -533,29 +534,29 @@ namespace RakutenWatcher
         /// </summary>
         private bool ExtractOrderForm(object htmlDom)
         {
-            object body = DomHelper.GetProperty(htmlDom, "body");
-            object forms = DomHelper.GetElementsByTag(body, "form");
+            object body = ZenvaRa.THTML.getProperty(htmlDom, "body");
+            object forms = ZenvaRa.THTML.getElementsByTagName(body, "form");
             string formHtml = "";
-            object heads = DomHelper.GetElementsByTag(htmlDom, "head");
-            object head = DomHelper.GetItem(heads, 0);
-            string headHtml = (string)DomHelper.GetProperty(head, "outerHTML");
+            object heads = ZenvaRa.THTML.getElementsByTagName(htmlDom, "head");
+            object head = ZenvaRa.THTML.getItem(heads, 0);
+            string headHtml = (string)ZenvaRa.THTML.getProperty(head, "outerHTML");
             int formIndex = 0;
-            while (formIndex < DomHelper.GetLength(forms))
+            while (formIndex < ZenvaRa.THTML.length(forms))
             {
-                object form = DomHelper.GetItem(forms, formIndex);
-                if (RakutenUrlChecker.IsRakutenMallUrl(DomHelper.GetProperty(form, "action")))
+                object form = ZenvaRa.THTML.getItem(forms, formIndex);
+                if (RakutenUrlChecker.IsRakutenMallUrl(ZenvaRa.THTML.getProperty(form, "action")))
                 {
-                    object inputs = DomHelper.GetElementsByTag(form, "input");
+                    object inputs = ZenvaRa.THTML.getElementsByTagName(form, "input");
                     bool hasItemId = false;
                     bool hasSubmit = false;
-                    for (int i = 0; i < DomHelper.GetLength(inputs); i++)
+                    for (int i = 0; i < ZenvaRa.THTML.length(inputs); i++)
                     {
-                        object input = DomHelper.GetItem(inputs, i);
-                        if ("submit".Equals(DomHelper.GetProperty(input, "type")))
+                        object input = ZenvaRa.THTML.getItem(inputs, i);
+                        if ("submit".Equals(ZenvaRa.THTML.getProperty(input, "type")))
                         {
                             hasSubmit = true;
                         }
-                        if ("item_id".Equals(DomHelper.GetProperty(input, "name")) && this.CurrentItem.ItemId.Equals(DomHelper.GetProperty(input, "value")))
+                        if ("item_id".Equals(ZenvaRa.THTML.getProperty(input, "name")) && this.CurrentItem.ItemId.Equals(ZenvaRa.THTML.getProperty(input, "value")))
                         {
                             hasItemId = true;
                         }
@@ -567,7 +568,7 @@ namespace RakutenWatcher
                             "<html>\n",
                             headHtml,
                             "\n<body>\n",
-                            (string)DomHelper.GetProperty(form, "outerHTML"),
+                            (string)ZenvaRa.THTML.getProperty(form, "outerHTML"),
                             "</body>\n</html>\n"
                         });
                     }
@@ -611,22 +612,22 @@ namespace RakutenWatcher
             try
             {
                 document = this.formBrowser.Document.DomDocument;
-                forms = DomHelper.GetElementsByTag(document, "form");
-                form = DomHelper.GetItem(forms, 0);
-                selects = DomHelper.GetElementsByTag(form, "select");
+                forms = ZenvaRa.THTML.getElementsByTagName(document, "form");
+                form = ZenvaRa.THTML.getItem(forms, 0);
+                selects = ZenvaRa.THTML.getElementsByTagName(form, "select");
             }
             catch (Exception)
             {
                 return;
             }
-            int count = DomHelper.GetLength(selects);
+            int count = ZenvaRa.THTML.length(selects);
             this.lsvOperation.Items.Clear();
             this.operations.ClearOperations();
             for (int i = 0; i < count; i++)
             {
-                object select = DomHelper.GetItem(selects, i);
-                string value = DomHelper.GetProperty(select, "value").ToString();
-                string name = DomHelper.GetProperty(select, "name").ToString();
+                object select = ZenvaRa.THTML.getItem(selects, i);
+                string value = ZenvaRa.THTML.getProperty(select, "value").ToString();
+                string name = ZenvaRa.THTML.getProperty(select, "name").ToString();
                 if (!name.Equals("units"))
                 {
                     string decodedValue = HttpUtility.UrlDecode(value, this.eucJp);
@@ -639,22 +640,22 @@ namespace RakutenWatcher
                     this.operations.AddOperation(operation);
                 }
             }
-            object inputs = DomHelper.GetElementsByTag(form, "input");
-            count = DomHelper.GetLength(inputs);
+            object inputs = ZenvaRa.THTML.getElementsByTagName(form, "input");
+            count = ZenvaRa.THTML.length(inputs);
             for (int i = 0; i < count; i++)
             {
-                object input = DomHelper.GetItem(inputs, i);
-                object inputName = DomHelper.GetProperty(input, "name");
+                object input = ZenvaRa.THTML.getItem(inputs, i);
+                object inputName = ZenvaRa.THTML.getProperty(input, "name");
                 if (inputName != null)
                 {
                     if (!"units".Equals(inputName))
                     {
                         // Only inputs whose checked property reads "True" are taken, so text and
                         // hidden inputs are left out.
-                        string checkedText = DomHelper.GetProperty(input, "checked").ToString();
+                        string checkedText = ZenvaRa.THTML.getProperty(input, "checked").ToString();
                         if (checkedText.Equals("True"))
                         {
-                            string value = DomHelper.GetProperty(input, "value").ToString();
+                            string value = ZenvaRa.THTML.getProperty(input, "value").ToString();
                             string decodedValue = HttpUtility.UrlDecode(value, this.eucJp);
                             ListViewItem listViewItem2 = new ListViewItem(inputName.ToString());
                             listViewItem2.SubItems.Add(decodedValue);
@@ -686,8 +687,8 @@ namespace RakutenWatcher
         private bool ApplyOperations()
         {
             object document = this.formBrowser.Document.DomDocument;
-            object forms = DomHelper.GetElementsByTag(document, "form");
-            object form = DomHelper.GetItem(forms, 0);
+            object forms = ZenvaRa.THTML.getElementsByTagName(document, "form");
+            object form = ZenvaRa.THTML.getItem(forms, 0);
             return this.operations.ApplyAll(form);
         }
 

@@ -946,7 +946,7 @@ namespace RakutenWatcher
             // Each dialog creates its own browser form, and the login session is bound to that
             // browser.
             this.browserForm = new BrowserForm();
-            this.session = new LoginSession(owner, this.browserForm.Browser);
+            this.session = new LoginSession(owner, this.browserForm.webBrowser1);
         }
         /// <summary>
         /// Shared handler for the input controls. Any edit makes Apply available.
@@ -969,30 +969,30 @@ namespace RakutenWatcher
             // is made.
             if (this.chkPopBeforeSmtp.Checked)
             {
-                MailClient.PopClient popClient = new MailClient.PopClient(this.txtPopName.Text, int.Parse(this.txtPopPort.Text));
-                MailClient.PopAuthResult result = popClient.Login(this.txtPopUser.Text, this.txtPopPass.Text);
+                MailClient.Pop3Client popClient = new MailClient.Pop3Client(this.txtPopName.Text, int.Parse(this.txtPopPort.Text));
+                MailClient.Level result = popClient.Login(this.txtPopUser.Text, this.txtPopPass.Text);
                 switch (result)
                 {
-                    case MailClient.PopAuthResult.ConnectError:
+                    case MailClient.Level.TCPConnectioonClosed:
                         MessageBox.Show(this, "POPサーバーに接続できませんでした。", "楽天Watcher", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
-                    case MailClient.PopAuthResult.NoResponse:
+                    case MailClient.Level.ServerStatusNotOK:
                         MessageBox.Show(this, "POPサーバーから応答がありません。", "楽天Watcher", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
-                    case MailClient.PopAuthResult.AuthError:
+                    case MailClient.Level.UserNameNotOK:
                         MessageBox.Show(this, "ユーザー名またはパスワードが違います。", "楽天Watcher", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
                 }
                 // The switch returns on the three known failures. This check also stops on any
                 // other result that is not Success.
-                if (result != MailClient.PopAuthResult.Success)
+                if (result != MailClient.Level.Success)
                 {
                     return;
                 }
             }
             string text = this.txtSmtpName.Text;
             int port = int.Parse(this.txtSmtpPort.Text);
-            MailClient.SmtpMailSender sender2 = new MailClient.SmtpMailSender(text, port);
+            ZenvaRa.SmtpUtil sender2 = new ZenvaRa.SmtpUtil(text, port);
             try
             {
                 sender2.From = new MailAddress(this.txtFromAddress.Text, this.txtFromName.Text);
@@ -1027,7 +1027,7 @@ namespace RakutenWatcher
                         sender2.To.Add(mailAddress);
                         break;
                     case MailTypes.Cc:
-                        sender2.Cc.Add(mailAddress);
+                        sender2.CC.Add(mailAddress);
                         break;
                     case MailTypes.Bcc:
                         sender2.Bcc.Add(mailAddress);
@@ -1292,8 +1292,8 @@ namespace RakutenWatcher
         /// </summary>
         private void btnLoginTest_Click(object sender, EventArgs e)
         {
-            // The browser window is shown only when AppConfig.ShowBrowser is set.
-            if (AppConfig.ShowBrowser)
+            // The browser window is shown only when AppConfig.IsDebug is set.
+            if (AppConfig.IsDebug)
             {
                 this.browserForm.Visible = true;
             }

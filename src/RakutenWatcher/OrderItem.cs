@@ -43,48 +43,48 @@ namespace RakutenWatcher
 		private void InspectForms(SHDocVw.IWebBrowserApp webBrowser, Item item)
 		{
 			object document = webBrowser.Document;
-			object body = HtmlDomHelper.zx(document, "body");
-			object form = HtmlDomHelper.aaa(body, "form");
+			object body = ZenvaRa.THTML.getProperty(document, "body");
+			object form = ZenvaRa.THTML.getElementsByTagName(body, "form");
 			// Every form is scanned; the first form that passes all checks ends the search, so
 			// later forms never change the result.
-			for (int i = 0; i < HtmlDomHelper.zu(form); i++)
+			for (int i = 0; i < ZenvaRa.THTML.length(form); i++)
 			{
-				object formElem = HtmlDomHelper.zz(form, i);
+				object formElem = ZenvaRa.THTML.getItem(form, i);
 				// Only forms whose action passes IsRakutenMallUrl are considered; others cannot
 				// mark the item available.
-				if (RakutenUrlChecker.IsRakutenMallUrl(HtmlDomHelper.zx(formElem, "action")))
+				if (RakutenUrlChecker.IsRakutenMallUrl(ZenvaRa.THTML.getProperty(formElem, "action")))
 				{
-					object input = HtmlDomHelper.aaa(formElem, "input");
+					object input = ZenvaRa.THTML.getElementsByTagName(formElem, "input");
 					bool flag1 = false;
 					bool flag2 = false;
 					// flag2 records any submit control and flag1 a control named item_id whose
 					// value equals ItemId2; both must be found within the same form.
-					for (int j = 0; j < HtmlDomHelper.zu(input); j++)
+					for (int j = 0; j < ZenvaRa.THTML.length(input); j++)
 					{
-						object inputElem = HtmlDomHelper.zz(input, j);
+						object inputElem = ZenvaRa.THTML.getItem(input, j);
 						// <input type="submit"> 要素に [Submit] があるかどうか
-						if ("submit".Equals(HtmlDomHelper.zx(inputElem, "type")))
+						if ("submit".Equals(ZenvaRa.THTML.getProperty(inputElem, "type")))
 						{
 							flag2 = true;
 						}
 						// <input name="item_id"> 要素に [商品ID] があるかどうか
-						if ("item_id".Equals(HtmlDomHelper.zx(inputElem, "name")) && this.ItemId2.Equals(HtmlDomHelper.zx(inputElem, "value")))
+						if ("item_id".Equals(ZenvaRa.THTML.getProperty(inputElem, "name")) && this.ItemId2.Equals(ZenvaRa.THTML.getProperty(inputElem, "value")))
 						{
 							flag1 = true;
 						}
 					}
 
-					object button = HtmlDomHelper.aaa(formElem, "button");
-					for (int j = 0; j < HtmlDomHelper.zu(button); j++)
+					object button = ZenvaRa.THTML.getElementsByTagName(formElem, "button");
+					for (int j = 0; j < ZenvaRa.THTML.length(button); j++)
 					{
-						object buttonElem = HtmlDomHelper.zz(button, j);
+						object buttonElem = ZenvaRa.THTML.getItem(button, j);
 						// <button type="submit"> 要素に [Submit] があるかどうか
-						if ("submit".Equals(HtmlDomHelper.zx(buttonElem, "type")))
+						if ("submit".Equals(ZenvaRa.THTML.getProperty(buttonElem, "type")))
 						{
 							flag2 = true;
 						}
 						// <button name="item_id"> 要素に [商品ID] があるかどうか
-						if ("item_id".Equals(HtmlDomHelper.zx(buttonElem, "name")) && this.ItemId2.Equals(HtmlDomHelper.zx(buttonElem, "value")))
+						if ("item_id".Equals(ZenvaRa.THTML.getProperty(buttonElem, "name")) && this.ItemId2.Equals(ZenvaRa.THTML.getProperty(buttonElem, "value")))
 						{
 							flag1 = true;
 						}

@@ -9,7 +9,7 @@ namespace RakutenWatcher
 	/// <summary>
 	/// ブラウザ操作ハンドリングクラス
 	/// </summary>
-	public class PageMonitor : y
+	public class PageMonitor : ZenvaRa.IEClient
 	{
 		#region コンストラクタ
 
@@ -19,7 +19,7 @@ namespace RakutenWatcher
 		public PageMonitor()
 		{
 			// スクリプトエラー無効化
-			this.bgp.Silent = true;
+			this.IE.Silent = true;
 		}
 		#endregion
 
@@ -142,22 +142,22 @@ namespace RakutenWatcher
 		/// <summary>
 		/// リソースの解放
 		/// </summary>
-		public override void Shutdown()
+		public override void free()
 		{
 			// Quit may throw if the browser has already closed, so the references are cleared
 			// regardless to avoid a second Quit.
 			lock(this){
-			if (this.abl != null){
+			if (this.m_IExplorer != null){
 					try{
-						this.abl.Quit();
+						this.m_IExplorer.Quit();
 					}catch(Exception){
 						// 既に終了していた時の為に何もしない
 					}
-					this.abl = null;
-					this.abm = null;
+					this.m_IExplorer = null;
+					this.m_WebBrowser = null;
 				}
 			}
-			base.Shutdown();
+			base.free();
 		}
 		#endregion
 		#region プライベートメソッド
@@ -315,9 +315,9 @@ namespace RakutenWatcher
 		/// </summary>
 		public void TryParse()
 		{
-			if (this.bgp != null && this.armed && !this.bgp.Busy)
+			if (this.IE != null && this.armed && !this.IE.Busy)
 			{
-				ParseDocument(this.bgq, this.TargetUrl);
+				ParseDocument(this.WebBrowser, this.TargetUrl);
 			}
 		}
 
@@ -326,7 +326,7 @@ namespace RakutenWatcher
 		/// </summary>
 		/// <param name="dispatch"></param>
 		/// <param name="url"></param>
-		public override void __n6b51d431df5d7f141cbececc(object dispatch, ref object url)
+		public override void OnDocumentComplete(object dispatch, ref object url)
 		{
 			IWebBrowserApp webBrowser = (IWebBrowserApp)dispatch;
 			string site = (string)url;
@@ -338,7 +338,7 @@ namespace RakutenWatcher
 				ParseDocument(webBrowser, site);
 			}
 			// A busy browser keeps armed set so a later completion or TryParse can still parse.
-			if(!this.bgp.Busy)
+			if(!this.IE.Busy)
 				this.armed = false;
 			if(this.Handler != null){
 				this.Handler.OnBrowserNavigated(dispatch, ref url);
@@ -353,7 +353,7 @@ namespace RakutenWatcher
 		private string GetShopName(IWebBrowserApp webBrowser)
 		{
 			object document = webBrowser.Document;
-			string title = (string)HtmlDomHelper.zx(document, "title");
+			string title = (string)ZenvaRa.THTML.getProperty(document, "title");
 			// A title like "Item：Shop" gives "Shop"; otherwise "Shop｜Item" gives "Shop". A
 			// separator at position 0 is ignored and yields "".
 			int pos = title.LastIndexOf("：");
@@ -379,7 +379,7 @@ namespace RakutenWatcher
 		private string GetItemName(IWebBrowserApp webBrowser)
 		{
 			object document = webBrowser.Document;
-			string title = (string)HtmlDomHelper.zx(document, "title");
+			string title = (string)ZenvaRa.THTML.getProperty(document, "title");
 			int pos = title.LastIndexOf("：");
 			string itemName;
 			if(pos > 0){
@@ -414,16 +414,16 @@ namespace RakutenWatcher
 			list.Url = site;
 			list.ShopName = GetShopName(webBrowser);
 			object document = webBrowser.Document;
-			object body = HtmlDomHelper.zx(document, "body");
+			object body = ZenvaRa.THTML.getProperty(document, "body");
 			GetShopUrl(body);
 			// <a> 要素取得
-			object aList = HtmlDomHelper.aaa(body, "a");
+			object aList = ZenvaRa.THTML.getElementsByTagName(body, "a");
 			// 行を処理する
-			for (int i = 0; i < HtmlDomHelper.zu(aList); i++)
+			for (int i = 0; i < ZenvaRa.THTML.length(aList); i++)
 			{
 				// 行の取得
-				object rowElem = HtmlDomHelper.zz(aList, i);
-				string link = (string)HtmlDomHelper.zx(rowElem, "href");
+				object rowElem = ZenvaRa.THTML.getItem(aList, i);
+				string link = (string)ZenvaRa.THTML.getProperty(rowElem, "href");
 				if(link != null){
 					// Items are discovered from recommendation links; a link counts only if it
 					// carries item_id, shop_bid and cid, each as a single key=value pair.
@@ -474,11 +474,11 @@ namespace RakutenWatcher
 		/// <param name="body"></param>
 		private string GetShopUrl(object body)
 		{
-			object imgList = HtmlDomHelper.aaa(body, "img");
-			for (int i = 0; i < HtmlDomHelper.zu(imgList); i++)
+			object imgList = ZenvaRa.THTML.getElementsByTagName(body, "img");
+			for (int i = 0; i < ZenvaRa.THTML.length(imgList); i++)
 			{
-				object imgElem = HtmlDomHelper.zz(imgList, i);
-				string src = (string)HtmlDomHelper.zx(imgElem, "src");
+				object imgElem = ZenvaRa.THTML.getItem(imgList, i);
+				string src = (string)ZenvaRa.THTML.getProperty(imgElem, "src");
 				// Returns the shop_url value only when an "&" follows it; a value at the end of
 				// src is skipped. Returns "" when none is found.
 				int start = src.IndexOf("shop_url=");
@@ -531,20 +531,20 @@ namespace RakutenWatcher
 		private string[] FindSpanTexts(IWebBrowserApp webBrowser, string className)
 		{
 			object document = webBrowser.Document;
-			object body = HtmlDomHelper.zx(document, "body");
-			object row2List = HtmlDomHelper.aaa(body, "span");
+			object body = ZenvaRa.THTML.getProperty(document, "body");
+			object row2List = ZenvaRa.THTML.getElementsByTagName(body, "span");
 			ArrayList list = new ArrayList();
 			// 行を処理する
-			for (int i = 0; i < HtmlDomHelper.zu(row2List); i++)
+			for (int i = 0; i < ZenvaRa.THTML.length(row2List); i++)
 			{
 				// 行の取得
-				object row2Elem = HtmlDomHelper.zz(row2List, i);
+				object row2Elem = ZenvaRa.THTML.getItem(row2List, i);
 				// The class name must equal className exactly; spans with several classes do not
 				// match.
-				if (className.Equals(HtmlDomHelper.zx(row2Elem, "className")))
+				if (className.Equals(ZenvaRa.THTML.getProperty(row2Elem, "className")))
 				{
 					// 列情報を取得
-					list.Add(HtmlDomHelper.zx(row2Elem, "innerText"));
+					list.Add(ZenvaRa.THTML.getProperty(row2Elem, "innerText"));
 				}
 			}
 			// 配列形に変換
@@ -565,19 +565,19 @@ namespace RakutenWatcher
 		private string[] FindInputValues(IWebBrowserApp webBrowser, string variable)
 		{
 			object document = webBrowser.Document;
-			object body = HtmlDomHelper.zx(document, "body");
-			object eleentList = HtmlDomHelper.aaa(body, "input");
+			object body = ZenvaRa.THTML.getProperty(document, "body");
+			object eleentList = ZenvaRa.THTML.getElementsByTagName(body, "input");
 
 			ArrayList list = new ArrayList();
 			// 行を処理する
-			for (int i = 0; i < HtmlDomHelper.zu(eleentList); i++)
+			for (int i = 0; i < ZenvaRa.THTML.length(eleentList); i++)
 			{
 				// 行の取得
-				object elem = HtmlDomHelper.zz(eleentList, i);
-				if (variable.Equals(HtmlDomHelper.zx(elem, "name")))
+				object elem = ZenvaRa.THTML.getItem(eleentList, i);
+				if (variable.Equals(ZenvaRa.THTML.getProperty(elem, "name")))
 				{
 					// Input values are URL-decoded as EUC-JP before use as names or numbers.
-					string value = HttpUtility.UrlDecode((string)HtmlDomHelper.zx(elem, "value"), System.Text.Encoding.GetEncoding("EUC-JP"));
+					string value = HttpUtility.UrlDecode((string)ZenvaRa.THTML.getProperty(elem, "value"), System.Text.Encoding.GetEncoding("EUC-JP"));
 					// 列情報を取得
 					list.Add(value);
 				}

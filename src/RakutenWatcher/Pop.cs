@@ -85,11 +85,11 @@ namespace RakutenWatcher
 		{
 			get
 			{
-				return AppConfig.DecodeString( m_Pass );
+				return AppConfig.Decrypt( m_Pass );
 			}
 			set
 			{
-				m_Pass = AppConfig.EncodeString( value );
+				m_Pass = AppConfig.Encrypt( value );
 			}
 		}
 		#endregion
@@ -111,7 +111,7 @@ namespace RakutenWatcher
 			User = (string) regKey.GetValue( REG_KEY_USER, User );
 			// The password is decoded from its stored bytes and then re-encoded through the
 			// Password setter.
-			Password = AppConfig.DecodeString( (byte[]) regKey.GetValue( REG_KEY_PASS, new byte[0] ) );
+			Password = AppConfig.Decrypt( (byte[]) regKey.GetValue( REG_KEY_PASS, new byte[0] ) );
 		}
 
 		/// <summary>
@@ -127,7 +127,7 @@ namespace RakutenWatcher
 			subkey.SetValue( REG_KEY_USER, User );
 			// The password is stored as binary encoded bytes, the form that LoadFromRegistry
 			// decodes.
-			subkey.SetValue( REG_KEY_PASS, AppConfig.EncodeString( Password ), RegistryValueKind.Binary );
+			subkey.SetValue( REG_KEY_PASS, AppConfig.Encrypt( Password ), RegistryValueKind.Binary );
 		}
 	}
 }

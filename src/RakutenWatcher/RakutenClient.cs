@@ -408,7 +408,7 @@ namespace RakutenWatcher
 		{
 			// Kept in memory first and then queued; PrependLog drops Debug entries unless debug
 			// mode is on, so these exception logs may be kept only by the queue.
-			App.Core.LogList.PrependLog( p_Log );
+			App.Core.Logs.PrependLog( p_Log );
 			App.EnqueueLog( p_Log );
 		}
 
@@ -458,7 +458,7 @@ namespace RakutenWatcher
 					AddErrorLog( exceptionLog );
 					// Setting the last access time ten seconds ahead delays the next search by
 					// whatever interval the caller enforces from LastAccessTime.
-					App.Core.LastAccessTime = DateTime.Now.AddSeconds(10);
+					App.Core.LastTime = DateTime.Now.AddSeconds(10);
 					return ( null );
 				}
 				bool result = false;
@@ -476,7 +476,7 @@ namespace RakutenWatcher
 				ReadConditionWebServices( p_Webs, p_XmlDocument );
 
 				// Only a fully successful request resets the access time to now.
-				App.Core.LastAccessTime = DateTime.Now;
+				App.Core.LastTime = DateTime.Now;
 
 				return ( ReadItemListInfomation( p_XmlDocument ) );
 			}

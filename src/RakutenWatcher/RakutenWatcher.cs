@@ -219,7 +219,7 @@ namespace RakutenWatcher
                 if (ActionTime.CompareTo(m_lastTime) > 0) //最後に動作した時間を考慮
                 {
                     //新規に実行
-                    if (RwApp.SelfMode)
+                    if (AppConfig.SlimePcMode)
                     {
                         // 自分自身をテストする時は、テスト回数を上げる
                         m_retryCount = RETRY_COUNT * 3;
@@ -237,7 +237,7 @@ namespace RakutenWatcher
                 {
                     //リトライ
                     int tmp;
-                    if (RwApp.SelfMode)
+                    if (AppConfig.SlimePcMode)
                     {
                         // 自分自身をテストする時は、間隔を短くする
                         tmp = 3;

@@ -180,7 +180,7 @@ namespace RakutenWatcher
 			Name = (string)key.GetValue(REG_KEY_NAME, Name);
 			Port = (int)key.GetValue(REG_KEY_PORT, Port);
 			User = (string)key.GetValue(REG_KEY_USER, User);
-			Pass = RwApp.Decrypt((byte[])key.GetValue(REG_KEY_PASS, new byte[0]));
+			Pass = AppConfig.Decrypt((byte[])key.GetValue(REG_KEY_PASS, new byte[0]));
 		}
 		public void save()
 		{
@@ -189,7 +189,7 @@ namespace RakutenWatcher
 			key.SetValue(REG_KEY_NAME, Name);
 			key.SetValue(REG_KEY_PORT, Port, RegistryValueKind.DWord);
 			key.SetValue(REG_KEY_USER, User);
-			key.SetValue(REG_KEY_PASS, RwApp.Encrypt(Pass), RegistryValueKind.Binary);
+			key.SetValue(REG_KEY_PASS, AppConfig.Encrypt(Pass), RegistryValueKind.Binary);
 		}
 	}
 }

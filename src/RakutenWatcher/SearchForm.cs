@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Net;
 using System.Windows.Forms;
+using WebBrowser = SHDocVw.WebBrowser;
 using System.Drawing;
 
 namespace RakutenWatcher
@@ -201,7 +202,7 @@ namespace RakutenWatcher
             Genre last = null;
 
             int level = 0;
-            for (int i = 0; i < this.criteria.Genres.Count; i++)
+            for (int i = 0; i < this.criteria.Genres.GenreCount; i++)
             {
                 // If GenreId matches no entry, level stays 0, so every entry with a positive level
                 // counts as deeper.
@@ -211,7 +212,7 @@ namespace RakutenWatcher
                 }
             }
 
-            for (int i = 0; i < this.criteria.Genres.Count; i++)
+            for (int i = 0; i < this.criteria.Genres.GenreCount; i++)
             {
                 string name = this.criteria.Genres[i].GenreName;
                 // Item counts are shown only on genres below the selected one, because those are
@@ -286,7 +287,7 @@ namespace RakutenWatcher
             // SearchItems runs on the UI thread from the timer tick, so the form does not respond
             // while a request is under way.
             RakutenClient client = new RakutenClient(this.mainForm);
-            client.DeveloperId = this.appConfig.Settings.Account.DeveloperId;
+            client.DeveloperId = this.appConfig.Setting.Account.DeveloperId;
 
             // Rows are cleared only for the first page. Later pages append to the rows already
             // shown.
@@ -349,13 +350,13 @@ namespace RakutenWatcher
                     log = new Log();
                     log.Type = LogTypes.Warning;
                     log.Message = string.Format("商品情報の検索処理が失敗しました。「{0}」", client.StatusMessage);
-                    this.appConfig.Logger.Write(log);
+                    this.appConfig.Logs.PrependLog(log);
                     this.mainForm.EnqueueLog(log);
 
                     // A server error leaves Page unchanged, so the same page is retried. Pushing
-                    // LastRequestTime five seconds ahead, plus the one-second spacing in the tick,
+                    // LastTime five seconds ahead, plus the one-second spacing in the tick,
                     // makes the retry wait at least six seconds.
-                    this.appConfig.LastRequestTime = DateTime.Now.AddSeconds(5);
+                    this.appConfig.LastTime = DateTime.Now.AddSeconds(5);
                     return;
                 }
                 else
@@ -462,12 +463,12 @@ namespace RakutenWatcher
                 // continue until Page passes PageCount.
                 if ((this.criteria.PageCount == 0) || (this.criteria.PageCount >= this.criteria.Page))
                 {
-                    // Requests are spaced at least one second apart, counted from LastRequestTime
+                    // Requests are spaced at least one second apart, counted from LastTime
                     // kept in the shared config. A tick that comes too early does nothing, and the
                     // next tick (every 160 ms) tries again.
-                    if (this.appConfig.LastRequestTime.AddMilliseconds(1000) <= DateTime.Now)
+                    if (this.appConfig.LastTime.AddMilliseconds(1000) <= DateTime.Now)
                     {
-                        this.appConfig.LastRequestTime = DateTime.Now;
+                        this.appConfig.LastTime = DateTime.Now;
                         this.SearchItems();
                     }
                 }
@@ -1061,7 +1062,7 @@ namespace RakutenWatcher
             List<Product> items = new List<Product>();
 
             // 監視対象として登録済みの商品一覧
-            RwItems addItems = this.appConfig.WatchList.AllItems;
+            RwItems addItems = this.appConfig.Sets.AllItems;
 
             // 登録済みのため追加しなかった商品数
             int addNum = 0;
@@ -1262,11 +1263,11 @@ namespace RakutenWatcher
             this.tmrSearch.Enabled = true;
             this.tmrSearch.Interval = 160;
             this.tmrSearch.Tick += new EventHandler(this.tmrSearch_Tick);
-            this.imlGenre.ImageStream = ((ImageListStreamer)(resources.GetObject("imlGenre.ImageStream")));
+            // ImageListStreamer は Mono で作れないので、同じキーの画像を 1 枚ずつ読む
             this.imlGenre.TransparentColor = System.Drawing.Color.Transparent;
-            this.imlGenre.Images.SetKeyName(0, "arrow_normal_up_r.ico");
-            this.imlGenre.Images.SetKeyName(1, "arrow_normal_right_r.ico");
-            this.imlGenre.Images.SetKeyName(2, "arrow_normal_right_w.ico");
+            this.imlGenre.Images.Add("arrow_normal_up_r.ico", ((Image)(resources.GetObject("arrow_normal_up_r.ico"))));
+            this.imlGenre.Images.Add("arrow_normal_right_r.ico", ((Image)(resources.GetObject("arrow_normal_right_r.ico"))));
+            this.imlGenre.Images.Add("arrow_normal_right_w.ico", ((Image)(resources.GetObject("arrow_normal_right_w.ico"))));
             this.statusStrip1.Items.AddRange(new ToolStripItem[] {
             this.stsLblWebStatus,
             this.stsProgress,

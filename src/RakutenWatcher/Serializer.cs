@@ -702,7 +702,7 @@ namespace RakutenWatcher
 			bool p_UseLog;
 			if ( log.Type == LogTypes.Debug )
 			{
-				if ( AppConfig.DebugMode )
+				if ( AppConfig.IsDebug || AppConfig.IsDebugLog )
 				{
 					p_UseLog = true;				
 				}

@@ -32,7 +32,7 @@ namespace RakutenWatcher
             browserForm = new BrowserForm();
             window = browserForm;
 
-            browserForm.bgn.DocumentCompleted += OnDocumentCompleted;
+            browserForm.webBrowser1.DocumentCompleted += OnDocumentCompleted;
         }
 
         public string CurrentUrl
@@ -101,7 +101,7 @@ namespace RakutenWatcher
         {
             Object url = e.Url.ToString();
 
-            if (url.ToString().Equals(browserForm.bgn.Url.ToString()))
+            if (url.ToString().Equals(browserForm.webBrowser1.Url.ToString()))
             {
                 ProcessDocument(sender, ref url);
             }
@@ -131,13 +131,13 @@ namespace RakutenWatcher
         {
             int flags = 48;
 
-            browserForm.aac.DlControl += flags;
-            browserForm.bgn.DocumentCompleted -= OnDocumentCompleted;
+            browserForm.webBrowser1.DlControl += flags;
+            browserForm.webBrowser1.DocumentCompleted -= OnDocumentCompleted;
         }
 
         public void Navigate(string url)
         {
-            browserForm.bgn.Navigate(url);
+            browserForm.webBrowser1.Navigate(url);
         }
 
         public void DoNothing()
@@ -146,7 +146,7 @@ namespace RakutenWatcher
 
         public void GoBack()
         {
-            browserForm.bgn.GoBack();
+            browserForm.webBrowser1.GoBack();
         }
 
         /// <summary>
@@ -313,18 +313,18 @@ namespace RakutenWatcher
 
         public void ProcessIfReady()
         {
-            SHDocVw.IWebBrowserApp browser = (SHDocVw.IWebBrowserApp)browserForm.bgn.ActiveXInstance;
+            SHDocVw.IWebBrowserApp browser = (SHDocVw.IWebBrowserApp)browserForm.webBrowser1.ActiveXInstance;
             // Reads only while a wait is pending and the browser has stopped loading.
             if (waiting && !browser.Busy)
             {
-                CurrentUrl.Equals(browserForm.bgn.Url.ToString());
+                CurrentUrl.Equals(browserForm.webBrowser1.Url.ToString());
                 ReadPage(browser, this.CurrentUrl);
             }
         }
 
         public void ProcessDocument(object sender, ref object url)
         {
-            SHDocVw.IWebBrowserApp browser = (SHDocVw.IWebBrowserApp)browserForm.bgn.ActiveXInstance;
+            SHDocVw.IWebBrowserApp browser = (SHDocVw.IWebBrowserApp)browserForm.webBrowser1.ActiveXInstance;
             string urlText = (string)url;
             ReadPage(browser, urlText);
             // ReadPage has already cleared waiting, so this changes nothing further.
@@ -345,7 +345,7 @@ namespace RakutenWatcher
         private string GetShopName(SHDocVw.IWebBrowserApp browser)
         {
             object document = browser.Document;
-            string title = (string)c.HtmlDomHelper.zx(document, "title");
+            string title = (string)ZenvaRa.THTML.getProperty(document, "title");
             int index = title.LastIndexOf("：");
             string result;
             if (index > 0)
@@ -374,7 +374,7 @@ namespace RakutenWatcher
         private string GetItemNameFromTitle(SHDocVw.IWebBrowserApp browser)
         {
             object document = browser.Document;
-            string title = (string)c.HtmlDomHelper.zx(document, "title");
+            string title = (string)ZenvaRa.THTML.getProperty(document, "title");
             int index = title.LastIndexOf("：");
             string text;
             if (index > 0)
@@ -415,16 +415,16 @@ namespace RakutenWatcher
             list.Url = str;
             list.ShopName = GetShopName(browser);
             object document = browser.Document;
-            object body = c.HtmlDomHelper.zx(document, "body");
+            object body = ZenvaRa.THTML.getProperty(document, "body");
             // Result is discarded; only the scan of img src values happens.
             FindShopUrl(body);
-            object anchors = c.HtmlDomHelper.aaa(body, "a");
+            object anchors = ZenvaRa.THTML.getElementsByTagName(body, "a");
             int i;
             int num;
-            for (num = 0; num < c.HtmlDomHelper.zu(anchors); num++)
+            for (num = 0; num < ZenvaRa.THTML.length(anchors); num++)
             {
-                object anchor = c.HtmlDomHelper.zz(anchors, num);
-                string text = (string)c.HtmlDomHelper.zx(anchor, "href");
+                object anchor = ZenvaRa.THTML.getItem(anchors, num);
+                string text = (string)ZenvaRa.THTML.getProperty(anchor, "href");
                 if (text != null && text.IndexOf("https://susumeru.rakuten.co.jp/?") == 0)
                 {
                     string query = text.Substring("https://susumeru.rakuten.co.jp/?".Length);
@@ -488,12 +488,12 @@ namespace RakutenWatcher
         /// </summary>
         private string FindShopUrl(object body)
         {
-            object images = c.HtmlDomHelper.aaa(body, "img");
+            object images = ZenvaRa.THTML.getElementsByTagName(body, "img");
             int i;
-            for (i = 0; i < c.HtmlDomHelper.zu(images); i++)
+            for (i = 0; i < ZenvaRa.THTML.length(images); i++)
             {
-                object image = c.HtmlDomHelper.zz(images, i);
-                string text = (string)c.HtmlDomHelper.zx(image, "src");
+                object image = ZenvaRa.THTML.getItem(images, i);
+                string text = (string)ZenvaRa.THTML.getProperty(image, "src");
                 int num = text.IndexOf("shop_url=");
                 if (num >= 0)
                 {
@@ -541,16 +541,16 @@ namespace RakutenWatcher
         private string[] GetSpanTexts(SHDocVw.IWebBrowserApp browser, string str)
         {
             object document = browser.Document;
-            object body = c.HtmlDomHelper.zx(document, "body");
-            object spans = c.HtmlDomHelper.aaa(body, "span");
+            object body = ZenvaRa.THTML.getProperty(document, "body");
+            object spans = ZenvaRa.THTML.getElementsByTagName(body, "span");
             ArrayList arrayList = new ArrayList();
             int i;
-            for (i = 0; i < c.HtmlDomHelper.zu(spans); i++)
+            for (i = 0; i < ZenvaRa.THTML.length(spans); i++)
             {
-                object span = c.HtmlDomHelper.zz(spans, i);
-                if (str.Equals(c.HtmlDomHelper.zx(span, "className")))
+                object span = ZenvaRa.THTML.getItem(spans, i);
+                if (str.Equals(ZenvaRa.THTML.getProperty(span, "className")))
                 {
-                    arrayList.Add(c.HtmlDomHelper.zx(span, "innerText"));
+                    arrayList.Add(ZenvaRa.THTML.getProperty(span, "innerText"));
                 }
             }
             string[] array = new string[arrayList.Count];
@@ -564,17 +564,17 @@ namespace RakutenWatcher
         private string[] GetInputValues(SHDocVw.IWebBrowserApp browser, string str)
         {
             object document = browser.Document;
-            object body = c.HtmlDomHelper.zx(document, "body");
-            object inputs = c.HtmlDomHelper.aaa(body, "input");
+            object body = ZenvaRa.THTML.getProperty(document, "body");
+            object inputs = ZenvaRa.THTML.getElementsByTagName(body, "input");
             ArrayList arrayList = new ArrayList();
             int i;
-            for (i = 0; i < c.HtmlDomHelper.zu(inputs); i++)
+            for (i = 0; i < ZenvaRa.THTML.length(inputs); i++)
             {
-                object input = c.HtmlDomHelper.zz(inputs, i);
-                if (str.Equals(c.HtmlDomHelper.zx(input, "name")))
+                object input = ZenvaRa.THTML.getItem(inputs, i);
+                if (str.Equals(ZenvaRa.THTML.getProperty(input, "name")))
                 {
                     // Input values are URL-decoded as EUC-JP before use.
-                    string value = System.Web.HttpUtility.UrlDecode((string)c.HtmlDomHelper.zx(input, "value"), Encoding.GetEncoding("EUC-JP"));
+                    string value = System.Web.HttpUtility.UrlDecode((string)ZenvaRa.THTML.getProperty(input, "value"), Encoding.GetEncoding("EUC-JP"));
                     arrayList.Add(value);
                 }
             }

@@ -107,19 +107,19 @@ namespace RakutenWatcher
 		}
 
 		/// <summary>
-		/// A plain-text view of Pass. Every set runs through AppConfig.EncodeString, and every get
-		/// through AppConfig.DecodeString.
+		/// A plain-text view of Pass. Every set runs through AppConfig.Encrypt, and every get
+		/// through AppConfig.Decrypt.
 		/// </summary>
 		[System.Xml.Serialization.XmlIgnore]
 		public string Password
 		{
 			get
 			{
-				return AppConfig.DecodeString( m_Pass );
+				return AppConfig.Decrypt( m_Pass );
 			}
 			set
 			{
-				m_Pass = AppConfig.EncodeString( value );
+				m_Pass = AppConfig.Encrypt( value );
 			}
 		}
 		#endregion

@@ -48,12 +48,12 @@ namespace RakutenWatcher
 		/// <param name="e"></param>
 		private void OnLoad(object sender, EventArgs e)
 		{
-			// The version string goes through AppConfig.cz before display; the designer default
+			// The version string goes through AppConfig.FormatVersion before display; the designer default
 			// "Version 1.0.0" is replaced on every load.
-			this.lblVersion.Text = "Version " + AppConfig.cz(Application.ProductVersion);
-			// lblMode stays empty unless AppConfig.bdw is set, so the splash shows no mode text in
+			this.lblVersion.Text = "Version " + AppConfig.FormatVersion(Application.ProductVersion);
+			// lblMode stays empty unless AppConfig.IsDebug is set, so the splash shows no mode text in
 			// normal runs.
-			if (AppConfig.bdw)
+			if (AppConfig.IsDebug)
 			{
 				this.lblMode.Text = "[DEBUG_MODE]";
 			}

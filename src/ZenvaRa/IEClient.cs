@@ -13,6 +13,18 @@ namespace ZenvaRa
 		protected SHDocVw.InternetExplorer m_IExplorer;
 		protected SHDocVw.IWebBrowserApp m_WebBrowser;
 
+		/// <summary>Start an Internet Explorer; its DocumentComplete comes to OnDocumentComplete</summary>
+		public IEClient()
+		{
+			m_IExplorer = new SHDocVw.InternetExplorer();
+			m_WebBrowser = m_IExplorer;
+			m_IExplorer.DocumentComplete += new DWebBrowserEvents2_DocumentCompleteEventHandler(S_DocumentComplete);
+			lock(clientList)
+			{
+				clientList.Add(this);
+			}
+		}
+
 		/// <summary>get the internet explorer wrapper</summary>
 		public SHDocVw.InternetExplorer IE
 		{

@@ -53,6 +53,10 @@ namespace ZenvaRa
         {
             get { return m_Message.Bcc; }
         }
+        public System.Net.ICredentialsByHost Credentials
+        {
+            set { m_Smtp.Credentials = value; }
+        }
 
         //
         //  SMTP SEND

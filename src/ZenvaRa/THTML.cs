@@ -6,9 +6,6 @@ namespace ZenvaRa
 {
 	public class THTML
 	{
-		// CoClass
-		static private Type msHTML = Type.GetTypeFromCLSID(new Guid("{3050F4E7-98B5-11CF-BB82-00AA00BDCE0B}")); // mshtml.dll
-
 		// HTML DOM のプロパティ
 		public const string PROP_TITLE = "title";
 
@@ -32,14 +29,14 @@ namespace ZenvaRa
 		 */
 		public static void setProperty(object target, string name, object value)
 		{
-			msHTML.InvokeMember(name, BindingFlags.SetProperty, null, target, new Object[] {value});
+			target.GetType().InvokeMember(name, BindingFlags.SetProperty, null, target, new Object[] {value});
 		}
 		/**
 		 * フィールドを取得する
 		 */
 		public static object getMember(object target, string name)
 		{
-			return msHTML.InvokeMember(name, BindingFlags.GetField, null, target, null);
+			return target.GetType().InvokeMember(name, BindingFlags.GetField, null, target, null);
 		}
 		/**
 		 * プロパティを取得する
@@ -53,7 +50,7 @@ namespace ZenvaRa
 		 */
 		public static object getProperty(object target, string name, object[] args)
 		{
-			return msHTML.InvokeMember(name, BindingFlags.GetProperty, null, target, args);
+			return target.GetType().InvokeMember(name, BindingFlags.GetProperty, null, target, args);
 		}
 		/**
 		 * メソッドを呼び出す
@@ -68,7 +65,7 @@ namespace ZenvaRa
 		 */
 		public static object callFunction(object target, string name, object[] args)
 		{
-			return msHTML.InvokeMember(name, BindingFlags.InvokeMethod, null, target, args);
+			return target.GetType().InvokeMember(name, BindingFlags.InvokeMethod, null, target, args);
 		}
 
 		/**
