@@ -17,7 +17,7 @@ with open(os.path.join(HERE, "data", "shop.json"), encoding="utf-8") as f:
 ap = argparse.ArgumentParser()
 ap.add_argument("--smtp", type=int, default=int(os.environ.get("STUB_SMTP_PORT", "10025")))
 ap.add_argument("--pop", type=int, default=int(os.environ.get("STUB_POP_PORT", "10110")))
-ap.add_argument("--dir", default=os.path.join(HERE, "data", "state", "mail"))
+ap.add_argument("--dir", default=os.path.join(os.environ.get("STUB_STATE", os.path.join(HERE, "data", "state")), "mail"))
 ap.add_argument("--require-auth", action="store_true")
 ap.add_argument("--require-pop", type=int, default=0)
 ARGS = ap.parse_args()

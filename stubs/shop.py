@@ -22,7 +22,7 @@ from xml.sax.saxutils import escape as xesc, quoteattr
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 DATA = os.path.join(HERE, "data", "shop.json")
-STATE = os.path.join(HERE, "data", "state")
+STATE = os.environ.get("STUB_STATE", os.path.join(HERE, "data", "state"))
 BASKET = "https://basket.step.rakuten.co.jp/rms/mall/bs/"
 LOGIN = "https://grp01.id.rakuten.co.jp/rms/nid/vc"
 ORDER = "https://order.step.rakuten.co.jp/rms/mall/basket/vc"
