@@ -4,7 +4,7 @@
 Replaces, for the program under test:
   * the item pages  http://item.rakuten.co.jp/<shop>/<item>/  and the shop pages on www.rakuten.co.jp;
   * the basket      https://basket.step.rakuten.co.jp/rms/mall/bs/...;
-  * member login    https://grp01.id.rakuten.co.jp/rms/nid/vc;
+  * member login    https://grp01.id.rakuten.co.jp/rms/nid/vc (and logout, __event=logout);
   * the order steps https://order.step.rakuten.co.jp/rms/mall/basket/vc?__event=... (delivery address,
     payment and delivery, points, confirmation, order accepted);
   * the affiliate redirector http://hb.afl.rakuten.co.jp/hgc/<id>/?pc=<url> and thumbnail images;
@@ -294,6 +294,9 @@ class Handler(BaseHTTPRequestHandler):
     # ---------- login ----------
     def login(self):
         sess = self.session()
+        if self.command == "GET" and self.q.get("__event") == "logout":
+            sess["user"] = None
+            return self.redirect("https://www.rakuten.co.jp/")
         if self.command == "GET":
             return self.page("注文者情報入力", '<form method="post" action="%s"><input type="hidden" name="__event" value="login">'
                              'ユーザID <input type="text" name="u" value=""> パスワード <input type="password" name="p" value="">'

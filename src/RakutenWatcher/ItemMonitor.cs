@@ -2102,7 +2102,7 @@ namespace RakutenWatcher
                 }
 
                 // Basket is false when the item was not found on the page (see ReadItemFromPage).
-                // In that case an order run aborts, a basket run just releases the browser, and
+                // In that case an order run aborts, a basket run ends and releases the browser, and
                 // holdUntil pauses scheduling for 5 seconds.
                 if (Basket)
                 {
@@ -2127,6 +2127,7 @@ namespace RakutenWatcher
                     }
                     else
                     {
+                        running = false;
                         ReleaseWatcher();
                     }
                     // Until holdUntil passes, SecondsUntilNextCheck returns -1 for this item.

@@ -1154,13 +1154,8 @@ namespace RakutenWatcher
 		private TreeNode BackTreeNode {
 			get {
 				ContextMenuStrip mnu = mnuTreeContext;
-				// Turns the context menu's screen position into tree-view client coordinates. It
-				// subtracts the form, splitter and tree offsets, plus the frame size (Width -
-				// ClientSize.Width). For example, with menu Left 400, form Left 100, splitter Left
-				// 0, tree Left 0 and a frame of 16, x = 284.
-				int x = mnu.Left - trvMainTree.Left - this.Left - splMainContainer.Left - (Width - ClientSize.Width);
-				int y = mnu.Top - trvMainTree.Top - this.Top - splMainContainer.Top - (Height - ClientSize.Height);
-				TreeNode node = trvMainTree.GetNodeAt(x, y);
+				// Turns the context menu's screen position into tree-view client coordinates.
+				TreeNode node = trvMainTree.GetNodeAt(trvMainTree.PointToClient(mnu.Location));
 				// 見つからないときは選択中のノード
 				if (node == null) {
 					node = trvMainTree.SelectedNode;
@@ -1603,6 +1598,9 @@ namespace RakutenWatcher
 			}
 			
 			// 表示を削除
+			// The parent is selected first, so CurrentGroup never stays on a removed group (Mono
+			// collapses a removed selected node, and its AfterCollapse looked the group up).
+			trvMainTree.SelectedNode = node.Parent;
 			node.Remove();
 			if (parentGroup.Equals(CurrentGroup)) {
 				// 一覧を再表示
@@ -2508,9 +2506,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void trvMainTree_DragEnter(object sender, DragEventArgs e) {
 			// The screen point is converted to tree coordinates the same way as in BackTreeNode.
-			int x = e.X - trvMainTree.Left - this.Left - splMainContainer.Left - (Width - ClientSize.Width);
-			int y = e.Y - trvMainTree.Top - this.Top - splMainContainer.Top - (Height - ClientSize.Height);
-			TreeNode node = trvMainTree.GetNodeAt(x, y);
+			TreeNode node = trvMainTree.GetNodeAt(trvMainTree.PointToClient(new Point(e.X, e.Y)));
 			var dropData = (string)e.Data.GetData(DataFormats.Text);
 			if (dropData == null) {
 				e.Effect = DragDropEffects.None;
@@ -2557,9 +2553,7 @@ namespace RakutenWatcher
 		/// 監視商品ツリーにドラッグエンドドロップされたとき
 		/// </summary>
 		private void trvMainTree_DragDrop(object sender, DragEventArgs e) {
-			int x = e.X - trvMainTree.Left - this.Left - splMainContainer.Left - (Width - ClientSize.Width);
-			int y = e.Y - trvMainTree.Top - this.Top - splMainContainer.Top - (Height - ClientSize.Height);
-			TreeNode node = trvMainTree.GetNodeAt(x, y);
+			TreeNode node = trvMainTree.GetNodeAt(trvMainTree.PointToClient(new Point(e.X, e.Y)));
 			Group group = Core.Sets.Root.FindGroup(node.Tag);
 
 			var dropData = (string)e.Data.GetData(DataFormats.Text);

@@ -501,8 +501,8 @@ namespace RakutenWatcher
         private void OperationSettingsForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Closing by the user only hides the dialog, so the same instance and its browsers are
-            // reused by the next ShowItem.
-            if (e.CloseReason == CloseReason.UserClosing)
+            // reused by the next ShowItem. A modal dialog is only hidden by Close anyway.
+            if (e.CloseReason == CloseReason.UserClosing && !this.Modal)
             {
                 e.Cancel = true;
                 this.Hide();

@@ -256,6 +256,7 @@ namespace RakutenWatcher
             this.chkSmtpAuth.TabIndex = 6;
             this.chkSmtpAuth.Text = "SMTP認証を使用";
             this.chkSmtpAuth.UseVisualStyleBackColor = true;
+            this.chkSmtpAuth.CheckedChanged += this.OnSettingChanged;
             this.lblSmtpPass.AutoSize = true;
             this.lblSmtpPass.Font = new Font("MS UI Gothic", 9f, FontStyle.Regular, GraphicsUnit.Point, 128);
             this.lblSmtpPass.Location = new Point(260, 55);

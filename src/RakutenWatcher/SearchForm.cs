@@ -111,12 +111,16 @@ namespace RakutenWatcher
             // The browser's status text is mirrored into the status bar whenever no hint or
             // progress text replaces it.
             this.wbrItemInfo.StatusTextChanged += new EventHandler(this.wbrItemInfo_StatusTextChanged);
+            // Mono's DataGridView sorts by the shown text and never raises SortCompare.
+            this.dgvItem.Sorted += new EventHandler(this.dgvItem_Sorted);
 
             // Every column header shares the same menu for showing and hiding columns.
             for (int i = 0; i < this.dgvItem.Columns.Count; i++)
             {
                 this.dgvItem.Columns[i].HeaderCell.ContextMenuStrip = this.mnuContext;
             }
+            // Mono never shows a cell's ContextMenuStrip, so a right click on a header opens it here.
+            this.dgvItem.ColumnHeaderMouseClick += delegate (object sender, DataGridViewCellMouseEventArgs e) { if (e.Button == MouseButtons.Right) { this.mnuContext.Show(Cursor.Position); } };
         }
 
         /// <summary>検索画面の再表示時に送られてくるキーワードを検索条件に設定し、検索処理を再開させる。</summary>
@@ -750,8 +754,9 @@ namespace RakutenWatcher
                         // The download is synchronous inside painting, so each new visible
                         // thumbnail holds up drawing until it arrives.
                         WebResponse webres = webreq.GetResponse();
-                        Bitmap img = new Bitmap(webres.GetResponseStream());
+                        Bitmap img = new Bitmap(Image.FromStream(webres.GetResponseStream()));
                         cell.Value = img;
+                        webres.Close();
                     }
                     catch (Exception)
                     {
@@ -785,6 +790,34 @@ namespace RakutenWatcher
                     e.Handled = true;
                     break;
             }
+        }
+
+        /// <summary>
+        /// After a sort on the price or review column, the rows are put in order again through
+        /// SortCompare, for runtimes (Mono) that sorted them as text without raising it.
+        /// </summary>
+        private void dgvItem_Sorted(object sender, EventArgs e)
+        {
+            DataGridViewColumn column = this.dgvItem.SortedColumn;
+            if (column == null || (column.Index != 2 && column.Index != 8))
+            {
+                return;
+            }
+
+            List<DataGridViewRow> rows = new List<DataGridViewRow>();
+            foreach (DataGridViewRow row in this.dgvItem.Rows)
+            {
+                rows.Add(row);
+            }
+
+            rows.Sort(delegate (DataGridViewRow row1, DataGridViewRow row2)
+            {
+                DataGridViewSortCompareEventArgs args = new DataGridViewSortCompareEventArgs(column, null, null, row1.Index, row2.Index);
+                this.dgvItem_SortCompare(this.dgvItem, args);
+                return this.dgvItem.SortOrder == SortOrder.Descending ? -args.SortResult : args.SortResult;
+            });
+            this.dgvItem.Rows.Clear();
+            this.dgvItem.Rows.AddRange(rows.ToArray());
         }
 
         /// <summary>

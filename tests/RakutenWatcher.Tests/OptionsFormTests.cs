@@ -1,0 +1,119 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace RakutenWatcher.Tests
+{
+	/// <summary>OptionsForm against its own mail stand-in (stubs/mail.py on free ports with its own folder).</summary>
+	public class OptionsFormTests
+	{
+		private static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		private static bool Accepts(int port)
+		{
+			try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; }
+		}
+
+		/// <summary>Runs a handler of the form; a timer closes the result MessageBox it shows.</summary>
+		private static void Run(OptionsForm form, string handler)
+		{
+			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+			closer.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f.Modal && !(f is OptionsForm)) { f.Close(); break; }
+			};
+			closer.Start();
+			typeof(OptionsForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+			closer.Dispose();
+		}
+
+		private static T Control<T>(OptionsForm form, string name)
+		{
+			return (T)typeof(OptionsForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+		}
+
+		[Fact]
+		public void TestMailReachesTheSmtpStandInAfterThePopLoginAndAWrongPopPasswordStopsIt()
+		{
+			string dir = Path.GetDirectoryName(typeof(OptionsFormTests).Assembly.Location);
+			while (!File.Exists(Path.Combine(dir, "stubs/mail.py")))
+				dir = Path.GetDirectoryName(dir);
+			string folder = Path.Combine(Path.GetTempPath(), "rw-mail-" + Guid.NewGuid().ToString("N"));
+			int smtp = FreePort(), pop = FreePort();
+			// SMTP refuses MAIL unless a POP login succeeded in the last 600 s
+			Process mail = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --smtp {1} --pop {2} --dir \"{3}\" --require-pop 600 --require-auth",
+				Path.Combine(dir, "stubs/mail.py"), smtp, pop, folder)) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+			OptionsForm form = null;
+			try
+			{
+				for (int i = 0; i < 100 && !(Accepts(smtp) && Accepts(pop)); i++)
+					Thread.Sleep(100);
+				RwOptions options = new RwOptions();
+				MailSetting setting = options.Mail.Setting;
+				setting.FromAddress = "rw@example.jp";
+				setting.SMTP.Name = setting.POP.Name = "127.0.0.1";
+				setting.SMTP.Port = smtp;
+				setting.POP.Port = pop;
+				setting.SMTP.SmtpAuth = setting.SMTP.PopBeforeSmtp = true;
+				setting.SMTP.User = setting.POP.User = "rwuser";
+				setting.SMTP.Password = "smtppass";
+				setting.POP.Password = "poppass";
+				options.Mail.AddressBook.Add(new MailAddressInfo { Type = MailTypes.To, Address = "to@example.jp", Name = "" });
+				form = new OptionsForm(null, options);
+				form.Show();
+
+				Run(form, "btnTestSend_Click");
+				string[] sent = Directory.GetFiles(folder, "*.eml");
+				Assert.Single(sent);
+				string text = File.ReadAllText(sent[0]);
+				Assert.Contains("X-Stub-Envelope-To: <to@example.jp>", text);
+				Assert.Contains("X-Stub-Auth: rwuser", text);
+
+				// the POP login of a moment ago would still let SMTP accept: only the handler stops the mail
+				Control<TextBox>(form, "txtPopPass").Text = "wrong";
+				Run(form, "btnTestSend_Click");
+				Assert.Single(Directory.GetFiles(folder, "*.eml"));
+			}
+			finally
+			{
+				if (form != null)
+					form.Close();
+				mail.Kill();
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void ApplySavesASmtpAuthChange()
+		{
+			RwOptions options = new RwOptions();
+			OptionsForm form = new OptionsForm(null, options);
+			form.Show();
+			try
+			{
+				Control<CheckBox>(form, "chkSmtpAuth").Checked = true;
+				Control<Button>(form, "btnApply").PerformClick();
+				Assert.True(options.Mail.Setting.SMTP.SmtpAuth);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+	}
+}
