@@ -847,6 +847,9 @@ namespace RakutenWatcher
 			cmbSpeed.SelectedIndex=((GeneralOptions) network.Setting.General).IntervalIndex;
 			cmbAction.SelectedIndex=(int) network.Setting.General.Action;
 			this.chkSendMail.Checked=network.Setting.General.SendMail;
+			// Cleared on every showing, so closing with the title-bar button does not hand back
+			// the item added last time.
+			m_item=null;
 
 			timWatcher.Enabled=false;
 			btnOK.Enabled=false;
