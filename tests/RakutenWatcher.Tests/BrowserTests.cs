@@ -86,51 +86,5 @@ namespace RakutenWatcher.Tests
 				listener.Close();
 			}
 		}
-
-		/// <summary>OptionsForm's login test, against the shop stand-in (stubs/shop.py) as the proxy.</summary>
-		[Fact]
-		public void LoginTestSucceedsWithTheMemberAccountAndFailsWithAWrongPassword()
-		{
-			string dir = Path.GetDirectoryName(typeof(BrowserTests).Assembly.Location);
-			while (!File.Exists(Path.Combine(dir, "stubs/shop.py")))
-				dir = Path.GetDirectoryName(dir);
-			int port = new Random().Next(30000, 40000);
-			Process shop = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(dir, "stubs/shop.py") + "\" " + port) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-			IWebProxy proxy = WebRequest.DefaultWebProxy;
-			try
-			{
-				for (int i = 0; i < 100 && !Accepts(port); i++)
-					Thread.Sleep(100);
-				WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
-				// the member account of stubs/data/shop.json
-				Assert.True(Login("rwtest", "pass1234"));
-				Assert.False(Login("rwtest", "wrong"));
-			}
-			finally
-			{
-				WebRequest.DefaultWebProxy = proxy;
-				shop.Kill();
-			}
-		}
-
-		private static bool Accepts(int port)
-		{
-			try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; }
-		}
-
-		private static bool Login(string user, string password)
-		{
-			LoginSession session = new LoginSession(null, new BrowserForm().webBrowser1);
-			session.UserId = user;
-			session.Password = password;
-			session.StartLogin();
-			while (session.IsBusy && !session.IsTimeout)
-			{
-				Application.DoEvents();
-				Thread.Sleep(10);
-			}
-			Assert.False(session.IsTimeout);
-			return session.IsSuccess;
-		}
 	}
 }

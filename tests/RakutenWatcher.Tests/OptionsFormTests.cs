@@ -27,8 +27,8 @@ namespace RakutenWatcher.Tests
 			try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; }
 		}
 
-		/// <summary>Runs a handler of the form; a timer closes the result MessageBox it shows.</summary>
-		private static void Run(OptionsForm form, string handler)
+		/// <summary>Runs a handler of the form, then pumps messages while busy() holds; a timer closes the result MessageBox it shows.</summary>
+		private static void Run(OptionsForm form, string handler, Func<bool> busy = null)
 		{
 			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
 			closer.Tick += (s, e) =>
@@ -38,6 +38,11 @@ namespace RakutenWatcher.Tests
 			};
 			closer.Start();
 			typeof(OptionsForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+			for (int i = 0; i < 3000 && busy != null && busy(); i++)
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
 			closer.Dispose();
 		}
 
@@ -96,6 +101,36 @@ namespace RakutenWatcher.Tests
 				if (Directory.Exists(folder))
 					Directory.Delete(folder, true);
 			}
+		}
+
+		/// <summary>The login test through LoginSession, against the default shop stand-in (the http_proxy of tests/run).</summary>
+		[Fact]
+		public void LoginTestSucceedsWithTheMemberAccountAndFailsWithAWrongPassword()
+		{
+			OptionsForm form = new OptionsForm(null, new RwOptions());
+			form.Show();
+			try
+			{
+				// the member account of stubs/data/shop.json
+				Assert.True(LoginTest(form, "rwtest", "pass1234"));
+				Assert.False(LoginTest(form, "rwtest", "wrong"));
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		private static bool LoginTest(OptionsForm form, string user, string password)
+		{
+			Control<TextBox>(form, "txtAccountUserId").Text = user;
+			Control<TextBox>(form, "txtAccountPass").Text = password;
+			// the form's own timer collects the result and shows it
+			System.Windows.Forms.Timer poll = Control<System.Windows.Forms.Timer>(form, "tmrTest");
+			Run(form, "btnLoginTest_Click", () => poll.Enabled);
+			LoginSession session = Control<LoginSession>(form, "session");
+			Assert.False(session.IsTimeout);
+			return session.IsSuccess;
 		}
 
 		[Fact]
