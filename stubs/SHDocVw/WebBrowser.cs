@@ -1,5 +1,5 @@
 // Stand-in for the WinForms WebBrowser control (Internet Explorer hosted in a form), with only
-// the members the program's forms use. It shows nothing: it loads and parses pages.
+// the members the program's forms use. It loads and parses pages and renders nothing: it shows a page's text.
 using System;
 using System.Windows.Forms;
 
@@ -35,7 +35,7 @@ namespace SHDocVw
 		/// <summary>Null before the first page.</summary>
 		public HtmlDocument Document
 		{
-			get { return navigator.Document == null ? null : new HtmlDocument(navigator); }
+			get { return navigator.Document == null ? null : new HtmlDocument(navigator, this); }
 		}
 
 		/// <summary>The current page's source; setting it shows the text as a new page.</summary>
@@ -83,8 +83,16 @@ namespace SHDocVw
 			navigator.Navigate(URL);
 		}
 
+		/// <summary>Shows the page's text, since nothing renders the page.</summary>
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			if (navigator.Document != null)
+				TextRenderer.DrawText(e.Graphics, navigator.Document.body.innerText.Trim(), Font, ClientRectangle, ForeColor, TextFormatFlags.WordBreak);
+		}
+
 		private void OnCompleted()
 		{
+			Invalidate();
 			Uri url = Url;
 			Navigated?.Invoke(this, new WebBrowserNavigatedEventArgs(url));
 			DocumentCompleted?.Invoke(this, new WebBrowserDocumentCompletedEventArgs(url));
@@ -95,10 +103,12 @@ namespace SHDocVw
 	public class HtmlDocument
 	{
 		private readonly Navigator navigator;
+		private readonly Control view;
 
-		internal HtmlDocument(Navigator navigator)
+		internal HtmlDocument(Navigator navigator, Control view)
 		{
 			this.navigator = navigator;
+			this.view = view;
 		}
 
 		public object DomDocument { get { return navigator.Document; } }
@@ -114,6 +124,7 @@ namespace SHDocVw
 		public void Write(string text)
 		{
 			navigator.Replace(navigator.Document.Source + text);
+			view.Invalidate();
 		}
 	}
 }
