@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -10,21 +7,14 @@ using Xunit;
 
 namespace RakutenWatcher.Tests
 {
-	/// <summary>OptionsForm against its own mail stand-in (stubs/mail.py on free ports with its own folder).</summary>
-	public class OptionsFormTests
+	/// <summary>OptionsForm against its own mail stand-in (StandIns: SMTP with AUTH and POP before SMTP, its own folder).</summary>
+	public class OptionsFormTests : IClassFixture<StandIns>
 	{
-		private static int FreePort()
-		{
-			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
-		}
+		private readonly StandIns stubs;
 
-		private static bool Accepts(int port)
+		public OptionsFormTests(StandIns stubs)
 		{
-			try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; }
+			this.stubs = stubs;
 		}
 
 		/// <summary>Runs a handler of the form, then pumps messages while busy() holds; a timer closes the result MessageBox it shows.</summary>
@@ -54,25 +44,17 @@ namespace RakutenWatcher.Tests
 		[Fact]
 		public void TestMailReachesTheSmtpStandInAfterThePopLoginAndAWrongPopPasswordStopsIt()
 		{
-			string dir = Path.GetDirectoryName(typeof(OptionsFormTests).Assembly.Location);
-			while (!File.Exists(Path.Combine(dir, "stubs/mail.py")))
-				dir = Path.GetDirectoryName(dir);
-			string folder = Path.Combine(Path.GetTempPath(), "rw-mail-" + Guid.NewGuid().ToString("N"));
-			int smtp = FreePort(), pop = FreePort();
 			// SMTP refuses MAIL unless a POP login succeeded in the last 600 s
-			Process mail = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --smtp {1} --pop {2} --dir \"{3}\" --require-pop 600 --require-auth",
-				Path.Combine(dir, "stubs/mail.py"), smtp, pop, folder)) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+			string folder = Path.Combine(stubs.State, "mail");
 			OptionsForm form = null;
 			try
 			{
-				for (int i = 0; i < 100 && !(Accepts(smtp) && Accepts(pop)); i++)
-					Thread.Sleep(100);
 				RwOptions options = new RwOptions();
 				MailSetting setting = options.Mail.Setting;
 				setting.FromAddress = "rw@example.jp";
 				setting.SMTP.Name = setting.POP.Name = "127.0.0.1";
-				setting.SMTP.Port = smtp;
-				setting.POP.Port = pop;
+				setting.SMTP.Port = stubs.Smtp;
+				setting.POP.Port = stubs.Pop;
 				setting.SMTP.SmtpAuth = setting.SMTP.PopBeforeSmtp = true;
 				setting.SMTP.User = setting.POP.User = "rwuser";
 				setting.SMTP.Password = "smtppass";
@@ -97,9 +79,6 @@ namespace RakutenWatcher.Tests
 			{
 				if (form != null)
 					form.Close();
-				mail.Kill();
-				if (Directory.Exists(folder))
-					Directory.Delete(folder, true);
 			}
 		}
 
