@@ -26,6 +26,21 @@ namespace RakutenWatcher
 		}
 
 		/// <summary>
+		/// 店舗コード
+		/// </summary>
+		public string ShopCode
+		{
+			get
+			{
+				return this.shopCode;
+			}
+			set
+			{
+				this.shopCode = value;
+			}
+		}
+
+		/// <summary>
 		/// URL
 		/// </summary>
 		public string Url
@@ -106,6 +121,11 @@ namespace RakutenWatcher
 		/// 販売サイトのページタイトル
 		/// </summary>
 		protected string shopName;
+
+		/// <summary>
+		/// 店舗コード
+		/// </summary>
+		protected string shopCode;
 
 		/// <summary>
 		/// 販売サイトのURL

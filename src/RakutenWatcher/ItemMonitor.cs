@@ -191,12 +191,12 @@ namespace RakutenWatcher
                     isError = true;
                 }
                 // When the web service is unusable or a manual size/colour choice is required, an
-                // Interval below 5 is raised to 5 seconds after LastAccess. Otherwise Interval
+                // Interval below 60 is raised to 60 seconds after LastAccess. Otherwise Interval
                 // itself is used.
-                if (isError && Interval < 5)
+                if (isError && Interval < 60)
                 {
                     DateTime last = LastAccess;
-                    next = last.AddSeconds(5);
+                    next = last.AddSeconds(60);
                     // The warning is written once and IsErrorMsg is shared through the account, so
                     // only the first item to hit this condition logs it.
                     if (Watcher.Core.Setting.Account.WebServiceError && !Watcher.Core.Setting.Account.IsErrorMsg)
@@ -337,7 +337,7 @@ namespace RakutenWatcher
                     }
 
                     // An invalid developer ID sets the account-wide WebServiceError flag, so from
-                    // then on every item falls back to browser checks with the 5-second floor in
+                    // then on every item falls back to browser checks with the 60-second floor in
                     // SecondsUntilNextCheck.
                     if (client.DeveloperIdInvalid)
                     {
@@ -414,10 +414,10 @@ namespace RakutenWatcher
                     // The web-service lookup runs on a thread-pool thread. The phase is set to
                     // WebService so that ProcessPage, which has no case for it, ignores this item
                     // until CheckByWebService clears running.
-                    WaitCallback item = new WaitCallback(CheckByWebService);
-                    ThreadPool.QueueUserWorkItem(item, this);
                     phase = Phase.WebService;
                     running = true;
+                    WaitCallback item = new WaitCallback(CheckByWebService);
+                    ThreadPool.QueueUserWorkItem(item, this);
                 }
             }
         }
@@ -696,6 +696,7 @@ namespace RakutenWatcher
                 shopWatcher.window.Visible = true;
             }
             this.running = true;
+            shopWatcher.SelectedItem = this;
             shopWatcher.CurrentUrl = URL;
             shopWatcher.Navigate(urlstr);
             shopWatcher.StartWait();
@@ -712,6 +713,7 @@ namespace RakutenWatcher
             string urlstr = URL;
             urlstr = Watcher.Core.ConvertUrl(urlstr);
             this.running = true;
+            shopWatcher.SelectedItem = this;
             shopWatcher.CurrentUrl = URL;
             shopWatcher.Navigate(urlstr);
             shopWatcher.StartWait();

@@ -1089,6 +1089,8 @@ namespace RakutenWatcher
 			this.InitializeComponent();
 			Core.Initialize();
 			trvMainTree.TreeViewNodeSorter = new NodeNameComparer();
+			// Mono never shows a cell's ContextMenuStrip, so a right click on a row selects it and opens the menu here.
+			dgvMainList.CellMouseClick += delegate (object sender, DataGridViewCellMouseEventArgs e) { if (e.Button == MouseButtons.Right && e.RowIndex >= 0) { dgvMainList.CurrentCell = dgvMainList[Math.Max(e.ColumnIndex, 0), e.RowIndex]; mnuListContext.Show(Cursor.Position); } };
 		}
 
 		#region プロパティ

@@ -364,6 +364,7 @@ namespace RakutenWatcher
             }
             this.cmbPointUse.SelectedIndex = (int)this.CurrentItem.PointUseType;
             this.cmbPointPriority.SelectedIndex = (int)this.CurrentItem.PointPriority;
+            this.txtPointNum.Text = this.CurrentItem.PointNum;
             // With no notes, the group is disabled and txtNote is blanked. Otherwise, selecting
             // the first note fills txtNote through cmbNote_SelectedIndexChanged.
             if (this.cmbNote.Items.Count == 0)

@@ -20,8 +20,9 @@ namespace RakutenWatcher
 
 			// 親コレクションからサイト情報を取得
 			this.ShopName2 = itm.ShopName;
+			this.ShopCode = itm.ShopCode;
 			// Shop data and fetch time are copied from the list at construction, so set ShopName,
-			// Url and FetchTime on the list before creating items.
+			// ShopCode, Url and FetchTime on the list before creating items.
 			this.Url = itm.Url;
 		}
 

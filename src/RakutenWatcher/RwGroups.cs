@@ -25,8 +25,7 @@ namespace RakutenWatcher
     }
 
     /// <summary>
-    /// Setting the key also pushes it to every group already held; groups added later get it only
-    /// from LoadFromRegistry.
+    /// Setting the key also pushes it to every group already held; groups added later get it in Add.
     /// </summary>
     public string ParentKey
     {
@@ -86,6 +85,7 @@ namespace RakutenWatcher
     [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
     public void Add(Group group)
     {
+      group.ParentKey = parentKey;
       groups.Add(group);
     }
 

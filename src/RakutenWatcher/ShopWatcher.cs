@@ -157,8 +157,10 @@ namespace RakutenWatcher
         private void ReadPage(SHDocVw.IWebBrowserApp browser, string url)
         {
             ItemList page = CollectItems(browser, url);
-            // With no items found, none of the flags change and an empty page still replaces
+            // With no items found, both flags stay cleared and an empty page still replaces
             // currentPage.
+            hasItems = false;
+            hasNameMismatch = false;
             if (page.ItemCount > 0)
             {
                 string[] spanNames = GetSpanTexts(browser, "item_name");
@@ -188,7 +190,7 @@ namespace RakutenWatcher
                 else
                 {
                     // A lone item can take its name from the page title; if the title yields null,
-                    // hasItems and hasNameMismatch keep their earlier values.
+                    // hasItems and hasNameMismatch stay cleared.
                     if (page.ItemCount == 1)
                     {
                         string text = GetItemNameFromTitle(browser);
@@ -416,8 +418,7 @@ namespace RakutenWatcher
             list.ShopName = GetShopName(browser);
             object document = browser.Document;
             object body = ZenvaRa.THTML.getProperty(document, "body");
-            // Result is discarded; only the scan of img src values happens.
-            FindShopUrl(body);
+            list.ShopCode = FindShopUrl(body);
             object anchors = ZenvaRa.THTML.getElementsByTagName(body, "a");
             int i;
             int num;

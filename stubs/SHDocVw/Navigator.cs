@@ -43,11 +43,11 @@ namespace SHDocVw
 		/// <summary>A page already shown may not be left while AllowNavigation is false.</summary>
 		private bool Blocked { get { return !AllowNavigation && Document != null; } }
 
+		/// <summary>An address that isn't absolute completes with an empty error page, as IE's does.</summary>
 		internal void Navigate(string url)
 		{
-			new Uri(url);	// a malformed address throws here, as IE's Navigate does
 			if (!Blocked)
-				Start(() => Fetch(url, null), 1);
+				Start(() => Uri.TryCreate(url, UriKind.Absolute, out _) ? Fetch(url, null) : new HTMLDocument(this, "about:blank", "", Encoding.ASCII), 1);
 		}
 
 		internal void Post(string url, byte[] body)

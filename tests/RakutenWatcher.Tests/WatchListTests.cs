@@ -1,7 +1,10 @@
 using System;
+using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using MailClient;
 using Xunit;
 
 namespace RakutenWatcher.Tests
@@ -71,6 +74,7 @@ namespace RakutenWatcher.Tests
 			Assert.Equal("【数量限定】福袋 コーヒーセット", item.ItemName);
 			Assert.Equal("東京カフェ本舗", item.ShopName);
 			Assert.Equal("5000", item.Price);
+			Assert.Equal("tokyo-cafe", item.ShopCode);
 			Assert.Equal(item.UniqueKey, tree.Nodes[0].Nodes[0].Tag);
 		}
 
@@ -96,5 +100,93 @@ namespace RakutenWatcher.Tests
 			Assert.Equal(0, list.Rows.Count);
 		}
 
+		[Fact]
+		public void ItemInAWatchedGroupUnderAnUnwatchedRootIsNotWatchedAlsoAfterARestart()
+		{
+			using (MainForm main = new MainForm())
+			{
+				MethodInfo watched = typeof(MainForm).GetMethod("IsExeced", Flags, null, new[] { typeof(Item) }, null);
+				Group group = new Group { Name = "子", Watched = true };
+				core.Sets.Root.Watched = false;
+				core.Sets.Root.GroupList.Add(group);
+				group.ItemList.AddItem(new ItemMonitor { ItemName = "品", Watched = true });
+				Assert.False((bool)watched.Invoke(main, new object[] { group.ItemList[0] }));
+
+				core.Save();
+				core.Initialize();
+				core.Load();
+				Assert.False((bool)watched.Invoke(main, new object[] { core.Sets.AllItems[0] }));
+				core.Sets.Root.Watched = true;
+				Assert.True((bool)watched.Invoke(main, new object[] { core.Sets.AllItems[0] }));
+			}
+		}
+
+		[Fact]
+		public void UnusableWebServiceWarnsAndChecksAtMostOnceAMinute()
+		{
+			using (MainForm main = new MainForm())
+			{
+				core.Setting.Account.WebServiceError = true;
+				ItemMonitor item = new ItemMonitor { Watcher = main, Interval = 5, LastAccess = DateTime.Now.AddSeconds(-10) };
+				Assert.InRange(item.SecondsUntilNextCheck, -51, -49);
+				Assert.Equal("楽天ウェブサービスの設定が無効のため、最小「1分毎」で監視します。", core.Logs[0].Message);
+			}
+		}
+
+		private static bool Fetch(ShopWatcher watcher, string url)
+		{
+			watcher.CurrentUrl = url;
+			watcher.Navigate(url);
+			watcher.StartWait();
+			while (watcher.IsWaiting && !watcher.IsTimedOut)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			return watcher.HasItems;
+		}
+
+		[Fact]
+		public void PageWithNoItemAfterAFoundPageReportsNoItems()
+		{
+			ShopWatcher watcher = new ShopWatcher();
+			Assert.True(Fetch(watcher, "http://item.rakuten.co.jp/wear-house/20000002/"));
+			Assert.False(Fetch(watcher, "http://item.rakuten.co.jp/wear-house/29999999/"));
+			watcher.CloseBrowser();
+		}
+
+		[Fact]
+		public void PropertiesShowTheSavedPointCountAndOkKeepsIt()
+		{
+			core.Sets.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/", PointUseType = PointUse.Part, PointNum = "100" });
+			Open();
+			Item item = core.Sets.AllItems[0];
+			Form dialog = (Form)Get(form, "operationForm");
+			dialog.Shown += (s, e) => ((Button)Get(dialog, "btnOK")).PerformClick();
+			Call("OpenItem", item);
+			Assert.Equal("100", item.PointNum);
+		}
+
+		[Fact]
+		public void RightClickOnARowSelectsOnlyThatRowAndOpensTheListMenu()
+		{
+			core.Sets.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品1", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/" });
+			core.Sets.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品2", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000002/" });
+			Open();
+			DataGridView list = (DataGridView)Get(form, "dgvMainList");
+			for (int i = 0; i < 250 && list.Rows.Count < 2; i++)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			list.Rows[0].Cells[2].Selected = true;
+			Rectangle cell = list.GetCellDisplayRectangle(2, 1, false);
+			MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, cell.X + 2, cell.Y + 2, 0);
+			foreach (string on in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+				typeof(Control).GetMethod(on, Flags).Invoke(list, new object[] { click });
+			Assert.Equal(new[] { 1 }, list.SelectedCells.Cast<DataGridViewCell>().Select(c => c.RowIndex).Distinct());
+			Assert.Equal(1, list.CurrentRow.Index);
+			Assert.True(((ContextMenuStrip)Get(form, "mnuListContext")).Visible);
+		}
 	}
 }

@@ -191,6 +191,26 @@ namespace RakutenWatcher.Tests
 		}
 
 		[Fact]
+		public void MenuOrderAfterAnotherItemsCheckOrdersWithItsOwnOptions()
+		{
+			// 先に確認される品 (index 0) の後で、手動オプションのある品がブラウザを使う
+			core.Sets.Root.ItemList.AddItem(NewItem("tokyo-cafe/10000001", Actions.None, 3600));
+			ItemMonitor shirt = NewItem("wear-house/20000002", Actions.None, 3600);
+			shirt.AutoSelect = false;
+			shirt.OperationList.AddOperation(new Operation { Name = "size", Value = "M" });
+			shirt.LastAccess = DateTime.Now.AddHours(-2);
+			ItemMonitor coffee = Start(null, shirt);
+			shirt = (ItemMonitor)core.Sets.AllItems[1];
+			WaitFor(() => shirt.LastAccess > DateTime.Now.AddMinutes(-1) && !shirt.IsRunning && !coffee.IsRunning, 30);
+			DataGridView list = (DataGridView)typeof(MainForm).GetField("dgvMainList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+			foreach (DataGridViewRow row in list.Rows)
+				row.Cells[2].Selected = coffee.UniqueKey.Equals(row.Tag);
+			typeof(MainForm).GetMethod("mnuListOrder_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+			WaitFor(() => Logged("注文処理が完了しました。"), 30);
+			Assert.Contains("\"item\": \"10000001\"", stubs.Control("/orders"));
+		}
+
+		[Fact]
 		public void DueScheduleAddsTheItemToTheBasketFromTheTimer()
 		{
 			ItemMonitor item = NewItem("tokyo-cafe/10000004", Actions.None, 3600);
