@@ -138,11 +138,7 @@ namespace RakutenWatcher.Tests
 			watcher.CurrentUrl = url;
 			watcher.Navigate(url);
 			watcher.StartWait();
-			while (watcher.IsWaiting && !watcher.IsTimedOut)
-			{
-				Application.DoEvents();
-				Thread.Sleep(20);
-			}
+			WatchingTests.WaitFor(() => !watcher.IsWaiting, 30);
 			return watcher.HasItems;
 		}
 
@@ -174,11 +170,7 @@ namespace RakutenWatcher.Tests
 			core.Sets.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品2", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000002/" });
 			Open();
 			DataGridView list = (DataGridView)Get(form, "dgvMainList");
-			for (int i = 0; i < 250 && list.Rows.Count < 2; i++)
-			{
-				Application.DoEvents();
-				Thread.Sleep(20);
-			}
+			WatchingTests.WaitFor(() => list.Rows.Count == 2, 5);
 			list.Rows[0].Cells[2].Selected = true;
 			Rectangle cell = list.GetCellDisplayRectangle(2, 1, false);
 			MouseEventArgs click = new MouseEventArgs(MouseButtons.Right, 1, cell.X + 2, cell.Y + 2, 0);

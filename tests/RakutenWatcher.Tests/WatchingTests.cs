@@ -117,7 +117,7 @@ namespace RakutenWatcher.Tests
 			return (ItemMonitor)core.Sets.AllItems[0];
 		}
 
-		private static void WaitFor(Func<bool> done, int seconds)
+		internal static void WaitFor(Func<bool> done, int seconds)
 		{
 			DateTime end = DateTime.Now.AddSeconds(seconds);
 			while (!done() && DateTime.Now < end)
