@@ -581,6 +581,9 @@ namespace RakutenWatcher
 					txtShop.Text=webPaser.CurrentPage.ShopName;
 					if(!webPaser.HasNameMismatch)
 					{
+						// A tick that runs while the message box below is open lists the names
+						// again, so the list is cleared first.
+						cmbItem.Items.Clear();
 						for(int i=0;i<webPaser.CurrentPage.ItemCount;i++)
 							{
 							string item_name=webPaser.CurrentPage[i].ItemName;

@@ -1704,14 +1704,15 @@ namespace RakutenWatcher
 			if(selected == null)
 				return;
 
+			// The active group follows the selection, not the collapsed node.
 			Object key = null;
 			if(isItem(selected))
 			{
-				key = e.Node.Parent.Tag;
+				key = selected.Parent.Tag;
 			}
 			else
 			{
-				key = e.Node.Tag;
+				key = selected.Tag;
 			}
 
 			ActiveGroup = App.Document.Root.findGroup(key);
@@ -2357,6 +2358,7 @@ namespace RakutenWatcher
 				}
 
 			}
+			regKey.Close();
 		}
 
 		/// <summary>

@@ -44,9 +44,9 @@ namespace RakutenWatcher
             LastAccess2 = item.LastAccess2;
             ShopUrl2 = item.ShopUrl2;
             Notes2 = item.Notes2;
-            // Operations2 and Schedules2 are assigned by reference, so the copy and the source
-            // share one operation list and one schedule list.
-            Operations2 = item.Operations2;
+            // Operations2 and Schedules2 are copied, so changing the copy's operations or
+            // schedules leaves the source's lists as they are.
+            Operations2 = new RwOperations(item.Operations2);
             IsPaused = item.IsPaused;
             Comment = item.Comment;
             Memo = item.Memo;
@@ -58,7 +58,7 @@ namespace RakutenWatcher
             Rest2 = item.Rest2;
             Label = item.Label;
             LastError = item.LastError;
-            Schedules2 = item.Schedules2;
+            Schedules2 = new RwScheduleList(item.Schedules2);
             TaxIncluded = item.TaxIncluded;
             ItemName2 = item.ItemName2;
             ShopBid2 = item.ShopBid2;
@@ -689,13 +689,14 @@ namespace RakutenWatcher
         [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
         public void SaveToRegistry(RegistryKey key)
         {
-            // Properties that return null for empty strings are passed straight to SetValue here.
-            key.SetValue("URL", URL);
-            key.SetValue("ShopBid", ShopBid);
-            key.SetValue("ShopName", ShopName);
-            key.SetValue("ShopCode", ShopCode);
-            key.SetValue("ItemId", ItemId);
-            key.SetValue("ItemName", ItemName);
+            // Properties that return null for empty strings are written as "", since SetValue
+            // refuses null.
+            key.SetValue("URL", URL ?? "");
+            key.SetValue("ShopBid", ShopBid ?? "");
+            key.SetValue("ShopName", ShopName ?? "");
+            key.SetValue("ShopCode", ShopCode ?? "");
+            key.SetValue("ItemId", ItemId ?? "");
+            key.SetValue("ItemName", ItemName ?? "");
             key.SetValue("Interval", Interval);
             key.SetValue("Action", (int)Action, RegistryValueKind.DWord);
             key.SetValue("SendMail", SendMail, RegistryValueKind.DWord);
@@ -703,10 +704,10 @@ namespace RakutenWatcher
             key.SetValue("AutoSelect", AutoSelect, RegistryValueKind.DWord);
             key.SetValue("Watched", Watched, RegistryValueKind.DWord);
             key.SetValue("Basket", Basket, RegistryValueKind.DWord);
-            key.SetValue("TimeSale", TimeSale);
-            key.SetValue("Rest", Rest);
+            key.SetValue("TimeSale", TimeSale ?? "");
+            key.SetValue("Rest", Rest ?? "");
             key.SetValue("LastAccess", LastAccess.Ticks, RegistryValueKind.QWord);
-            key.SetValue("ItemNumber", ItemNumber);
+            key.SetValue("ItemNumber", ItemNumber ?? "");
             ScheduleList.SaveScheduleList(key);
             OperationList.SaveOperationList(key);
         }
@@ -714,7 +715,8 @@ namespace RakutenWatcher
         [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
         public string ExtractShopSlug()
         {
-            int iTopIndex = URL.IndexOf("rakuten.co.jp/");
+            // An empty URL reads as null, so it is searched as "" and gives "".
+            int iTopIndex = (URL ?? "").IndexOf("rakuten.co.jp/");
             if (iTopIndex == -1)
             {
                 return "";

@@ -636,6 +636,9 @@ namespace RakutenWatcher
                 try
                 {
                     System.Media.SoundPlayer sp = new System.Media.SoundPlayer(Watcher.Core.Setting.General.AlartFile);
+                    // Loaded here, so a missing file throws into the catch below and not on the
+                    // thread that plays it.
+                    sp.Load();
                     sp.Play();
                 }
                 catch (Exception)
@@ -1479,8 +1482,7 @@ namespace RakutenWatcher
                 }
             }
 
-            // A failure while selecting payment aborts the run but does not return, so the steps
-            // below still run against the page.
+            // A failure while selecting payment aborts the run, and the steps below are skipped.
             try
             {
                 SelectPayment(browser);
@@ -1488,6 +1490,7 @@ namespace RakutenWatcher
             catch (Exception ex)
             {
                 Abort(ex.Message);
+                return;
             }
             SelectDelivery(browser);
             SaveNotes(browser);
@@ -1574,8 +1577,8 @@ namespace RakutenWatcher
                         Object radi = ZenvaRa.THTML.getItem(radioes, jj);
                         String val = GetLabelText(browser, radi);
                         // A radio matches when the candidate text starts with the radio's label
-                        // text.
-                        if (pay.StartsWith(val))
+                        // text. A radio without a label matches nothing.
+                        if (val != null && pay.StartsWith(val))
                         {
                             ZenvaRa.THTML.setProperty(radi, "checked", true);
                             ff = true;
@@ -1827,7 +1830,7 @@ namespace RakutenWatcher
                     break;
                 }
             }
-            // Abort does not return here, so the steps below still run after a failed choice.
+            // A failed choice aborts the run, and the steps below are skipped.
             if (!kk)
             {
                 if (PointUseType == PointUse.All)
@@ -1838,6 +1841,7 @@ namespace RakutenWatcher
                 {
                     Abort("ポイント利用方法の選択「一部のポイントを使う」");
                 }
+                return;
             }
             // The number of points is written only when PointNum is set and a num_point field
             // exists.

@@ -18,8 +18,10 @@ namespace RakutenWatcher
 		public const string	REG_KEY_FROM_ADDRESS = "FromAddress";
 		public const string	REG_KEY_FROM_NAME = "FromName";
 
-		private string m_FromAddress;
-		private string m_FromName;
+		// Empty, not null, until set, like the server settings: SaveToRegistry writes them as they
+		// are, and SetValue refuses null.
+		private string m_FromAddress = "";
+		private string m_FromName = "";
 		private Smtp m_Smtp;
 		private Pop m_Pop;
 
@@ -95,11 +97,14 @@ namespace RakutenWatcher
 			// including the server settings.
 			if( regKey == null )
 				return;
-			regKey = regKey.OpenSubKey( REG_KEY_MAIL_SERVER );
+			RegistryKey appKey = regKey;
+			regKey = appKey.OpenSubKey( REG_KEY_MAIL_SERVER );
+			appKey.Close();
 			if( regKey == null )
 				return;
 			FromAddress = (string) regKey.GetValue( REG_KEY_FROM_ADDRESS, "" );
 			FromName = (string) regKey.GetValue( REG_KEY_FROM_NAME, "" );
+			regKey.Close();
 
 			// SMTP and POP each open their own subkeys below this one, so they load independently
 			// of the values above.
@@ -111,10 +116,12 @@ namespace RakutenWatcher
 		public void SaveToRegistry()
 		{
 			// CreateSubKey opens the key if it already exists, so saving also works on first run.
-			RegistryKey regKey = Registry.CurrentUser.CreateSubKey( "Software\\RakutenWatcher" );
-			regKey = regKey.CreateSubKey( REG_KEY_MAIL_SERVER );
+			RegistryKey appKey = Registry.CurrentUser.CreateSubKey( "Software\\RakutenWatcher" );
+			RegistryKey regKey = appKey.CreateSubKey( REG_KEY_MAIL_SERVER );
+			appKey.Close();
 			regKey.SetValue( REG_KEY_FROM_ADDRESS, FromAddress );
 			regKey.SetValue( REG_KEY_FROM_NAME, FromName );
+			regKey.Close();
 			SMTP.SaveToRegistry();
 			POP.SaveToRegistry();
 		}

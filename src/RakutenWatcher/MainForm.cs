@@ -1660,6 +1660,7 @@ namespace RakutenWatcher
 		private void DoOpenItemProp()
 		{
 			string url = droppedUrl;
+			TreeNode node = droppedNode;
 			if (droppedNode == null)
 				return;
 
@@ -1679,7 +1680,7 @@ namespace RakutenWatcher
 			if (item == null)
 				return;
 
-			CreateItem(item);
+			CreateItem(item, node);
 
 			SetNeedSortTreeStatus();
 			ReSort();
@@ -1687,15 +1688,15 @@ namespace RakutenWatcher
 		}
 
 		/// <summary> 
-		/// 商品を現在のグループに作成する。
+		/// 商品をグループに作成する。
 		/// </summary> 
 		/// <param name="item">作成する商品</param> 
-		private void CreateItem(ItemMonitor item)
+		/// <param name="node">作成先のグループのノード</param> 
+		private void CreateItem(ItemMonitor item, TreeNode node)
 		{
 			item.Watcher = this;
 
-			// The item always goes into the current group, whichever node started the request.
-			TreeNode node = GetTreeNode(trvMainTree.Nodes[0], CurrentGroup.Key);
+			// The item goes into the group of the node that started the request.
 			Group parentGroup = Core.Sets.Root.FindGroup(node.Tag);
 
 			// New items start watched or not according to the AutoStart setting, whatever value
@@ -1741,7 +1742,7 @@ namespace RakutenWatcher
 				ritem.PointPriority = gw.Setting.Account.PointPriority;
 				ritem.QuickOrder = gw.Setting.Account.QuickOrder;
 
-				CreateItem(ritem);
+				CreateItem(ritem, GetTreeNode(trvMainTree.Nodes[0], CurrentGroup.Key));
 			}
 
 			SetNeedSortTreeStatus();
@@ -2074,11 +2075,12 @@ namespace RakutenWatcher
 			if (node == null) {
 				return;
 			}
+			// The current group follows the selection, as in AfterSelect, not the collapsed node.
 			object tag = null;
 			if (IsItemNode(node)) {
-				tag = e.Node.Parent.Tag;
+				tag = node.Parent.Tag;
 			} else {
-				tag = e.Node.Tag;
+				tag = node.Tag;
 			}
 			CurrentGroup = Core.Sets.Root.FindGroup(tag);
 		}

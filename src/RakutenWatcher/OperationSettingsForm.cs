@@ -309,14 +309,15 @@ namespace RakutenWatcher
                 }
                 if (this.notes == null)
                 {
-                    // Arrays are references, so when the item has no notes of its own this shares
-                    // the shop's array. Edits made through txtNote_TextChanged change that array,
-                    // and btnOK_Click also saves it to the item.
+                    // When the item has no notes of its own, the shop's notes are shown.
                     this.notes = shop.Notes;
                 }
             }
             if (this.notes != null)
             {
+                // Edits made through txtNote_TextChanged go to a copy, so Cancel leaves the item's
+                // and the shop's notes as they were; btnOK_Click saves the copy to the item.
+                this.notes = this.notes.Select(n => new Note { Name = n.Name, Label = n.Label, Value = n.Value }).ToArray();
                 Note[] array = this.notes;
                 for (int i = 0; i < array.Length; i++)
                 {

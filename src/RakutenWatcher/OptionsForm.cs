@@ -970,7 +970,14 @@ namespace RakutenWatcher
             // is made.
             if (this.chkPopBeforeSmtp.Checked)
             {
-                MailClient.Pop3Client popClient = new MailClient.Pop3Client(this.txtPopName.Text, int.Parse(this.txtPopPort.Text));
+                // A port that does not parse is reported like a server that cannot be reached.
+                int popPort;
+                if (!int.TryParse(this.txtPopPort.Text, out popPort))
+                {
+                    MessageBox.Show(this, "POPサーバーに接続できませんでした。", "楽天Watcher", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
+                MailClient.Pop3Client popClient = new MailClient.Pop3Client(this.txtPopName.Text, popPort);
                 MailClient.Level result = popClient.Login(this.txtPopUser.Text, this.txtPopPass.Text);
                 switch (result)
                 {
@@ -992,7 +999,13 @@ namespace RakutenWatcher
                 }
             }
             string text = this.txtSmtpName.Text;
-            int port = int.Parse(this.txtSmtpPort.Text);
+            int port;
+            // A port that does not parse is reported as a failed send.
+            if (!int.TryParse(this.txtSmtpPort.Text, out port))
+            {
+                MessageBox.Show(this, "メール送信に失敗しました。", "楽天Watcher", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
             ZenvaRa.SmtpUtil sender2 = new ZenvaRa.SmtpUtil(text, port);
             try
             {
@@ -1247,9 +1260,19 @@ namespace RakutenWatcher
                 SystemSounds.Exclamation.Play();
                 return;
             }
-            // Play returns immediately and the sound plays asynchronously.
-            SoundPlayer player = new SoundPlayer(this.txtAlarmFile.Text);
-            player.Play();
+            // Play returns immediately and the sound plays asynchronously. The file is loaded first,
+            // so one that is missing or unreadable falls back to the system sound, as PlayAlert
+            // does for an item.
+            try
+            {
+                SoundPlayer player = new SoundPlayer(this.txtAlarmFile.Text);
+                player.Load();
+                player.Play();
+            }
+            catch (Exception)
+            {
+                SystemSounds.Exclamation.Play();
+            }
         }
         private void btnAlarmFile_Click(object sender, EventArgs e)
         {

@@ -287,8 +287,9 @@ namespace RakutenWatcher
 		private string ExtractDigits(string value)
 		{
 			string price = "";
-			// An input with no digits gives an empty string, not zero.
-			for (int i = 0; i < value.Length; i++)
+			// An input with no digits, or an empty span read as null, gives an empty string, not
+			// zero.
+			for (int i = 0; value != null && i < value.Length; i++)
 			{
 				if (char.IsDigit(value, i))
 				{
@@ -305,7 +306,7 @@ namespace RakutenWatcher
 		/// <returns></returns>
 		private bool IsTaxIncluded(string value)
 		{
-			if(value.IndexOf("税込") >= 0)
+			if(value != null && value.IndexOf("税込") >= 0)
 				return true;
 			return false;
 		}

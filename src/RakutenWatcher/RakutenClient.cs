@@ -423,7 +423,7 @@ namespace RakutenWatcher
 			try 
 			{
 				// Argument order differs from placeholder order: {2} is Page, {3} Sort, {4}
-				// GenreId. Only the keyword is URL-encoded.
+				// GenreId. The keyword, like the NG keyword below, is URL-encoded.
 				string webUrl =  String.Format( ItemSearchUrl , DeveloperId, ParseEncoding( p_Webs.Keyword ), p_Webs.Page, p_Webs.Sort
 					, p_Webs.GenreId, p_Webs.OrSearchValue, p_Webs.FieldValue );
 
@@ -441,7 +441,7 @@ namespace RakutenWatcher
 
 				if ( p_Webs.NgKeyword.Equals( "" ) == false )
 				{
-					webUrl += String.Format( NgKeywordParam, p_Webs.NgKeyword );
+					webUrl += String.Format( NgKeywordParam, ParseEncoding( p_Webs.NgKeyword ) );
 				}
 
 				XmlDocument p_XmlDocument = new XmlDocument();

@@ -156,7 +156,7 @@ namespace RakutenWatcher
         {
             // Ticks must be stored as QWord for the long unbox to succeed. A missing value gives
             // tick 0, the minimum DateTime.
-            ActionTime = new DateTime((long)reg.GetValue(REG_KEY_ACTION_TIME, 0));
+            ActionTime = new DateTime((long)reg.GetValue(REG_KEY_ACTION_TIME, 0L));
 			// Has no fallback, so the Repeat value must exist as a DWord or the cast throws.
 			Repeat = (Repeats)reg.GetValue(REG_KEY_REPEAT);
 			// A missing Action keeps the current value, which is Order from the default

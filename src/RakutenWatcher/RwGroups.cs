@@ -44,8 +44,11 @@ namespace RakutenWatcher
     public void LoadFromRegistry(RegistryKey key)
     {
       RegistryKey groupsKey = key.OpenSubKey("Groups", false);
-      // Count defaults to 0, so an empty Groups key loads nothing; a missing Groups key leaves
-      // groupsKey null.
+      // Count defaults to 0, so an empty Groups key loads nothing, and so does a missing one.
+      if (groupsKey == null)
+      {
+        return;
+      }
       int count = (int)groupsKey.GetValue("Count", 0);
       for (int i = 0; i < count; i++)
       {

@@ -95,6 +95,11 @@ namespace RakutenWatcher
             // Subkeys are named Item_0000, Item_0001 and so on in hex, and Count says how many to
             // read; the save side must use the same format.
             RegistryKey subKey = key.OpenSubKey("Items", false); // Itemsキー
+            // A key with no Items subkey, such as one saved before any item, loads nothing.
+            if (subKey == null)
+            {
+                return;
+            }
             int cnt = (int)subKey.GetValue("Count", 0);
             for (int i = 0; i < cnt; i++)
             {
@@ -103,8 +108,10 @@ namespace RakutenWatcher
                 // Loaded items are created as ItemMonitor, not the plain Item.
                 Item item = new ItemMonitor();
                 item.LoadFromRegistry(subSubKey);
+                subSubKey.Close();
                 AddItem(item);
             }
+            subKey.Close();
         }
 
         [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
@@ -127,7 +134,9 @@ namespace RakutenWatcher
                 string keyName = String.Format("Item_{0:x4}", i);
                 RegistryKey subSubKey = subKey.CreateSubKey(keyName);
                 this[i].SaveToRegistry(subSubKey);
+                subSubKey.Close();
             }
+            subKey.Close();
         }
 
         [Obfuscation(Exclude = false, StripAfterObfuscation = false)]

@@ -108,7 +108,7 @@ namespace RakutenWatcher
         [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
         public void LoadFromRegistry(RegistryKey rootKey)
         {
-            ActionTime = new DateTime( (long)rootKey.GetValue("ActionTime", 0) );
+            ActionTime = new DateTime( (long)rootKey.GetValue("ActionTime", 0L) );
             Repeat = (Repeats)rootKey.GetValue("Repeat");
             Action = (Actions)rootKey.GetValue("Action", this.Action);
         }

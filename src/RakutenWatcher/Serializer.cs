@@ -366,6 +366,7 @@ namespace RakutenWatcher
 			UserId = value.UserId;
 			Pass = value.Pass;
 			PointUse = value.PointUse;
+			PointPriority = value.PointPriority;
 			Payment1 = value.Payment1;
 			Payment2 = value.Payment2;
 			Payment3 = value.Payment3;
@@ -564,6 +565,8 @@ namespace RakutenWatcher
 				REG_KEY_USE_POINT, 0 ) ) == 0 ? false : true;
 			DeveloperId = ( string )regkRw.GetValue(
 				REG_KEY_DEVELOPER_ID, DeveloperId );
+			regkRw.Close();
+			regkCU.Close();
 		}
 
 		/// <summary>
@@ -593,6 +596,8 @@ namespace RakutenWatcher
             regkRw.SetValue( REG_KEY_USE_POINT, PointUse,
 				RegistryValueKind.DWord );
 			regkRw.SetValue( REG_KEY_DEVELOPER_ID, DeveloperId );
+			regkRw.Close();
+			regkCU.Close();
         }
 
 		#endregion Registry
@@ -771,8 +776,11 @@ namespace RakutenWatcher
 				
 				Log p_Log = new Log();
 				p_Log.ImportRegistry( p_KeyLog );
+				p_KeyLog.Close();
 				this.AppendLog( p_Log );
 			}
+			regkRwLog.Close();
+			regkCU.Close();
         }
 
 		/// <summary>
@@ -806,7 +814,10 @@ namespace RakutenWatcher
 				string p_RegName = string.Format( REG_KEY_LOG_FORMAT, i );
 				RegistryKey p_KeyLog = regkRwLog.CreateSubKey( p_RegName );
 				this[i].ExportRegistry( p_KeyLog );
+				p_KeyLog.Close();
 			}
+			regkRwLog.Close();
+			regkCU.Close();
         }
     }
 

@@ -291,14 +291,14 @@ namespace RakutenWatcher
         }
 
         /// <summary>
-        /// Keeps only the characters char.IsDigit accepts; text without digits gives an empty
-        /// string.
+        /// Keeps only the characters char.IsDigit accepts; text without digits, or an empty span
+        /// read as null, gives an empty string.
         /// </summary>
         private string ExtractDigits(string value)
         {
             string text = "";
             int i;
-            for (i = 0; i < value.Length; i++)
+            for (i = 0; value != null && i < value.Length; i++)
             {
                 if (char.IsDigit(value, i))
                 {
@@ -310,7 +310,7 @@ namespace RakutenWatcher
 
         private bool IncludesTax(string value)
         {
-            return value.IndexOf("税込") >= 0;
+            return value != null && value.IndexOf("税込") >= 0;
         }
 
         public void ProcessIfReady()

@@ -204,11 +204,12 @@ namespace RakutenWatcher {
                     m_Watching=true;
                 }else {
                     // In service mode the lookup runs in the background. The Service status has no
-                    // case in checkEx, so page events are ignored while it runs.
-                    WaitCallback code=new WaitCallback(ItemCodeSearch);
-                    System.Threading.ThreadPool.QueueUserWorkItem(code, this);
+                    // case in checkEx, so page events are ignored while it runs. Both are set
+                    // before the lookup is queued, so a lookup that ends first is not undone.
                     m_WatchStatus=WatchStatus.Service;
                     m_Watching=true;
+                    WaitCallback code=new WaitCallback(ItemCodeSearch);
+                    System.Threading.ThreadPool.QueueUserWorkItem(code, this);
                 }
             }
         }
@@ -447,8 +448,10 @@ namespace RakutenWatcher {
                             smtp.To.Add(a);
                             break;
                         case MailTypes.Cc:
+                            smtp.CC.Add(a);
                             break;
                         case MailTypes.Bcc:
+                            smtp.Bcc.Add(a);
                             break;
                     }
                 }
@@ -743,7 +746,7 @@ namespace RakutenWatcher {
                 if(v!=null)v=v.Trim();
                 if("次へ".Equals(v)) {
                     ZenvaRa.THTML.callFunction(item, "click");
-                    m_OrderStatus=OrderStatus.Step1;
+                    m_OrderStatus=OrderStatus.Step2;
                     m_Client.WaitStart();
                     return;
                 }
@@ -880,9 +883,13 @@ namespace RakutenWatcher {
                     }
                 }
             }
+            // The order is confirmed with B001; the order-accepted page then completes it.
             Object items=ZenvaRa.THTML.getElementsByName(doc, "B001");
             if(ZenvaRa.THTML.length(items)>0) {
-                OnOrderStep5(web);
+                Object item=ZenvaRa.THTML.getItem(items, 0);
+                ZenvaRa.THTML.callFunction(item, "click");
+                m_OrderStatus=OrderStatus.Step4;
+                m_Client.WaitStart();
                 return;
             }
             OnError();

@@ -760,7 +760,9 @@ namespace RakutenWatcher
                     {
                         WebRequest req = WebRequest.Create(si.SmallImageUrl);
                         WebResponse res = req.GetResponse();
-                        Bitmap img = new Bitmap(res.GetResponseStream());
+                        // The picture is copied out of the stream, so the response can be closed.
+                        Bitmap img = new Bitmap(Image.FromStream(res.GetResponseStream()));
+                        res.Close();
                         cell.Value = img;
                     }
                     catch (Exception)

@@ -74,6 +74,15 @@ namespace RakutenWatcher.Tests
 				Control<TextBox>(form, "txtPopPass").Text = "wrong";
 				Run(form, "btnTestSend_Click");
 				Assert.Single(Directory.GetFiles(folder, "*.eml"));
+
+				// a port box that does not hold a number is reported, not thrown
+				Control<TextBox>(form, "txtPopPort").Text = "";
+				Run(form, "btnTestSend_Click");
+				Control<TextBox>(form, "txtPopPass").Text = "poppass";
+				Control<TextBox>(form, "txtPopPort").Text = stubs.Pop.ToString();
+				Control<TextBox>(form, "txtSmtpPort").Text = "25x";
+				Run(form, "btnTestSend_Click");
+				Assert.Single(Directory.GetFiles(folder, "*.eml"));
 			}
 			finally
 			{
@@ -110,6 +119,24 @@ namespace RakutenWatcher.Tests
 			LoginSession session = Control<LoginSession>(form, "session");
 			Assert.False(session.IsTimeout);
 			return session.IsSuccess;
+		}
+
+		[Fact]
+		public void AlarmTestWithAMissingFileFallsBackToTheSystemSound()
+		{
+			OptionsForm form = new OptionsForm(null, new RwOptions());
+			form.Show();
+			try
+			{
+				Control<TextBox>(form, "txtAlarmFile").Text = Path.Combine(stubs.State, "none.wav");
+				// Mono plays on a pool thread, where a failed load would end the process
+				DateTime end = DateTime.Now.AddSeconds(1);
+				Run(form, "btnAlarm_Click", () => DateTime.Now < end);
+			}
+			finally
+			{
+				form.Close();
+			}
 		}
 
 		[Fact]

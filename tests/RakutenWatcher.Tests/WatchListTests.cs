@@ -51,6 +51,7 @@ namespace RakutenWatcher.Tests
 		[Fact]
 		public void NewItemDialogFetchesThePageAndOkPutsTheItemInTheGroup()
 		{
+			core.Sets.Root.GroupList.Add(new Group { Name = "追加先" });
 			Open();
 			TreeView tree = (TreeView)Get(form, "trvMainTree");
 			Form dialog = (Form)Get(form, "itemForm");
@@ -66,16 +67,34 @@ namespace RakutenWatcher.Tests
 					dialog.Close();
 			};
 			dialog.Shown += (s, e) => press.Start();
-			Call("OpenItemProp", tree.Nodes[0], "http://item.rakuten.co.jp/tokyo-cafe/10000002/");
+			// 表示中のルートではなく、右クリックしたグループへ
+			Call("OpenItemProp", tree.Nodes[0].Nodes[0], "http://item.rakuten.co.jp/tokyo-cafe/10000002/");
 			Call("DoOpenItemProp");
 			press.Stop();
 
-			Item item = core.Sets.Root.ItemList[0];
+			Assert.Equal(0, core.Sets.Root.ItemList.Count);
+			Item item = core.Sets.Root.GroupList[0].ItemList[0];
 			Assert.Equal("【数量限定】福袋 コーヒーセット", item.ItemName);
 			Assert.Equal("東京カフェ本舗", item.ShopName);
 			Assert.Equal("5000", item.Price);
 			Assert.Equal("tokyo-cafe", item.ShopCode);
-			Assert.Equal(item.UniqueKey, tree.Nodes[0].Nodes[0].Tag);
+			Assert.Equal(item.UniqueKey, tree.Nodes[0].Nodes[0].Nodes[0].Tag);
+		}
+
+		[Fact]
+		public void CollapsingAnotherGroupKeepsTheSelectedItemsGroupShown()
+		{
+			foreach (string name in new[] { "A", "B" })
+			{
+				Group group = new Group { Name = name };
+				core.Sets.Root.GroupList.Add(group);
+				group.ItemList.AddItem(new ItemMonitor { ItemName = "品" + name, URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/" });
+			}
+			Open();
+			TreeView tree = (TreeView)Get(form, "trvMainTree");
+			tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
+			tree.Nodes[0].Nodes[1].Collapse();
+			Assert.Equal("A", ((ToolStripItem)Get(form, "tlbLabelGroup")).Text);
 		}
 
 		[Fact]

@@ -146,6 +146,8 @@ namespace RakutenWatcher.Tests
 		public void SoldOutItemGoingOnSaleIsLoggedAndMailedThroughTheWebService()
 		{
 			core.Setting.Account.DeveloperId = "stubdev0001";
+			// the alarm falls back to the system sound (Mono would load a missing file on a pool thread and end the process)
+			core.Setting.General.AlartFile = Path.Combine(stubs.State, "none.wav");
 			int before = Mails().Length;
 			ItemMonitor item = Start(null, NewItem("tokyo-cafe/10000003", Actions.None, 5));
 			WaitFor(() => item.LastAccess > DateTime.MinValue && !item.IsRunning, 20);
