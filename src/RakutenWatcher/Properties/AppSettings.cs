@@ -1,4 +1,4 @@
-namespace b
+namespace RakutenWatcher.Properties
 {
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "9.0.0.0")]
 	internal sealed class AppSettings : global::System.Configuration.ApplicationSettingsBase {

@@ -1,4 +1,4 @@
-namespace b {
+namespace RakutenWatcher.Properties {
 	/// <summary>
 	///   ローカル化された文字列などを検索するための、厳密に型指定されたリソース クラスです。
 	/// </summary>
