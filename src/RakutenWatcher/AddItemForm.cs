@@ -621,7 +621,7 @@ namespace RakutenWatcher
 				
 				// The controls are unlocked here only when no name lookup phase follows; otherwise
 				// the lookup branch below unlocks them when all items are done.
-				if(!webPaser.HasNameMismatch || this.network.Setting.Account.WebServiceError)
+				if(!webPaser.HasNameMismatch || this.network.Options.Account.WebServiceError)
 				{
 					timWatcher.Enabled=false;
 					this.UseWaitCursor=false;
@@ -646,7 +646,7 @@ namespace RakutenWatcher
 					// Once a service error is flagged, no more lookups are made: every item is
 					// named "ID:" plus its id and page_index is pushed to the end so the phase
 					// finishes on this tick.
-					if(this.network.Setting.Account.WebServiceError)
+					if(this.network.Options.Account.WebServiceError)
 					{
 						for(i=0;i<webPaser.CurrentPage.ItemCount;i++)
 						{
@@ -713,7 +713,7 @@ namespace RakutenWatcher
 			OrderItem Webitem=NewItem.webPaser.CurrentPage[NewItem.page_index];
 			
 			RakutenClient pointService=new RakutenClient(NewItem.Config); 
-			pointService.DeveloperId=NewItem.network.Setting.Account.DeveloperId;
+			pointService.DeveloperId=NewItem.network.Options.Account.DeveloperId;
 			string CAROUSEL_URL=Webitem.ExtractShopSlug();
 
 			if(CAROUSEL_URL!=null)
@@ -738,7 +738,7 @@ namespace RakutenWatcher
 				// Sets the shared error flag so the timer stops issuing lookups and the form falls
 				// back to ID names.
 				if(pointService.HasServiceError)
-					NewItem.network.Setting.Account.WebServiceError=true;
+					NewItem.network.Options.Account.WebServiceError=true;
 				NewItem.page_index++;
 				NewItem.page_get=false;
 			}
@@ -785,7 +785,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			RwItems AllItems=network.Sets.AllItems;
+			RwItems AllItems=network.Document.AllItems;
 			OrderItem Item=m_page[cmbItem.SelectedIndex];
 			if(AllItems.ContainsItem(Item))
 			{
@@ -805,12 +805,12 @@ namespace RakutenWatcher
 			m_item.Units=int.Parse(txtUnits.Text);
 
 			// Point use is taken from account settings, not chosen in this dialog.
-			if(network.Setting.Account.PointUse)
+			if(network.Options.Account.PointUse)
 				m_item.PointUseType=PointUse.All;
 			else
 				m_item.PointUseType=PointUse.None;
-			m_item.PointPriority=network.Setting.Account.PointPriority;
-			m_item.QuickOrder=network.Setting.Account.QuickOrder;
+			m_item.PointPriority=network.Options.Account.PointPriority;
+			m_item.QuickOrder=network.Options.Account.QuickOrder;
 			this.Close();
 		}
 
@@ -847,9 +847,9 @@ namespace RakutenWatcher
 		/// </summary>
 		private void NewItemDialog_Shown(object sender, System.EventArgs e)
 		{
-			cmbSpeed.SelectedIndex=((GeneralOptions) network.Setting.General).IntervalIndex;
-			cmbAction.SelectedIndex=(int) network.Setting.General.Action;
-			this.chkSendMail.Checked=network.Setting.General.SendMail;
+			cmbSpeed.SelectedIndex=((GeneralOptions) network.Options.General).IntervalIndex;
+			cmbAction.SelectedIndex=(int) network.Options.General.Action;
+			this.chkSendMail.Checked=network.Options.General.SendMail;
 			// Cleared on every showing, so closing with the title-bar button does not hand back
 			// the item added last time.
 			m_item=null;

@@ -45,13 +45,13 @@ namespace RakutenWatcher
         }
 
         /// <summary>監視リスト</summary>
-        public RwDocument Sets { get; private set; }
+        public RwDocument Document { get; private set; }
 
         /// <summary>オプション</summary>
-        public RwOptions Setting { get; private set; }
+        public RwOptions Options { get; private set; }
 
         /// <summary>ウィンドウ（ステータスバー・情報バー）</summary>
-        public RwWindow Option { get; private set; }
+        public RwWindow Window { get; private set; }
 
         /// <summary>ログ</summary>
         public RwLogList Logs { get; private set; }
@@ -73,9 +73,9 @@ namespace RakutenWatcher
         /// </summary>
         public void Initialize()
         {
-            Sets = new RwDocument();
-            Setting = new RwOptions();
-            Option = new RwWindow();
+            Document = new RwDocument();
+            Options = new RwOptions();
+            Window = new RwWindow();
             Logs = new RwLogList();
             ShopInfo = new ShopInfo();
             LastTime = DateTime.MinValue;
@@ -92,9 +92,9 @@ namespace RakutenWatcher
             {
                 return;
             }
-            Sets = info.Document ?? Sets;
-            Setting = info.Options ?? Setting;
-            Option = info.Window ?? Option;
+            Document = info.Document ?? Document;
+            Options = info.Options ?? Options;
+            Window = info.Window ?? Window;
             Logs = info.LogInfo ?? Logs;
             ShopInfo = info.ShopInfo ?? ShopInfo;
         }
@@ -105,9 +105,9 @@ namespace RakutenWatcher
         public void Save()
         {
             AppInfo info = new AppInfo();
-            info.Document = Sets;
-            info.Options = Setting;
-            info.Window = Option;
+            info.Document = Document;
+            info.Options = Options;
+            info.Window = Window;
             info.LogInfo = Logs;
             info.ShopInfo = ShopInfo;
             Settings settings = new Settings();

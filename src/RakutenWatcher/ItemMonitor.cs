@@ -180,7 +180,7 @@ namespace RakutenWatcher
                 }
                 DateTime next = DateTime.MaxValue;
                 bool isError = false;
-                if (Watcher.Core.Setting.Account.WebServiceError)
+                if (Watcher.Core.Options.Account.WebServiceError)
                 {
                     // 楽天ウェブサービスの設定が無効
                     isError = true;
@@ -199,9 +199,9 @@ namespace RakutenWatcher
                     next = last.AddSeconds(60);
                     // The warning is written once and IsErrorMsg is shared through the account, so
                     // only the first item to hit this condition logs it.
-                    if (Watcher.Core.Setting.Account.WebServiceError && !Watcher.Core.Setting.Account.IsErrorMsg)
+                    if (Watcher.Core.Options.Account.WebServiceError && !Watcher.Core.Options.Account.IsErrorMsg)
                     {
-                        Watcher.Core.Setting.Account.IsErrorMsg = true;
+                        Watcher.Core.Options.Account.IsErrorMsg = true;
                         Log log = new Log();
                         log.Type = LogTypes.Warning;
                         log.Message = "楽天ウェブサービスの設定が無効のため、最小「1分毎」で監視します。";
@@ -284,7 +284,7 @@ namespace RakutenWatcher
         {
             ItemMonitor item = (ItemMonitor)state;
             RakutenClient client = new RakutenClient(item.Watcher);
-            client.DeveloperId = item.Watcher.Core.Setting.Account.DeveloperId;
+            client.DeveloperId = item.Watcher.Core.Options.Account.DeveloperId;
             if (item.ShopCode != null)
             {
                 Item rst = client.FindItemByCode(item.ShopCode, item.ItemId);
@@ -342,7 +342,7 @@ namespace RakutenWatcher
                     if (client.DeveloperIdInvalid)
                     {
                         // デベロッパーIDが無効
-                        item.Watcher.Core.Setting.Account.WebServiceError = true;
+                        item.Watcher.Core.Options.Account.WebServiceError = true;
                         Log log = new Log();
                         log.Type = LogTypes.Error;
                         log.Message = InvalidDeveloperIdMessage;
@@ -370,7 +370,7 @@ namespace RakutenWatcher
                 shopWatcher = browser;
                 shopWatcher.PageHandler = this;
                 bool isError = false;
-                if (Watcher.Core.Setting.Account.WebServiceError)
+                if (Watcher.Core.Options.Account.WebServiceError)
                 {
                     isError = true;
                 }
@@ -627,7 +627,7 @@ namespace RakutenWatcher
         {
             // An empty AlartFile uses the system exclamation sound. A file that cannot be loaded
             // or played also falls back to it.
-            if (Watcher.Core.Setting.General.AlartFile.Equals(""))
+            if (Watcher.Core.Options.General.AlartFile.Equals(""))
             {
                 System.Media.SystemSounds.Exclamation.Play();
             }
@@ -635,7 +635,7 @@ namespace RakutenWatcher
             {
                 try
                 {
-                    System.Media.SoundPlayer sp = new System.Media.SoundPlayer(Watcher.Core.Setting.General.AlartFile);
+                    System.Media.SoundPlayer sp = new System.Media.SoundPlayer(Watcher.Core.Options.General.AlartFile);
                     // Loaded here, so a missing file throws into the catch below and not on the
                     // thread that plays it.
                     sp.Load();
@@ -735,7 +735,7 @@ namespace RakutenWatcher
         private static void SendOrderMail(Object state)
         {
             ItemMonitor item = (ItemMonitor)state;
-            RwMail mail = item.Watcher.Core.Setting.Mail;
+            RwMail mail = item.Watcher.Core.Options.Mail;
             if (mail.AddressBook.Length == 0)
             {
                 return;
@@ -812,7 +812,7 @@ namespace RakutenWatcher
         private static void SendOnSaleMail(Object state)
         {
             ItemMonitor item = (ItemMonitor)state;
-            RwMail mail = item.Watcher.Core.Setting.Mail;
+            RwMail mail = item.Watcher.Core.Options.Mail;
             Pop3Client pop = null;
             if (mail.Setting.SMTP.PopBeforeSmtp)
             {
@@ -1392,8 +1392,8 @@ namespace RakutenWatcher
             {
                 Object id = ZenvaRa.THTML.getItem(ids, 0);
                 Object password = ZenvaRa.THTML.getItem(passwords, 0);
-                ZenvaRa.THTML.setProperty(id, "value", this.Watcher.Core.Setting.Account.UserId);
-                ZenvaRa.THTML.setProperty(password, "value", this.Watcher.Core.Setting.Account.Password);
+                ZenvaRa.THTML.setProperty(id, "value", this.Watcher.Core.Options.Account.UserId);
+                ZenvaRa.THTML.setProperty(password, "value", this.Watcher.Core.Options.Account.Password);
             }
             else
             {
@@ -1565,9 +1565,9 @@ namespace RakutenWatcher
             // skipped.
             string[] pays = new string[4];
             pays[0] = this.Payment;
-            pays[1] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Setting.Account.Payment1 + 1];
-            pays[2] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Setting.Account.Payment2 + 1];
-            pays[3] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Setting.Account.Payment3 + 1];
+            pays[1] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Options.Account.Payment1 + 1];
+            pays[2] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Options.Account.Payment2 + 1];
+            pays[3] = AppConstants.PaymentMethodLabels[(int)Watcher.Core.Options.Account.Payment3 + 1];
             foreach (string pay in pays)
             {
                 if (pay != null && pay != "")
@@ -1979,7 +1979,7 @@ namespace RakutenWatcher
             this.ReleaseWatcher();
             //停止にする
             this.Watched = false;
-            Group group = this.Watcher.Core.Sets.Root.FindGroup(GroupKey);
+            Group group = this.Watcher.Core.Document.Root.FindGroup(GroupKey);
             if (group.AutoStop)
             {
                 //当該グループ

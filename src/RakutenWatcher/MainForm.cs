@@ -101,7 +101,7 @@ namespace RakutenWatcher
 		private System.Windows.Forms.DataGridViewLinkColumn colLnkItemName;
 		private System.Windows.Forms.DataGridViewLinkColumn colLnkShopName;
 		private System.Windows.Forms.DataGridViewComboBoxColumn colLstWatchSpeed;
-		private System.Windows.Forms.DataGridViewComboBoxColumn ｃolLstAction;
+		private System.Windows.Forms.DataGridViewComboBoxColumn colLstAction;
 		private System.Windows.Forms.DataGridViewCheckBoxColumn colChkSendMail;
 		private System.Windows.Forms.DataGridViewTextBoxColumn colTxtUnits;
 		private System.Windows.Forms.DataGridViewTextBoxColumn colLblHanbai;
@@ -140,7 +140,7 @@ namespace RakutenWatcher
 		private OperationSettingsForm operationForm;
 		/// <summary>作成済みスレッドバッファ</summary>
 		private List<ShopWatcher> pool;
-		private AppConfig gw = AppConfig.GetInstance();
+		private AppConfig core = AppConfig.GetInstance();
 		private List<Log> logs = new List<Log>();
 
 		#endregion
@@ -214,7 +214,7 @@ namespace RakutenWatcher
 			this.colLnkItemName = new System.Windows.Forms.DataGridViewLinkColumn();
 			this.colLnkShopName = new System.Windows.Forms.DataGridViewLinkColumn();
 			this.colLstWatchSpeed = new System.Windows.Forms.DataGridViewComboBoxColumn();
-			this.ｃolLstAction = new System.Windows.Forms.DataGridViewComboBoxColumn();
+			this.colLstAction = new System.Windows.Forms.DataGridViewComboBoxColumn();
 			this.colChkSendMail = new System.Windows.Forms.DataGridViewCheckBoxColumn();
 			this.colTxtUnits = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colLblHanbai = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -632,7 +632,7 @@ namespace RakutenWatcher
             this.colLnkItemName,
             this.colLnkShopName,
             this.colLstWatchSpeed,
-            this.ｃolLstAction,
+            this.colLstAction,
             this.colChkSendMail,
             this.colTxtUnits,
             this.colLblHanbai,
@@ -732,14 +732,14 @@ namespace RakutenWatcher
 			this.colLstWatchSpeed.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
 			this.colLstWatchSpeed.Width = 77;
 			// 
-			// ｃolLstAction
+			// colLstAction
 			// 
-			this.ｃolLstAction.FillWeight = 124F;
-			this.ｃolLstAction.HeaderText = "動作";
-			this.ｃolLstAction.MinimumWidth = 40;
-			this.ｃolLstAction.Name = "ｃolLstAction";
-			this.ｃolLstAction.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
-			this.ｃolLstAction.Width = 124;
+			this.colLstAction.FillWeight = 124F;
+			this.colLstAction.HeaderText = "動作";
+			this.colLstAction.MinimumWidth = 40;
+			this.colLstAction.Name = "ｃolLstAction";
+			this.colLstAction.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+			this.colLstAction.Width = 124;
 			// 
 			// colChkSendMail
 			// 
@@ -1100,7 +1100,7 @@ namespace RakutenWatcher
 		/// </summary>
 		public AppConfig Core {
 			get {
-				return gw;
+				return core;
 			}
 		}
 
@@ -1186,7 +1186,7 @@ namespace RakutenWatcher
 				SetDataGridViewItem(row, item);
 			}
 
-			Group g = Core.Sets.Root.FindGroup(item.GroupKey);
+			Group g = Core.Document.Root.FindGroup(item.GroupKey);
 			TreeNode node = GetTreeNode(trvMainTree.Nodes[0], item.GroupKey);
 			TreeNode n = GetTreeNode(node, item.UniqueKey);
 			// Checked is written only when it differs. Setting it raises AfterCheck, which writes
@@ -1244,7 +1244,7 @@ namespace RakutenWatcher
 		private bool IsExeced(Item item) {
 			// An item is watched only when its own flag is on and every group above it is watched
 			// too.
-			return item.Watched && IsExeced(Core.Sets.Root.FindGroup(item.GroupKey));
+			return item.Watched && IsExeced(Core.Document.Root.FindGroup(item.GroupKey));
 		}
 
 		/// <summary>
@@ -1257,7 +1257,7 @@ namespace RakutenWatcher
 				if (group.ParentKey == null) {
 					return group.Watched;
 				} else {
-					return IsExeced(Core.Sets.Root.FindGroup(group.ParentKey));
+					return IsExeced(Core.Document.Root.FindGroup(group.ParentKey));
 				}
 			}
 			return false;
@@ -1268,10 +1268,10 @@ namespace RakutenWatcher
 		/// </summary>
 		private void TreeReset() {
 			TreeNode rootNode = trvMainTree.Nodes[0];
-			rootNode.Tag = Core.Sets.Root.Key;
-			rootNode.Checked = Core.Sets.Root.Watched;
-			rootNode.Text = Core.Sets.Root.Name;
-			TreeReset(rootNode, Core.Sets.Root);
+			rootNode.Tag = Core.Document.Root.Key;
+			rootNode.Checked = Core.Document.Root.Watched;
+			rootNode.Text = Core.Document.Root.Name;
+			TreeReset(rootNode, Core.Document.Root);
 		}
 
 		/// <summary>
@@ -1344,7 +1344,7 @@ namespace RakutenWatcher
 					node.ImageKey = "group_stop";
 					node.SelectedImageKey = "group_stop";
 				}
-				Group group = Core.Sets.Root.FindGroup(node.Tag);
+				Group group = Core.Document.Root.FindGroup(node.Tag);
 				node.ToolTipText = group.ParentKey;
 			} else if (IsItemNode(node)) {
 				// 商品
@@ -1355,7 +1355,7 @@ namespace RakutenWatcher
 					node.ImageKey = "item_stop";
 					node.SelectedImageKey = "item_stop";
 				}
-				Item item = Core.Sets.Root.FindItem(node.Tag);
+				Item item = Core.Document.Root.FindItem(node.Tag);
 				node.ToolTipText = item.GroupKey;
 			}
 
@@ -1396,7 +1396,7 @@ namespace RakutenWatcher
 				TreeNode node = rootNode.Nodes[i];
 				if (IsItemNode(node)) {
 					num++;
-					ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(node.Tag);
+					ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(node.Tag);
 					SetDataGridViewItem(item, num);
 				}
 			}
@@ -1413,7 +1413,7 @@ namespace RakutenWatcher
 					(System.Windows.Forms.DataGridViewCheckBoxCell)row.Cells[0];
 				System.Windows.Forms.DataGridViewTextBoxCell lblRunStatus =
 					(System.Windows.Forms.DataGridViewTextBoxCell)row.Cells[1];
-				ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(row.Tag);
+				ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
 				chkWatch.Value = item.Watched;
 				lblRunStatus.Value = item.GetStatusText(IsExeced((Item)item));
 			}
@@ -1587,7 +1587,7 @@ namespace RakutenWatcher
 		private void DeleteGroup(TreeNode node) {
 			// The node must have a parent. The root is never passed here because the menus disable
 			// Delete for it.
-			Group parentGroup = Core.Sets.Root.FindGroup(node.Parent.Tag);
+			Group parentGroup = Core.Document.Root.FindGroup(node.Parent.Tag);
 
 			if (IsGroupNode(node)) {
 				// グループを削除
@@ -1614,12 +1614,12 @@ namespace RakutenWatcher
 		/// グループを作成する。
 		/// </summary>
 		private void CreateGroup(TreeNode node) {
-			Group parentGroup = Core.Sets.Root.FindGroup(node.Tag);
+			Group parentGroup = Core.Document.Root.FindGroup(node.Tag);
 
 			// グループを新規作成
 			Group group = new Group();
 			group.Name = GetNewGroupName(node);
-			group.Watched = Core.Setting.General.AutoStart;
+			group.Watched = Core.Options.General.AutoStart;
 			parentGroup.GroupList.Add(group);
 
 			// 表示を作成
@@ -1697,11 +1697,11 @@ namespace RakutenWatcher
 			item.Watcher = this;
 
 			// The item goes into the group of the node that started the request.
-			Group parentGroup = Core.Sets.Root.FindGroup(node.Tag);
+			Group parentGroup = Core.Document.Root.FindGroup(node.Tag);
 
 			// New items start watched or not according to the AutoStart setting, whatever value
 			// they had before.
-			item.Watched = Core.Setting.General.AutoStart;
+			item.Watched = Core.Options.General.AutoStart;
 
 			parentGroup.ItemList.AddItem(item);
 
@@ -1729,18 +1729,18 @@ namespace RakutenWatcher
 
 				// Each new item takes its speed, action, mail and point settings from the current
 				// general and account settings.
-				ritem.Interval = gw.Setting.General.Interval;
-				ritem.Action = gw.Setting.General.Action;
-				ritem.SendMail = gw.Setting.General.SendMail;
-				ritem.Watched = gw.Setting.General.AutoStart;
+				ritem.Interval = core.Options.General.Interval;
+				ritem.Action = core.Options.General.Action;
+				ritem.SendMail = core.Options.General.SendMail;
+				ritem.Watched = core.Options.General.AutoStart;
 
-				if (gw.Setting.Account.PointUse) {
+				if (core.Options.Account.PointUse) {
 					ritem.PointUseType = PointUse.All;
 				} else {
 					ritem.PointUseType = PointUse.None;
 				}
-				ritem.PointPriority = gw.Setting.Account.PointPriority;
-				ritem.QuickOrder = gw.Setting.Account.QuickOrder;
+				ritem.PointPriority = core.Options.Account.PointPriority;
+				ritem.QuickOrder = core.Options.Account.QuickOrder;
 
 				CreateItem(ritem, GetTreeNode(trvMainTree.Nodes[0], CurrentGroup.Key));
 			}
@@ -1889,7 +1889,7 @@ namespace RakutenWatcher
 			sf.LoadProgress.Value += 1;
 			sf.Refresh();
 
-			settingForm = new OptionsForm(this, Core.Setting);
+			settingForm = new OptionsForm(this, Core.Options);
 			sf.LoadProgress.Value += 1;
 			sf.Refresh();
 
@@ -1911,7 +1911,7 @@ namespace RakutenWatcher
 			TreeReset();
 
 			// Rootを現在変数にセット
-			CurrentGroup = Core.Sets.Root;
+			CurrentGroup = Core.Document.Root;
 
 			IsLoading = false;
 			ReSort();
@@ -1919,15 +1919,15 @@ namespace RakutenWatcher
 			trvMainTree.ExpandAll();
 
 			// ステータスバーを表示
-			stsStatus.Visible = Core.Option.StatusBar;
-			mnuViewStatusBar.Checked = Core.Option.StatusBar;
-			mnuViewInfoBar.Checked = Core.Option.InfoBar;
-			splRightContainer.Panel2Collapsed = !Core.Option.InfoBar;
+			stsStatus.Visible = Core.Window.StatusBar;
+			mnuViewStatusBar.Checked = Core.Window.StatusBar;
+			mnuViewInfoBar.Checked = Core.Window.InfoBar;
+			splRightContainer.Panel2Collapsed = !Core.Window.InfoBar;
 			iglItemImage.Images.Add("ICO_INFORMATION", SystemIcons.Information);
 			iglItemImage.Images.Add("ICO_WARNING", SystemIcons.Warning);
 			iglItemImage.Images.Add("ICO_ERROR", SystemIcons.Error);
 
-			RwItems allItems = Core.Sets.AllItems;
+			RwItems allItems = Core.Document.AllItems;
 			for (int i = 0; i < allItems.Count; i++) {
 				var item = (ItemMonitor)allItems[i];
 				item.Watcher = this;
@@ -1949,8 +1949,8 @@ namespace RakutenWatcher
 			BrowserForm browser = new BrowserForm();
 			LoginSession session = new LoginSession(this, browser.webBrowser1);
 
-			session.UserId = Core.Setting.Account.UserId;
-			session.Password = Core.Setting.Account.Password;
+			session.UserId = Core.Options.Account.UserId;
+			session.Password = Core.Options.Account.Password;
 
 			session.Login();
 
@@ -1964,7 +1964,7 @@ namespace RakutenWatcher
 		/// <param name="e">イベント引数</param>
 		private void FormMain_Closed(object sender, System.Windows.Forms.FormClosedEventArgs e) {
 			// 監視を止める
-			RwItems allItems = Core.Sets.AllItems;
+			RwItems allItems = Core.Document.AllItems;
 			// Every item is stopped before saving, so no job is still writing to an item during
 			// Save.
 			for (int i = 0; i < allItems.Count; i++) {
@@ -2006,7 +2006,7 @@ namespace RakutenWatcher
 			} else {
 				tag = e.Node.Tag;
 			}
-			CurrentGroup = Core.Sets.Root.FindGroup(tag);
+			CurrentGroup = Core.Document.Root.FindGroup(tag);
 		}
 
 		/// <summary>
@@ -2028,10 +2028,10 @@ namespace RakutenWatcher
 		private void trvMainTree_AfterCheck(object sender, TreeViewEventArgs e) {
 			TreeNode node = e.Node;
 			if (IsItemNode(node)) {
-				Item item = Core.Sets.Root.FindItem(node.Tag);
+				Item item = Core.Document.Root.FindItem(node.Tag);
 				item.Watched = node.Checked;
 			} else {
-				Group group = Core.Sets.Root.FindGroup(node.Tag);
+				Group group = Core.Document.Root.FindGroup(node.Tag);
 				group.Watched = node.Checked;
 			}
 			ReSort();
@@ -2051,7 +2051,7 @@ namespace RakutenWatcher
 				return;
 			}
 
-			Group group = Core.Sets.Root.FindGroup(e.Node.Tag);
+			Group group = Core.Document.Root.FindGroup(e.Node.Tag);
 			group.Name = e.Label.Trim();
 			if (CurrentGroup.Equals(group)) {
 				tlbLabelGroup.Text = CurrentGroup.Name;
@@ -2082,7 +2082,7 @@ namespace RakutenWatcher
 			} else {
 				tag = node.Tag;
 			}
-			CurrentGroup = Core.Sets.Root.FindGroup(tag);
+			CurrentGroup = Core.Document.Root.FindGroup(tag);
 		}
 
 		/// <summary>
@@ -2189,7 +2189,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void checkWatch_ValueChanged(object sender, EventArgs e) {
 			var check = (System.Windows.Forms.CheckBox)sender;
-			ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(check.Name);
+			ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(check.Name);
 			item.Watched = check.Checked;
 			check.Text = item.GetStatusText(IsExeced((Item)item));
 
@@ -2202,7 +2202,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void checkSendMail_CheckedChanged(object sender, EventArgs e) {
 			var chkMail = (System.Windows.Forms.CheckBox)sender;
-			Item item = Core.Sets.Root.FindItem(chkMail.Name);
+			Item item = Core.Document.Root.FindItem(chkMail.Name);
 			item.SendMail = chkMail.Checked;
 		}
 
@@ -2212,7 +2212,7 @@ namespace RakutenWatcher
 		private void link_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
 			if (e.Button == MouseButtons.Left) {
 				var link = (System.Windows.Forms.LinkLabel)sender;
-				ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(link.Name);
+				ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(link.Name);
 				string url = item.URL;
 				url = Core.ConvertUrl(item.URL);
 				System.Diagnostics.Process.Start(url);
@@ -2223,7 +2223,7 @@ namespace RakutenWatcher
 		/// 監視処理と画面表示の更新
 		/// </summary>
 		private void Object_TimerProc() {
-			RwItems allItems = Core.Sets.AllItems;
+			RwItems allItems = Core.Document.AllItems;
 			long lastAccessBiggest = -1;
 			int LABIndex = -1;
 			int itemsCount = allItems.Count;
@@ -2275,11 +2275,11 @@ namespace RakutenWatcher
 				}
 			}
 			if (LABIndex >= 0) {
-				DateTime lastTime = gw.LastTime;
+				DateTime lastTime = core.LastTime;
 				// No more than one new check starts per 1000 ms across all items. With the 501 ms
 				// timer, that is about every second tick.
 				if (lastTime.AddMilliseconds(1000) <= DateTime.Now) {
-					gw.LastTime = DateTime.Now;
+					core.LastTime = DateTime.Now;
 					ItemMonitor item = (ItemMonitor)allItems[LABIndex];
 					ShopWatcher thread = GetThread();
 					if (thread != null) {
@@ -2366,7 +2366,7 @@ namespace RakutenWatcher
 				return;
 			}
 			txtUnits.Tag = txtUnits.Text;
-			Item item = Core.Sets.Root.FindItem(txtUnits.Name);
+			Item item = Core.Document.Root.FindItem(txtUnits.Name);
 			item.Units = units;
 		}
 
@@ -2454,7 +2454,7 @@ namespace RakutenWatcher
 		/// 実行結果を閉じる
 		/// </summary>
 		private void tlbInfoClose_Click(object sender, EventArgs e) {
-			Core.Option.InfoBar = false;
+			Core.Window.InfoBar = false;
 			mnuViewInfoBar.Checked = false;
 			splRightContainer.Panel2Collapsed = true;
 		}
@@ -2463,18 +2463,18 @@ namespace RakutenWatcher
 		/// 実行結果の表示
 		/// </summary>
 		private void MenuViewInfoBarClick(object sender, EventArgs e) {
-			Core.Option.InfoBar = !Core.Option.InfoBar;
-			mnuViewInfoBar.Checked = Core.Option.InfoBar;
-			splRightContainer.Panel2Collapsed = !Core.Option.InfoBar;
+			Core.Window.InfoBar = !Core.Window.InfoBar;
+			mnuViewInfoBar.Checked = Core.Window.InfoBar;
+			splRightContainer.Panel2Collapsed = !Core.Window.InfoBar;
 		}
 
 		/// <summary>
 		/// ステータスバー
 		/// </summary>
 		private void MenuViewStatusBarClick(object sender, EventArgs e) {
-			Core.Option.StatusBar = !Core.Option.StatusBar;
-			stsStatus.Visible = Core.Option.StatusBar;
-			mnuViewStatusBar.Checked = Core.Option.StatusBar;
+			Core.Window.StatusBar = !Core.Window.StatusBar;
+			stsStatus.Visible = Core.Window.StatusBar;
+			mnuViewStatusBar.Checked = Core.Window.StatusBar;
 		}
 
 		private void FormMain_Leave(object sender, EventArgs e) {
@@ -2540,7 +2540,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void cmbSpeed_SelectedIndexChanged(object sender, EventArgs e) {
 			var cmb = (System.Windows.Forms.ComboBox)sender;
-			Item item = Core.Sets.Root.FindItem(cmb.Name);
+			Item item = Core.Document.Root.FindItem(cmb.Name);
 			item.IntervalIndex = cmb.SelectedIndex;
 		}
 
@@ -2549,7 +2549,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void cmbAction_SelectedIndexChanged(object sender, EventArgs e) {
 			var cmb = (System.Windows.Forms.ComboBox)sender;
-			Item item = Core.Sets.Root.FindItem(cmb.Name);
+			Item item = Core.Document.Root.FindItem(cmb.Name);
 			item.Action = (Actions)cmb.SelectedIndex;
 		}
 
@@ -2558,7 +2558,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void trvMainTree_DragDrop(object sender, DragEventArgs e) {
 			TreeNode node = trvMainTree.GetNodeAt(trvMainTree.PointToClient(new Point(e.X, e.Y)));
-			Group group = Core.Sets.Root.FindGroup(node.Tag);
+			Group group = Core.Document.Root.FindGroup(node.Tag);
 
 			var dropData = (string)e.Data.GetData(DataFormats.Text);
 			// For URLs, only a request is stored here. The tick opens the dialog after the drop
@@ -2571,14 +2571,14 @@ namespace RakutenWatcher
 			}
 
 			if (dropData.IndexOf("KEY_") == 0) {
-				Item item = Core.Sets.Root.FindItem(dropData);
+				Item item = Core.Document.Root.FindItem(dropData);
 				if (item == null)
 				{
 					return;
 				}
 				TreeNode itemNode = GetTreeNode(trvMainTree.Nodes[0], dropData);
 				TreeNode sourceNode = itemNode.Parent;
-				Group parentGroup = Core.Sets.Root.FindGroup(sourceNode.Tag);
+				Group parentGroup = Core.Document.Root.FindGroup(sourceNode.Tag);
 				// Dropping an item on its own group is refused with a message.
 				if (parentGroup.Equals(group)) {
 					System.Windows.Forms.MessageBox.Show(itemNode.Text + " を移動できません。", "楽天Watcher", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
@@ -2643,7 +2643,7 @@ namespace RakutenWatcher
 					// Each row acts once, on its first selected cell. Unwatched or busy items are
 					// skipped, and so is any row when no worker is free.
 					if (cell.Selected) {
-						ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(row.Tag);
+						ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
 						if (!IsExeced((Item)item) || item.IsRunning) {
 							break;
 						}
@@ -2675,7 +2675,7 @@ namespace RakutenWatcher
 			// Actions are enabled only when exactly one row is selected. The row used is
 			// CurrentRow.
 			if (selectedCount == 1) {
-				ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(dgvMainList.CurrentRow.Tag);
+				ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(dgvMainList.CurrentRow.Tag);
 				if (IsExeced((Item)item) && !item.IsRunning) {
 					mnuListReload.Enabled = true;
 					mnuListOrder.Enabled = true;
@@ -2716,7 +2716,7 @@ namespace RakutenWatcher
 			foreach (DataGridViewRow row in dgvMainList.Rows) {
 				foreach (DataGridViewCell cell in row.Cells) {
 					if (cell.Selected) {
-						ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(row.Tag);
+						ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
 						if (!IsExeced((Item)item) || item.IsRunning) {
 							break;
 						}
@@ -2748,14 +2748,14 @@ namespace RakutenWatcher
 			}
 
 			DataGridViewRow row = dgvMainList.Rows[e.RowIndex];
-			ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(row.Tag);
+			ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
 			switch (e.ColumnIndex) {
 				case 3:
-					System.Diagnostics.Process.Start(gw.ConvertUrl(item.URL));
+					System.Diagnostics.Process.Start(core.ConvertUrl(item.URL));
 					break;
 				case 4:
 					if (!"".Equals(item.ShopUrl)) {
-						System.Diagnostics.Process.Start(gw.ConvertUrl(item.ShopUrl));
+						System.Diagnostics.Process.Start(core.ConvertUrl(item.ShopUrl));
 					}
 					break;
 				case 12:
@@ -2802,7 +2802,7 @@ namespace RakutenWatcher
 			}
 
 			DataGridViewRow row = dgvMainList.Rows[e.RowIndex];
-			ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(row.Tag);
+			ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
 			if (e.ColumnIndex == 0) {
 				// ウォッチ
 				var ckWatch = (DataGridViewCheckBoxCell)row.Cells[0];
@@ -2950,7 +2950,7 @@ namespace RakutenWatcher
 			foreach (DataGridViewRow row in dgvMainList.Rows) {
 				foreach (DataGridViewCell cell in row.Cells) {
 					if (cell.Selected) {
-						ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(row.Tag);
+						ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
 						OpenItem(item);
 						break;
 					}
@@ -2962,7 +2962,7 @@ namespace RakutenWatcher
 		/// ツリーで選択された商品のプロパティを開く
 		/// </summary>
 		private void mnuTreeProperty_Click(object sender, EventArgs e) {
-			ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(BackTreeNode.Tag);
+			ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(BackTreeNode.Tag);
 			OpenItem(item);
 		}
 
@@ -3009,7 +3009,7 @@ namespace RakutenWatcher
 			foreach (DataGridViewRow row in dgvMainList.Rows) {
 				foreach (DataGridViewCell cell in row.Cells) {
 					if (cell.Selected) {
-						ItemMonitor item = (ItemMonitor)Core.Sets.Root.FindItem(row.Tag);
+						ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
 						if (!IsExeced((Item)item) || item.IsRunning) {
 							break;
 						}

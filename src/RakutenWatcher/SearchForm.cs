@@ -291,7 +291,7 @@ namespace RakutenWatcher
             // SearchItems runs on the UI thread from the timer tick, so the form does not respond
             // while a request is under way.
             RakutenClient client = new RakutenClient(this.mainForm);
-            client.DeveloperId = this.appConfig.Setting.Account.DeveloperId;
+            client.DeveloperId = this.appConfig.Options.Account.DeveloperId;
 
             // Rows are cleared only for the first page. Later pages append to the rows already
             // shown.
@@ -1095,7 +1095,7 @@ namespace RakutenWatcher
             List<Product> items = new List<Product>();
 
             // 監視対象として登録済みの商品一覧
-            RwItems addItems = this.appConfig.Sets.AllItems;
+            RwItems addItems = this.appConfig.Document.AllItems;
 
             // 登録済みのため追加しなかった商品数
             int addNum = 0;

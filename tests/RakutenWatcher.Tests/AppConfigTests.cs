@@ -15,28 +15,28 @@ namespace RakutenWatcher.Tests
 		{
 			AppConfig config = AppConfig.GetInstance();
 			config.Initialize();
-			config.Setting.Account.UserId = "rwuser";
-			config.Setting.Account.Password = "ぱすword";
-			config.Setting.General.Interval = 600;
-			config.Option.StatusBar = false;
+			config.Options.Account.UserId = "rwuser";
+			config.Options.Account.Password = "ぱすword";
+			config.Options.General.Interval = 600;
+			config.Window.StatusBar = false;
 			Group group = new Group();
 			group.Name = "グループ";
 			ItemMonitor item = new ItemMonitor();
 			item.ItemName = "商品";
 			item.URL = "http://item.rakuten.co.jp/shop/x/";
 			group.ItemList.AddItem(item);
-			config.Sets.Root.GroupList.Add(group);
+			config.Document.Root.GroupList.Add(group);
 			config.Logs.PrependLog(new Log { Type = LogTypes.Information, Message = "ログ" });
 			config.ShopInfo.AddShop(new Shop { ShopCode = "shop" });
 			config.Save();
 
 			config.Initialize();
 			config.Load();
-			Assert.Equal("rwuser", config.Setting.Account.UserId);
-			Assert.Equal("ぱすword", config.Setting.Account.Password);
-			Assert.Equal(600, config.Setting.General.Interval);
-			Assert.False(config.Option.StatusBar);
-			Group loaded = config.Sets.Root.GroupList[0];
+			Assert.Equal("rwuser", config.Options.Account.UserId);
+			Assert.Equal("ぱすword", config.Options.Account.Password);
+			Assert.Equal(600, config.Options.General.Interval);
+			Assert.False(config.Window.StatusBar);
+			Group loaded = config.Document.Root.GroupList[0];
 			Assert.Equal("グループ", loaded.Name);
 			ItemMonitor loadedItem = Assert.IsType<ItemMonitor>(loaded.ItemList[0]);
 			Assert.Equal("商品", loadedItem.ItemName);

@@ -26,8 +26,8 @@ namespace RakutenWatcher.Tests
 			AppConfig core = AppConfig.GetInstance();
 			main.Show();
 			Application.DoEvents();
-			string developerId = core.Setting.Account.DeveloperId;
-			core.Setting.Account.DeveloperId = "stubdev0001";
+			string developerId = core.Options.Account.DeveloperId;
+			core.Options.Account.DeveloperId = "stubdev0001";
 			try
 			{
 				SearchForm form = (SearchForm)Get(main, "searchForm");
@@ -44,7 +44,7 @@ namespace RakutenWatcher.Tests
 			}
 			finally
 			{
-				core.Setting.Account.DeveloperId = developerId;
+				core.Options.Account.DeveloperId = developerId;
 				main.Close();
 			}
 		}
@@ -56,7 +56,7 @@ namespace RakutenWatcher.Tests
 			{
 				Assert.Equal(7, grid.Rows.Count);
 				Assert.Equal("ブレンドコーヒー豆 500g 限定焙煎", grid.Rows[0].Cells[1].Value);
-				RwItems watched = AppConfig.GetInstance().Sets.AllItems;
+				RwItems watched = AppConfig.GetInstance().Document.AllItems;
 				DataGridViewRow row = null;
 				foreach (DataGridViewRow r in grid.Rows)
 				{
@@ -68,7 +68,7 @@ namespace RakutenWatcher.Tests
 				Product product = (Product)row.Tag;
 				row.Cells[1].Selected = true;
 				typeof(SearchForm).GetMethod("lnkAdd_Click", Private).Invoke(form, new object[] { null, EventArgs.Empty });
-				watched = AppConfig.GetInstance().Sets.AllItems;
+				watched = AppConfig.GetInstance().Document.AllItems;
 				Assert.True(watched.ContainsItem(product));
 				for (int i = 0; i < watched.Count; i++)
 				{
@@ -76,7 +76,7 @@ namespace RakutenWatcher.Tests
 					if (item.ShopCode == product.ShopCode && item.ItemId == product.ItemId)
 					{
 						Assert.Equal(product.ItemName, item.ItemName);
-						AppConfig.GetInstance().Sets.Root.ItemList.RemoveItem(item);
+						AppConfig.GetInstance().Document.Root.ItemList.RemoveItem(item);
 					}
 				}
 			});

@@ -21,8 +21,8 @@ namespace RakutenWatcher.Tests
 			Application.DoEvents();
 			Group group = new Group();
 			group.Name = "保存したグループ";
-			core.Sets.Root.GroupList.Add(group);
-			core.Option.InfoBar = false;
+			core.Document.Root.GroupList.Add(group);
+			core.Window.InfoBar = false;
 			form.Close();
 
 			core.Initialize();
@@ -31,7 +31,7 @@ namespace RakutenWatcher.Tests
 			Application.DoEvents();
 			TreeView tree = (TreeView)typeof(MainForm).GetField("trvMainTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 			Assert.Equal("保存したグループ", tree.Nodes[0].Nodes[0].Text);
-			Assert.False(core.Option.InfoBar);
+			Assert.False(core.Window.InfoBar);
 			form.Close();
 		}
 	}

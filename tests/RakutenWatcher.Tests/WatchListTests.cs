@@ -50,7 +50,7 @@ namespace RakutenWatcher.Tests
 		[Fact]
 		public void NewItemDialogFetchesThePageAndOkPutsTheItemInTheGroup()
 		{
-			core.Sets.Root.GroupList.Add(new Group { Name = "追加先" });
+			core.Document.Root.GroupList.Add(new Group { Name = "追加先" });
 			Open();
 			TreeView tree = (TreeView)Get(form, "trvMainTree");
 			Form dialog = (Form)Get(form, "itemForm");
@@ -71,8 +71,8 @@ namespace RakutenWatcher.Tests
 			Call("DoOpenItemProp");
 			press.Stop();
 
-			Assert.Equal(0, core.Sets.Root.ItemList.Count);
-			Item item = core.Sets.Root.GroupList[0].ItemList[0];
+			Assert.Equal(0, core.Document.Root.ItemList.Count);
+			Item item = core.Document.Root.GroupList[0].ItemList[0];
 			Assert.Equal("【数量限定】福袋 コーヒーセット", item.ItemName);
 			Assert.Equal("東京カフェ本舗", item.ShopName);
 			Assert.Equal("5000", item.Price);
@@ -86,7 +86,7 @@ namespace RakutenWatcher.Tests
 			foreach (string name in new[] { "A", "B" })
 			{
 				Group group = new Group { Name = name };
-				core.Sets.Root.GroupList.Add(group);
+				core.Document.Root.GroupList.Add(group);
 				group.ItemList.AddItem(new ItemMonitor { ItemName = "品" + name, URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/" });
 			}
 			Open();
@@ -100,7 +100,7 @@ namespace RakutenWatcher.Tests
 		public void DeletingTheShownExpandedGroupShowsItsParent()
 		{
 			Group group = new Group { Name = "削除するグループ" };
-			core.Sets.Root.GroupList.Add(group);
+			core.Document.Root.GroupList.Add(group);
 			group.ItemList.AddItem(new ItemMonitor { ItemName = "品", ShopName = "店", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/" });
 			Open();
 			TreeView tree = (TreeView)Get(form, "trvMainTree");
@@ -113,7 +113,7 @@ namespace RakutenWatcher.Tests
 			Call("mnuFileDelete_Click", null, EventArgs.Empty);
 			Call("FormReSort");
 			Call("CheckDataGridViewItem");
-			Assert.Equal(0, core.Sets.Root.GroupList.Length);
+			Assert.Equal(0, core.Document.Root.GroupList.Length);
 			Assert.Empty(tree.Nodes[0].Nodes);
 			Assert.Equal(0, list.Rows.Count);
 		}
@@ -125,17 +125,17 @@ namespace RakutenWatcher.Tests
 			{
 				MethodInfo watched = typeof(MainForm).GetMethod("IsExeced", Flags, null, new[] { typeof(Item) }, null);
 				Group group = new Group { Name = "子", Watched = true };
-				core.Sets.Root.Watched = false;
-				core.Sets.Root.GroupList.Add(group);
+				core.Document.Root.Watched = false;
+				core.Document.Root.GroupList.Add(group);
 				group.ItemList.AddItem(new ItemMonitor { ItemName = "品", Watched = true });
 				Assert.False((bool)watched.Invoke(main, new object[] { group.ItemList[0] }));
 
 				core.Save();
 				core.Initialize();
 				core.Load();
-				Assert.False((bool)watched.Invoke(main, new object[] { core.Sets.AllItems[0] }));
-				core.Sets.Root.Watched = true;
-				Assert.True((bool)watched.Invoke(main, new object[] { core.Sets.AllItems[0] }));
+				Assert.False((bool)watched.Invoke(main, new object[] { core.Document.AllItems[0] }));
+				core.Document.Root.Watched = true;
+				Assert.True((bool)watched.Invoke(main, new object[] { core.Document.AllItems[0] }));
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace RakutenWatcher.Tests
 		{
 			using (MainForm main = new MainForm())
 			{
-				core.Setting.Account.WebServiceError = true;
+				core.Options.Account.WebServiceError = true;
 				ItemMonitor item = new ItemMonitor { Watcher = main, Interval = 5, LastAccess = DateTime.Now.AddSeconds(-10) };
 				Assert.InRange(item.SecondsUntilNextCheck, -51, -49);
 				Assert.Equal("楽天ウェブサービスの設定が無効のため、最小「1分毎」で監視します。", core.Logs[0].Message);
@@ -172,9 +172,9 @@ namespace RakutenWatcher.Tests
 		[Fact]
 		public void PropertiesShowTheSavedPointCountAndOkKeepsIt()
 		{
-			core.Sets.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/", PointUseType = PointUse.Part, PointNum = "100" });
+			core.Document.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/", PointUseType = PointUse.Part, PointNum = "100" });
 			Open();
-			Item item = core.Sets.AllItems[0];
+			Item item = core.Document.AllItems[0];
 			Form dialog = (Form)Get(form, "operationForm");
 			dialog.Shown += (s, e) => ((Button)Get(dialog, "btnOK")).PerformClick();
 			Call("OpenItem", item);
@@ -184,8 +184,8 @@ namespace RakutenWatcher.Tests
 		[Fact]
 		public void RightClickOnARowSelectsOnlyThatRowAndOpensTheListMenu()
 		{
-			core.Sets.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品1", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/" });
-			core.Sets.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品2", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000002/" });
+			core.Document.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品1", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000001/" });
+			core.Document.Root.ItemList.AddItem(new ItemMonitor { ItemName = "品2", URL = "http://item.rakuten.co.jp/tokyo-cafe/10000002/" });
 			Open();
 			DataGridView list = (DataGridView)Get(form, "dgvMainList");
 			WatchingTests.WaitFor(() => list.Rows.Count == 2, 5);

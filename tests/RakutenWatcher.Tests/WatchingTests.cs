@@ -74,10 +74,10 @@ namespace RakutenWatcher.Tests
 			stubs.Control("/reset");
 			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + stubs.Shop);
 			core.Initialize();
-			RwAccount account = core.Setting.Account;
+			RwAccount account = core.Options.Account;
 			account.UserId = "rwtest";
 			account.Password = "pass1234";
-			MailSetting mail = core.Setting.Mail.Setting;
+			MailSetting mail = core.Options.Mail.Setting;
 			mail.SMTP.Name = mail.POP.Name = "127.0.0.1";
 			mail.SMTP.Port = stubs.Smtp;
 			mail.POP.Port = stubs.Pop;
@@ -86,7 +86,7 @@ namespace RakutenWatcher.Tests
 			mail.SMTP.Password = "smtppass";
 			mail.POP.Password = "poppass";
 			mail.FromAddress = "rw@example.jp";
-			core.Setting.Mail.AddressBook.Add(new MailAddressInfo { Type = MailTypes.To, Address = "me@example.jp" });
+			core.Options.Mail.AddressBook.Add(new MailAddressInfo { Type = MailTypes.To, Address = "me@example.jp" });
 		}
 
 		public void Dispose()
@@ -108,13 +108,13 @@ namespace RakutenWatcher.Tests
 		/// <summary>Saves the watch list and starts the main window, which loads it and starts its timer.</summary>
 		private ItemMonitor Start(Group group, ItemMonitor item)
 		{
-			(group ?? core.Sets.Root).ItemList.AddItem(item);
+			(group ?? core.Document.Root).ItemList.AddItem(item);
 			if (group != null)
-				core.Sets.Root.GroupList.Add(group);
+				core.Document.Root.GroupList.Add(group);
 			core.Save();
 			form = new MainForm();
 			form.Show();
-			return (ItemMonitor)core.Sets.AllItems[0];
+			return (ItemMonitor)core.Document.AllItems[0];
 		}
 
 		internal static void WaitFor(Func<bool> done, int seconds)
@@ -145,9 +145,9 @@ namespace RakutenWatcher.Tests
 		[Fact]
 		public void SoldOutItemGoingOnSaleIsLoggedAndMailedThroughTheWebService()
 		{
-			core.Setting.Account.DeveloperId = "stubdev0001";
+			core.Options.Account.DeveloperId = "stubdev0001";
 			// the alarm falls back to the system sound (Mono would load a missing file on a pool thread and end the process)
-			core.Setting.General.AlartFile = Path.Combine(stubs.State, "none.wav");
+			core.Options.General.AlartFile = Path.Combine(stubs.State, "none.wav");
 			int before = Mails().Length;
 			ItemMonitor item = Start(null, NewItem("tokyo-cafe/10000003", Actions.None, 5));
 			WaitFor(() => item.LastAccess > DateTime.MinValue && !item.IsRunning, 20);
@@ -180,7 +180,7 @@ namespace RakutenWatcher.Tests
 			ItemMonitor item = NewItem("tokyo-cafe/10000001", Actions.Order, 5);
 			item.PointUseType = PointUse.All;
 			ItemMonitor running = Start(group, item);
-			Group loaded = core.Sets.Root.GroupList[0];
+			Group loaded = core.Document.Root.GroupList[0];
 			int before = Mails().Length;
 			WaitFor(() => Logged("注文処理が完了しました。"), 30);
 			Assert.False(running.Watched);
@@ -196,13 +196,13 @@ namespace RakutenWatcher.Tests
 		public void MenuOrderAfterAnotherItemsCheckOrdersWithItsOwnOptions()
 		{
 			// 先に確認される品 (index 0) の後で、手動オプションのある品がブラウザを使う
-			core.Sets.Root.ItemList.AddItem(NewItem("tokyo-cafe/10000001", Actions.None, 3600));
+			core.Document.Root.ItemList.AddItem(NewItem("tokyo-cafe/10000001", Actions.None, 3600));
 			ItemMonitor shirt = NewItem("wear-house/20000002", Actions.None, 3600);
 			shirt.AutoSelect = false;
 			shirt.OperationList.AddOperation(new Operation { Name = "size", Value = "M" });
 			shirt.LastAccess = DateTime.Now.AddHours(-2);
 			ItemMonitor coffee = Start(null, shirt);
-			shirt = (ItemMonitor)core.Sets.AllItems[1];
+			shirt = (ItemMonitor)core.Document.AllItems[1];
 			WaitFor(() => shirt.LastAccess > DateTime.Now.AddMinutes(-1) && !shirt.IsRunning && !coffee.IsRunning, 30);
 			DataGridView list = (DataGridView)typeof(MainForm).GetField("dgvMainList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 			foreach (DataGridViewRow row in list.Rows)
