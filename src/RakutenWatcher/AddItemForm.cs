@@ -39,10 +39,10 @@ namespace RakutenWatcher
 		private System.Windows.Forms.Label label11;
 		private System.Windows.Forms.Button btnPageCancel;
 
-		private ShopWatcher webPaser;
+		private ShopWatcher shopWatcher;
 		private ItemList m_page;
-		private AppConfig network;
-		private MainForm itemService;
+		private AppConfig appConfig;
+		private MainForm mainForm;
 		private Item m_item;
 		private string m_webUrl;
 		private int page_index;
@@ -439,7 +439,7 @@ namespace RakutenWatcher
 		}
 		#endregion
 
-		public AddItemForm(AppConfig NetIo, MainForm itemService, string url)
+		public AddItemForm(AppConfig config, MainForm owner, string url)
 		{
 			//
 			// 必要なコンストラクタ始動時処理をサポートするために、InitializeComponent()の呼び出しを残しました。
@@ -447,15 +447,15 @@ namespace RakutenWatcher
 
 			this.InitializeComponent();
 
-			this.network = NetIo;
-			this.itemService = itemService;
+			this.appConfig = config;
+			this.mainForm = owner;
 			this.m_webUrl = url;
 
 			cmbSpeed.Items.Clear();
 			cmbSpeed.Items.AddRange(AppConstants.IntervalLabels);
 			cmbAction.Items.Clear();
 			cmbAction.Items.AddRange(AppConstants.ActionLabels);
-			webPaser = new ShopWatcher();
+			shopWatcher = new ShopWatcher();
 		}
 
 		public Item SelectedItem
@@ -470,11 +470,11 @@ namespace RakutenWatcher
 
 		public AppConfig Context
 		{
-			get { return network; }
+			get { return appConfig; }
 		}
-		public MainForm Config
+		public MainForm MainForm
 		{
-			get { return itemService; }
+			get { return mainForm; }
 		}
 
 		/// <summary>
@@ -482,8 +482,8 @@ namespace RakutenWatcher
 		/// </summary>
 		public void ReleaseFetcher()
 		{
-			webPaser.CloseBrowser();
-			webPaser = null;
+			shopWatcher.CloseBrowser();
+			shopWatcher = null;
 		}
 	
 		private void frmNewItem_Load(object sender, System.EventArgs e)
@@ -535,11 +535,11 @@ namespace RakutenWatcher
 			
 			string str=AppConfig.NormalizeUrl(this.txtURL.Text);
 			txtURL.Text=str;
-			webPaser.CurrentUrl=str;
-			webPaser.Navigate(str);
+			shopWatcher.CurrentUrl=str;
+			shopWatcher.Navigate(str);
 			if(AppConfig.IsDebug)
-				webPaser.window.Visible=true;
-			webPaser.StartWait();
+				shopWatcher.window.Visible=true;
+			shopWatcher.StartWait();
 			txtURL.ReadOnly=true;
 			btnPageGet.Enabled=false;
 			btnPageCancel.Enabled=true;
@@ -558,12 +558,12 @@ namespace RakutenWatcher
 		private void timWatcher_Tick(object sender, System.EventArgs e)
 		{
 			// Polled every 500 ms. Acts once the fetcher has stopped waiting or has timed out.
-			if(!webPaser.IsWaiting || webPaser.IsTimedOut)
+			if(!shopWatcher.IsWaiting || shopWatcher.IsTimedOut)
 			{
-				webPaser.window.Visible=false;
-				if(webPaser.IsTimedOut)
+				shopWatcher.window.Visible=false;
+				if(shopWatcher.IsTimedOut)
 				{
-					webPaser.DoNothing();
+					shopWatcher.DoNothing();
 					// show_mes stops a second message box from a later tick while one is still
 					// open, since the timer keeps firing during the modal box.
 					if(!this.show_mes)
@@ -575,18 +575,18 @@ namespace RakutenWatcher
 					}
 				}
 				else 
-				if(webPaser.HasItems)
+				if(shopWatcher.HasItems)
 				{
-					this.m_page=webPaser.CurrentPage;
-					txtShop.Text=webPaser.CurrentPage.ShopName;
-					if(!webPaser.HasNameMismatch)
+					this.m_page=shopWatcher.CurrentPage;
+					txtShop.Text=shopWatcher.CurrentPage.ShopName;
+					if(!shopWatcher.HasNameMismatch)
 					{
 						// A tick that runs while the message box below is open lists the names
 						// again, so the list is cleared first.
 						cmbItem.Items.Clear();
-						for(int i=0;i<webPaser.CurrentPage.ItemCount;i++)
+						for(int i=0;i<shopWatcher.CurrentPage.ItemCount;i++)
 							{
-							string item_name=webPaser.CurrentPage[i].ItemName;
+							string item_name=shopWatcher.CurrentPage[i].ItemName;
 							cmbItem.Items.Add(item_name);
 						}
 						if(this.m_page.ItemCount>0)
@@ -621,7 +621,7 @@ namespace RakutenWatcher
 				
 				// The controls are unlocked here only when no name lookup phase follows; otherwise
 				// the lookup branch below unlocks them when all items are done.
-				if(!webPaser.HasNameMismatch || this.network.Options.Account.WebServiceError)
+				if(!shopWatcher.HasNameMismatch || this.appConfig.Options.Account.WebServiceError)
 				{
 					timWatcher.Enabled=false;
 					this.UseWaitCursor=false;
@@ -638,7 +638,7 @@ namespace RakutenWatcher
 			// Name lookup phase: runs when the page listed items but their names need a per-item
 			// lookup. page_get keeps only one lookup queued at a time; page_index counts finished
 			// lookups and drives the loop until it reaches ItemCount.
-			if(webPaser.HasItems && webPaser.HasNameMismatch && !this.page_get && this.m_page!=null)
+			if(shopWatcher.HasItems && shopWatcher.HasNameMismatch && !this.page_get && this.m_page!=null)
 			{
 				int i;
 				if(this.page_index<m_page.ItemCount)
@@ -646,20 +646,20 @@ namespace RakutenWatcher
 					// Once a service error is flagged, no more lookups are made: every item is
 					// named "ID:" plus its id and page_index is pushed to the end so the phase
 					// finishes on this tick.
-					if(this.network.Options.Account.WebServiceError)
+					if(this.appConfig.Options.Account.WebServiceError)
 					{
-						for(i=0;i<webPaser.CurrentPage.ItemCount;i++)
+						for(i=0;i<shopWatcher.CurrentPage.ItemCount;i++)
 						{
-							webPaser.CurrentPage[i].ItemName="ID:" + webPaser.CurrentPage[i].ItemId;
+							shopWatcher.CurrentPage[i].ItemName="ID:" + shopWatcher.CurrentPage[i].ItemId;
 							this.page_index++;
 						}
 					}
 					else 
-					if(this.network.LastTime.AddMilliseconds((double)1000)<=DateTime.Now)
+					if(this.appConfig.LastTime.AddMilliseconds(1000)<=DateTime.Now)
 					{
-						this.network.LastTime=DateTime.Now;
+						this.appConfig.LastTime=DateTime.Now;
 						this.page_get=true;
-						WaitCallback callback = new WaitCallback(thRead_Carousel_Site);
+						WaitCallback callback = new WaitCallback(ItemCodeSearch);
 						ThreadPool.QueueUserWorkItem(callback,this);
 					}
 				}
@@ -672,9 +672,9 @@ namespace RakutenWatcher
 					btnPageCancel.Enabled=false;
 					btnPageGet.Enabled=true;
 					btnCancel.Enabled=true;
-					for(i=0;i<webPaser.CurrentPage.ItemCount;i++)
+					for(i=0;i<shopWatcher.CurrentPage.ItemCount;i++)
 					{
-							string item_name=webPaser.CurrentPage[i].ItemName;
+							string item_name=shopWatcher.CurrentPage[i].ItemName;
 							// Looked-up names can be null, and an empty string keeps each combo
 							// index aligned with its page item index.
 							if(item_name==null)
@@ -707,18 +707,18 @@ namespace RakutenWatcher
 		/// depends on ExtractShopSlug: when it returns null neither page_index nor page_get is
 		/// reset, so no further lookup is queued.
 		/// </summary>
-		private static void thRead_Carousel_Site(object objCls)
+		private static void ItemCodeSearch(object objCls)
 		{
-			AddItemForm NewItem=(AddItemForm) objCls;
-			OrderItem Webitem=NewItem.webPaser.CurrentPage[NewItem.page_index];
+			AddItemForm form=(AddItemForm) objCls;
+			OrderItem Webitem=form.shopWatcher.CurrentPage[form.page_index];
 			
-			RakutenClient pointService=new RakutenClient(NewItem.Config); 
-			pointService.DeveloperId=NewItem.network.Options.Account.DeveloperId;
-			string CAROUSEL_URL=Webitem.ExtractShopSlug();
+			RakutenClient client=new RakutenClient(form.MainForm); 
+			client.DeveloperId=form.appConfig.Options.Account.DeveloperId;
+			string shopCode=Webitem.ExtractShopSlug();
 
-			if(CAROUSEL_URL!=null)
+			if(shopCode!=null)
 			{
-				Item item_info=pointService.FindItemByCode(CAROUSEL_URL,Webitem.ItemId);
+				Item item_info=client.FindItemByCode(shopCode,Webitem.ItemId);
 
 				if(item_info!=null)
 				{
@@ -737,10 +737,10 @@ namespace RakutenWatcher
 			
 				// Sets the shared error flag so the timer stops issuing lookups and the form falls
 				// back to ID names.
-				if(pointService.HasServiceError)
-					NewItem.network.Options.Account.WebServiceError=true;
-				NewItem.page_index++;
-				NewItem.page_get=false;
+				if(client.HasServiceError)
+					form.appConfig.Options.Account.WebServiceError=true;
+				form.page_index++;
+				form.page_get=false;
 			}
 		}
 
@@ -764,14 +764,14 @@ namespace RakutenWatcher
 		/// </summary>
 		private void txtUnits_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			int length=0;
+			int units=0;
 			try
 			{
-				length=int.Parse(txtUnits.Text);
+				units=int.Parse(txtUnits.Text);
 			}
 			catch (Exception) {}
 			
-			if(length<=0)
+			if(units<=0)
 			{
 				txtUnits.Text=txtUnits.Tag.ToString();
 				return;
@@ -785,7 +785,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			RwItems AllItems=network.Document.AllItems;
+			RwItems AllItems=appConfig.Document.AllItems;
 			OrderItem Item=m_page[cmbItem.SelectedIndex];
 			if(AllItems.ContainsItem(Item))
 			{
@@ -805,12 +805,12 @@ namespace RakutenWatcher
 			m_item.Units=int.Parse(txtUnits.Text);
 
 			// Point use is taken from account settings, not chosen in this dialog.
-			if(network.Options.Account.PointUse)
+			if(appConfig.Options.Account.PointUse)
 				m_item.PointUseType=PointUse.All;
 			else
 				m_item.PointUseType=PointUse.None;
-			m_item.PointPriority=network.Options.Account.PointPriority;
-			m_item.QuickOrder=network.Options.Account.QuickOrder;
+			m_item.PointPriority=appConfig.Options.Account.PointPriority;
+			m_item.QuickOrder=appConfig.Options.Account.QuickOrder;
 			this.Close();
 		}
 
@@ -836,7 +836,7 @@ namespace RakutenWatcher
 			
 			try
 			{
-				webPaser.DoNothing();
+				shopWatcher.DoNothing();
 			}
 			catch (Exception) {}
 		}
@@ -847,9 +847,9 @@ namespace RakutenWatcher
 		/// </summary>
 		private void NewItemDialog_Shown(object sender, System.EventArgs e)
 		{
-			cmbSpeed.SelectedIndex=((GeneralOptions) network.Options.General).IntervalIndex;
-			cmbAction.SelectedIndex=(int) network.Options.General.Action;
-			this.chkSendMail.Checked=network.Options.General.SendMail;
+			cmbSpeed.SelectedIndex=appConfig.Options.General.IntervalIndex;
+			cmbAction.SelectedIndex=(int) appConfig.Options.General.Action;
+			this.chkSendMail.Checked=appConfig.Options.General.SendMail;
 			// Cleared on every showing, so closing with the title-bar button does not hand back
 			// the item added last time.
 			m_item=null;
