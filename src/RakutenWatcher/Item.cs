@@ -32,46 +32,46 @@ namespace RakutenWatcher
             m_GroupId = item.m_GroupId;
 
             DefaultAction = item.DefaultAction;
-            IsEnabled = item.IsEnabled;
+            m_AutoSelect = item.m_AutoSelect;
             IsAvailable = item.IsAvailable;
-            IsPurchasable = item.IsPurchasable;
-            Remarks = item.Remarks;
+            m_CreditCardFlag = item.m_CreditCardFlag;
+            m_Delivery = item.m_Delivery;
             IntervalSeconds = item.IntervalSeconds;
-            IntervalText = item.IntervalText;
-            ItemId2 = item.ItemId2;
-            ItemTitle = item.ItemTitle;
-            Units2 = item.Units2;
-            LastAccess2 = item.LastAccess2;
-            ShopUrl2 = item.ShopUrl2;
-            Notes2 = item.Notes2;
-            // Operations2 and Schedules2 are copied, so changing the copy's operations or
+            m_ItemCaption = item.m_ItemCaption;
+            m_ItemId = item.m_ItemId;
+            m_ItemName = item.m_ItemName;
+            m_ItemNumber = item.m_ItemNumber;
+            m_LastAccess = item.m_LastAccess;
+            m_MediumImageUrl = item.m_MediumImageUrl;
+            m_Notes = item.m_Notes;
+            // m_Operations and m_Schedules are copied, so changing the copy's operations or
             // schedules leaves the source's lists as they are.
-            Operations2 = new RwOperations(item.Operations2);
-            IsPaused = item.IsPaused;
-            Comment = item.Comment;
-            Memo = item.Memo;
+            m_Operations = new RwOperations(item.m_Operations);
+            m_QuickOrder = item.m_QuickOrder;
+            m_Payment = item.m_Payment;
+            m_PointNum = item.m_PointNum;
             PointPriorityMode = item.PointPriorityMode;
             PointUsage = item.PointUsage;
-            IsBasketEnabled = item.IsBasketEnabled;
-            Price2 = item.Price2;
-            PriceText = item.PriceText;
-            Rest2 = item.Rest2;
-            Label = item.Label;
-            LastError = item.LastError;
-            Schedules2 = new RwScheduleList(item.Schedules2);
-            TaxIncluded = item.TaxIncluded;
-            ItemName2 = item.ItemName2;
-            ShopBid2 = item.ShopBid2;
-            ShopName2 = item.ShopName2;
-            ItemNumber2 = item.ItemNumber2;
-            ActionName = item.ActionName;
-            IsRecurring = item.IsRecurring;
-            TimeSale2 = item.TimeSale2;
+            m_PostageFlag = item.m_PostageFlag;
+            m_Price = item.m_Price;
+            m_PriceLimit = item.m_PriceLimit;
+            m_Rest = item.m_Rest;
+            m_ReviewAverage = item.m_ReviewAverage;
+            m_ReviewCount = item.m_ReviewCount;
+            m_Schedules = new RwScheduleList(item.m_Schedules);
+            m_SendMail = item.m_SendMail;
+            m_ShopBid = item.m_ShopBid;
+            m_ShopCode = item.m_ShopCode;
+            m_ShopName = item.m_ShopName;
+            m_ShopUrl = item.m_ShopUrl;
+            m_SmallImageUrl = item.m_SmallImageUrl;
+            m_TaxFlag = item.m_TaxFlag;
+            m_TimeSale = item.m_TimeSale;
             StartTime = item.StartTime;
             ExpireTime = item.ExpireTime;
             Url = item.Url;
             UnitCount = item.UnitCount;
-            SendMailEnabled = item.SendMailEnabled;
+            m_Watched = item.m_Watched;
         }
 
         /////////////////////////////////////////////////////
@@ -89,11 +89,6 @@ namespace RakutenWatcher
         [XmlIgnore]
         public string GroupKey { get { return emptyToNull(m_GroupId); } set { m_GroupId = value; } }
 
-        /// <summary>
-        /// The XML and registry names below map onto base-class members whose names differ, such as
-        /// Basket to IsAvailable and SendMail to TaxIncluded; renaming either side changes the
-        /// saved format.
-        /// </summary>
         [XmlAttribute]
         public Actions Action
         {
@@ -104,8 +99,8 @@ namespace RakutenWatcher
         [XmlAttribute]
         public bool AutoSelect
         {
-            get { return IsEnabled; }
-            set { IsEnabled = value; }
+            get { return m_AutoSelect; }
+            set { m_AutoSelect = value; }
         }
 
         [XmlAttribute]
@@ -118,8 +113,8 @@ namespace RakutenWatcher
         [XmlAttribute]
         public string Delivery
         {
-            get { return emptyToNull(Remarks); }
-            set { Remarks = value; }
+            get { return emptyToNull(m_Delivery); }
+            set { m_Delivery = value; }
         }
 
         [XmlAttribute]
@@ -149,36 +144,36 @@ namespace RakutenWatcher
         [XmlAttribute]
         public string ItemId
         {
-            get { return ItemId2; }
-            set { ItemId2 = value; }
+            get { return m_ItemId; }
+            set { m_ItemId = value; }
         }
 
         [XmlAttribute]
         public string ItemName
         {
-            get { return emptyToNull(ItemTitle); }
-            set { ItemTitle = value; }
+            get { return emptyToNull(m_ItemName); }
+            set { m_ItemName = value; }
         }
 
         [XmlAttribute]
         public string ItemNumber
         {
-            get { return emptyToNull(Units2); }
-            set { Units2 = value; }
+            get { return emptyToNull(m_ItemNumber); }
+            set { m_ItemNumber = value; }
         }
 
         [XmlAttribute]
         public DateTime LastAccess
         {
-            get { return LastAccess2; }
-            set { LastAccess2 = value; }
+            get { return m_LastAccess; }
+            set { m_LastAccess = value; }
         }
 
         [XmlAttribute]
         public bool QuickOrder
         {
-            get { return IsPaused; }
-            set { IsPaused = value; }
+            get { return m_QuickOrder; }
+            set { m_QuickOrder = value; }
         }
 
         public Note[] Notes
@@ -187,34 +182,34 @@ namespace RakutenWatcher
             // blank notes reads as null so it is left out of the XML.
             get
             {
-                if (Notes2 == null)
+                if (m_Notes == null)
                 {
                     return null;
                 }
-                foreach (Note note in Notes2)
+                foreach (Note note in m_Notes)
                 {
                     if (emptyToNull(note.Value) != null)
                     {
-                        return Notes2;
+                        return m_Notes;
                     }
                 }
                 return null;
             }
-            set { Notes2 = value; }
+            set { m_Notes = value; }
         }
 
         [XmlAttribute]
         public string Payment
         {
-            get { return emptyToNull(Comment); }
-            set { Comment = value; }
+            get { return emptyToNull(m_Payment); }
+            set { m_Payment = value; }
         }
 
         [XmlAttribute]
         public string PointNum
         {
-            get { return emptyToNull(Memo); }
-            set { Memo = value; }
+            get { return emptyToNull(m_PointNum); }
+            set { m_PointNum = value; }
         }
         
         [XmlAttribute]
@@ -234,64 +229,64 @@ namespace RakutenWatcher
         [XmlAttribute]
         public string Rest
         {
-            get { return emptyToNull(Rest2); }
-            set { Rest2 = value; }
+            get { return emptyToNull(m_Rest); }
+            set { m_Rest = value; }
         }
 
         [XmlAttribute]
         public bool SendMail
         {
-            get { return TaxIncluded; }
-            set { TaxIncluded = value; }
+            get { return m_SendMail; }
+            set { m_SendMail = value; }
         }
 
         [XmlAttribute]
         public string ShopBid
         {
-            get { return emptyToNull(ItemName2); }
-            set { ItemName2 = value; }
+            get { return emptyToNull(m_ShopBid); }
+            set { m_ShopBid = value; }
         }
 
         [XmlAttribute]
         public string ShopCode
         {
-            get { return emptyToNull(ShopBid2); }
-            set { ShopBid2 = value; }
+            get { return emptyToNull(m_ShopCode); }
+            set { m_ShopCode = value; }
         }
         
         [XmlAttribute]
         public string ShopName
         {
-            get { return emptyToNull(ShopName2); }
-            set { ShopName2 = value; }
+            get { return emptyToNull(m_ShopName); }
+            set { m_ShopName = value; }
         }
 
         [XmlAttribute]
         public string ShopUrl
         {
-            get { return emptyToNull(ItemNumber2); }
-            set { ItemNumber2 = value; }
+            get { return emptyToNull(m_ShopUrl); }
+            set { m_ShopUrl = value; }
         }
 
         [XmlAttribute]
         public string TimeSale
         {
-            get { return emptyToNull(TimeSale2); }
+            get { return emptyToNull(m_TimeSale); }
             // The period is "start～end", each side in the form 年月日時分. End gets 59 seconds added so
             // the whole final minute counts; any other shape or a parse failure leaves the sale
             // unbounded (MinValue to MaxValue).
             set
             {
-                TimeSale2 = value;
+                m_TimeSale = value;
                 // A null value is stored as "", so Split never sees null, and the getter turns ""
                 // back into null.
-                if (TimeSale2 == null)
+                if (m_TimeSale == null)
                 {
-                    TimeSale2 = "";
+                    m_TimeSale = "";
                 }
                 try
                 {
-                    string[] split = TimeSale2.Split('～');
+                    string[] split = m_TimeSale.Split('～');
                     if (split.Length == 2)
                     {
                         StartTime = ParseDateTime(split[0]);
@@ -328,11 +323,11 @@ namespace RakutenWatcher
         [XmlAttribute]
         public bool Watched
         {
-            get { return SendMailEnabled; }
+            get { return m_Watched; }
             // Turning watching off also clears this item's schedules.
             set
             {
-                SendMailEnabled = value;
+                m_Watched = value;
                 // 再規準になったら、スケジュールリストを初期化する
                 if (!value)
                 {
@@ -346,31 +341,31 @@ namespace RakutenWatcher
         {
             get
             {
-                // Operations2 and Schedules2 are dereferenced without a null check, so the base
+                // m_Operations and m_Schedules are dereferenced without a null check, so the base
                 // class must always supply them; an empty list reads as null and is left out of
                 // the XML.
-                if (Operations2.Count == 0)
+                if (m_Operations.Count == 0)
                 {
                     return null;
                 }
 
-                Operation[] array = new Operation[Operations2.Count];
+                Operation[] array = new Operation[m_Operations.Count];
                 for (int i = 0; i < array.Length; i++)
                 {
-                    array[i] = Operations2[i];
+                    array[i] = m_Operations[i];
                 }
                 return array;
             }
             set
             {
-                Operations2.ClearOperations();
+                m_Operations.ClearOperations();
                 if (value == null)
                 {
                     return;
                 }
                 for (int i = 0; i < value.Length; i++)
                 {
-                    Operations2.AddOperation(value[i]);
+                    m_Operations.AddOperation(value[i]);
                 }
             }
         }
@@ -379,28 +374,28 @@ namespace RakutenWatcher
         {
             get
             {
-                if (Schedules2.Count == 0)
+                if (m_Schedules.Count == 0)
                 {
                     return null;
                 }
 
-                Schedule[] array = new Schedule[Schedules2.Count];
+                Schedule[] array = new Schedule[m_Schedules.Count];
                 for (int i = 0; i < array.Length; i++)
                 {
-                    array[i] = Schedules2[i];
+                    array[i] = m_Schedules[i];
                 }
                 return array;
             }
             set
             {
-                Schedules2.ClearSchedules();
+                m_Schedules.ClearSchedules();
                 if (value == null)
                 {
                     return;
                 }
                 for (int i = 0; i < value.Length; i++)
                 {
-                    // Adding goes through ScheduleList, which is the same object as the Schedules2
+                    // Adding goes through ScheduleList, which is the same object as the m_Schedules
                     // that was just cleared.
                     ScheduleList.AddSchedule(value[i]);
                 }
@@ -487,47 +482,47 @@ namespace RakutenWatcher
         [XmlAttribute]
         public string Price
         {
-            get { return emptyToNull(Price2); }
-            set { Price2 = value; }
+            get { return emptyToNull(m_Price); }
+            set { m_Price = value; }
         }
 
         // 価格上限
         [XmlAttribute]
         public string PriceLimit
         {
-            get { return emptyToNull(PriceText); }
-            set { PriceText = value; }
+            get { return emptyToNull(m_PriceLimit); }
+            set { m_PriceLimit = value; }
         }
 
         [XmlIgnore]
         public string ItemCaption
         {
-            get { return emptyToNull(IntervalText); }
-            set { IntervalText = value; }
+            get { return emptyToNull(m_ItemCaption); }
+            set { m_ItemCaption = value; }
         }
 
         // 商品画像(小)
         [XmlIgnore]
         public string SmallImageUrl
         {
-            get { return emptyToNull(ActionName); }
-            set { ActionName = value; }
+            get { return emptyToNull(m_SmallImageUrl); }
+            set { m_SmallImageUrl = value; }
         }
 
         // 商品画像(中)
         [XmlIgnore]
         public string MediumImageUrl
         {
-            get { return emptyToNull(ShopUrl2); }
-            set { ShopUrl2 = value; }
+            get { return emptyToNull(m_MediumImageUrl); }
+            set { m_MediumImageUrl = value; }
         }
 
         // 消費税
         [XmlAttribute]
         public bool TaxFlag
         {
-            get { return IsRecurring; }
-            set { IsRecurring = value; }
+            get { return m_TaxFlag; }
+            set { m_TaxFlag = value; }
         }
 
         [XmlIgnore]
@@ -535,7 +530,7 @@ namespace RakutenWatcher
         {
             get
             {
-                if (IsRecurring)
+                if (m_TaxFlag)
                 {
                     return "税別";
                 }
@@ -550,8 +545,8 @@ namespace RakutenWatcher
         [XmlIgnore]
         public bool PostageFlag
         {
-            get { return IsBasketEnabled; }
-            set { IsBasketEnabled = value; }
+            get { return m_PostageFlag; }
+            set { m_PostageFlag = value; }
         }
 
         [XmlIgnore]
@@ -559,7 +554,7 @@ namespace RakutenWatcher
         {
             get
             {
-                if (IsBasketEnabled)
+                if (m_PostageFlag)
                 {
                     return "送料別";
                 }
@@ -574,36 +569,36 @@ namespace RakutenWatcher
         [XmlIgnore]
         public bool CreditCardFlag
         {
-            get { return IsPurchasable; }
-            set { IsPurchasable = value; }
+            get { return m_CreditCardFlag; }
+            set { m_CreditCardFlag = value; }
         }
 
         // レビュー数
         [XmlIgnore]
         public string ReviewCount
         {
-            get { return emptyToNull(LastError); }
-            set { LastError = value; }
+            get { return emptyToNull(m_ReviewCount); }
+            set { m_ReviewCount = value; }
         }
 
         // レビュー平均
         [XmlIgnore]
         public string ReviewAverage
         {
-            get { return emptyToNull(Label); }
-            set { Label = value; }
+            get { return emptyToNull(m_ReviewAverage); }
+            set { m_ReviewAverage = value; }
         }
 
         [XmlIgnore]
         public RwScheduleList ScheduleList
         {
-            get { return Schedules2; }
+            get { return m_Schedules; }
         }
 
         [XmlIgnore]
         public RwOperations OperationList
         {
-            get { return Operations2; }
+            get { return m_Operations; }
         }
 
         [Obfuscation(Exclude = false, StripAfterObfuscation = false)]

@@ -118,70 +118,67 @@ namespace RakutenWatcher
 		/// Protected state shared by the item types; it is read and written by derived classes such
 		/// as OrderItem.
 		/// </summary>
-		protected bool IsEnabled;
+		protected bool m_AutoSelect;
 
 		/// <summary>
 		/// かごに入れられる場合は真
 		/// </summary>
 		protected bool IsAvailable;
 
-		protected bool IsPurchasable;
+		protected bool m_CreditCardFlag;
 
 		/// <summary>
 		/// 商品URL
 		/// </summary>
 		protected string Url;
 
-		protected string ItemName2;
+		protected string m_ShopBid;
 
 		/// <summary>
 		/// 商品の店名
 		/// </summary>
-		protected string ShopName2;
+		protected string m_ShopName;
 
-		protected string ItemNumber2;
+		protected string m_ShopUrl;
 
-		protected string ShopBid2;
+		protected string m_ShopCode;
 
 		/// <summary>
 		/// 商品ＩＤ
 		/// </summary>
-		protected string ItemId2;
+		protected string m_ItemId;
 
-		protected string ItemTitle;
+		protected string m_ItemName;
 
-		protected string Units2;
+		protected string m_ItemNumber;
 		
-		protected String TimeSale2;
+		protected String m_TimeSale;
 
-		protected string Rest2;
+		protected string m_Rest;
 
-		/// <summary>
-		/// 最新価格が税込は真、不明は偽
-		/// </summary>
-		protected bool TaxIncluded;
+		protected bool m_SendMail;
 
-		protected bool SendMailEnabled;
+		protected bool m_Watched;
 
-		protected String Price2;
+		protected String m_Price;
 
-		protected String PriceText;
+		protected String m_PriceLimit;
 
-		protected String IntervalText;
+		protected String m_ItemCaption;
 
-		protected String ActionName;
+		protected String m_SmallImageUrl;
 
-		protected String ShopUrl2;
+		protected String m_MediumImageUrl;
 
-		protected bool IsRecurring;
+		protected bool m_TaxFlag;
 
-		protected bool IsBasketEnabled;
+		protected bool m_PostageFlag;
 
-		protected String LastError;
+		protected String m_ReviewCount;
 
-		protected String Label;
+		protected String m_ReviewAverage;
 
-		protected bool IsPaused;
+		protected bool m_QuickOrder;
 
 		/// <summary>
 		/// 商品の決済時にポイント利用
@@ -193,16 +190,16 @@ namespace RakutenWatcher
 		/// </summary>
 		protected PointPriority PointPriorityMode;
 
-		protected String Memo;
+		protected String m_PointNum;
 
-		protected String Comment;
+		protected String m_Payment;
 
-		protected String Remarks;
+		protected String m_Delivery;
 
 		/// <summary>
 		/// 商品の決済時備考欄
 		/// </summary>
-		protected Note[] Notes2;
+		protected Note[] m_Notes;
 
 		/// <summary>
 		/// 在庫があった場合の動作
@@ -212,7 +209,7 @@ namespace RakutenWatcher
 		/// <summary>
 		/// 最終アクセス時間
 		/// </summary>
-		protected DateTime LastAccess2 = DateTime.MinValue;
+		protected DateTime m_LastAccess = DateTime.MinValue;
 
 		/// <summary>
 		/// インターバル時間（秒）
@@ -234,12 +231,12 @@ namespace RakutenWatcher
 		/// <summary>
 		/// 監視スケジュールリスト
 		/// </summary>
-		protected RwScheduleList Schedules2 = new RwScheduleList();
+		protected RwScheduleList m_Schedules = new RwScheduleList();
 		
 		/// <summary>
 		/// 監視操作リスト
 		/// </summary>
-		protected RwOperations Operations2 = new RwOperations();
+		protected RwOperations m_Operations = new RwOperations();
 		#endregion
 	}
 }

@@ -16,10 +16,10 @@ namespace RakutenWatcher
 		public OrderItem(ItemList itm)
 		{
 			// 親コレクションから処理日時を取得
-			this.LastAccess2 = itm.FetchTime;
+			this.m_LastAccess = itm.FetchTime;
 
 			// 親コレクションからサイト情報を取得
-			this.ShopName2 = itm.ShopName;
+			this.m_ShopName = itm.ShopName;
 			this.ShopCode = itm.ShopCode;
 			// Shop data and fetch time are copied from the list at construction, so set ShopName,
 			// ShopCode, Url and FetchTime on the list before creating items.
@@ -59,7 +59,7 @@ namespace RakutenWatcher
 					bool flag1 = false;
 					bool flag2 = false;
 					// flag2 records any submit control and flag1 a control named item_id whose
-					// value equals ItemId2; both must be found within the same form.
+					// value equals m_ItemId; both must be found within the same form.
 					for (int j = 0; j < ZenvaRa.THTML.length(input); j++)
 					{
 						object inputElem = ZenvaRa.THTML.getItem(input, j);
@@ -69,7 +69,7 @@ namespace RakutenWatcher
 							flag2 = true;
 						}
 						// <input name="item_id"> 要素に [商品ID] があるかどうか
-						if ("item_id".Equals(ZenvaRa.THTML.getProperty(inputElem, "name")) && this.ItemId2.Equals(ZenvaRa.THTML.getProperty(inputElem, "value")))
+						if ("item_id".Equals(ZenvaRa.THTML.getProperty(inputElem, "name")) && this.m_ItemId.Equals(ZenvaRa.THTML.getProperty(inputElem, "value")))
 						{
 							flag1 = true;
 						}
@@ -85,7 +85,7 @@ namespace RakutenWatcher
 							flag2 = true;
 						}
 						// <button name="item_id"> 要素に [商品ID] があるかどうか
-						if ("item_id".Equals(ZenvaRa.THTML.getProperty(buttonElem, "name")) && this.ItemId2.Equals(ZenvaRa.THTML.getProperty(buttonElem, "value")))
+						if ("item_id".Equals(ZenvaRa.THTML.getProperty(buttonElem, "name")) && this.m_ItemId.Equals(ZenvaRa.THTML.getProperty(buttonElem, "value")))
 						{
 							flag1 = true;
 						}
