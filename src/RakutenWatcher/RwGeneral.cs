@@ -41,8 +41,8 @@ namespace RakutenWatcher
         [XmlAttribute]
         public bool AutoStart
         {
-            get { return this.sendMailEnabled; }
-            set { this.sendMailEnabled = value; }
+            get { return this.autoStartEnabled; }
+            set { this.autoStartEnabled = value; }
         }
         #endregion
         #region Interval プロパティ
@@ -70,8 +70,8 @@ namespace RakutenWatcher
         [XmlAttribute]
         public bool SendMail
         {
-            get { return this.autoStartEnabled; }
-            set { this.autoStartEnabled = value; }
+            get { return this.sendMailEnabled; }
+            set { this.sendMailEnabled = value; }
         }
         #endregion
 

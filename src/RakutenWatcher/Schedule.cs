@@ -28,7 +28,7 @@ namespace RakutenWatcher
         /// </summary>
         public Schedule()
         {
-            StartTime = DateTime.Now;
+            m_LastTime = DateTime.Now;
 
             DateTime dt = DateTime.Now;
             dt = dt.AddHours(1);
@@ -36,10 +36,10 @@ namespace RakutenWatcher
             dt = dt.AddSeconds(0-dt.Second);
             dt = dt.AddMilliseconds(0 - dt.Millisecond);
 
-            EndTime = dt;
+            m_ActionTime = dt;
 
-            Repeat2 = Repeats.Once;
-            Action2 = Actions.Order;
+            m_Repeat = Repeats.Once;
+            m_Action = Actions.Order;
         }
         #endregion
         #region Schedule(Schedule schedule)
@@ -48,10 +48,10 @@ namespace RakutenWatcher
         /// </summary>
         public Schedule(Schedule schedule)
         {
-            StartTime = schedule.StartTime;
-            EndTime = schedule.EndTime;
-            Repeat2 = schedule.Repeat2;
-            Action2 = schedule.Action2;
+            m_LastTime = schedule.m_LastTime;
+            m_ActionTime = schedule.m_ActionTime;
+            m_Repeat = schedule.m_Repeat;
+            m_Action = schedule.m_Action;
         }
         #endregion
 
@@ -63,8 +63,8 @@ namespace RakutenWatcher
         [XmlAttribute ()]
         public Actions Action
         {
-            get { return Action2; }
-            set { Action2 = value; }
+            get { return m_Action; }
+            set { m_Action = value; }
         }
         #endregion
         #region ActionTime プロパティ
@@ -75,28 +75,28 @@ namespace RakutenWatcher
             {
                 if (Repeat == Repeats.Day)
                 {
-                    while (EndTime.AddMinutes(1).AddDays(-1) > DateTime.Now)
+                    while (m_ActionTime.AddMinutes(1).AddDays(-1) > DateTime.Now)
                     {
-                        EndTime = EndTime.AddDays(-1);
+                        m_ActionTime = m_ActionTime.AddDays(-1);
                     }
                 
-                    while (EndTime.AddMinutes(1) < DateTime.Now)
+                    while (m_ActionTime.AddMinutes(1) < DateTime.Now)
                     {
-                        EndTime = EndTime.AddDays(1);
+                        m_ActionTime = m_ActionTime.AddDays(1);
                     }
                 }
 
-                return EndTime;
+                return m_ActionTime;
             }
-            set { EndTime = value; }
+            set { m_ActionTime = value; }
         }
         #endregion
         #region Repeat プロパティ
         [XmlAttribute ()]
         public Repeats Repeat
         {
-            get { return Repeat2; }
-            set { Repeat2 = value; }
+            get { return m_Repeat; }
+            set { m_Repeat = value; }
         }
         #endregion
 
@@ -161,7 +161,7 @@ namespace RakutenWatcher
 
             if (this.ActionTime < DateTime.Now)
             {
-                if (this.ActionTime > this.StartTime)
+                if (this.ActionTime > this.m_LastTime)
                 {
                     if (AppConfig.SlimePcMode)
                     {
@@ -171,7 +171,7 @@ namespace RakutenWatcher
                     {
                         this.m_ActionCount = 8;
                     }
-                    this.StartTime = DateTime.Now;
+                    this.m_LastTime = DateTime.Now;
                     return true;
                 }
                 else
@@ -186,10 +186,10 @@ namespace RakutenWatcher
                     }
                     if (this.m_ActionCount > 0)
                     {
-                        if (this.StartTime.AddSeconds(actMax) < DateTime.Now)
+                        if (this.m_LastTime.AddSeconds(actMax) < DateTime.Now)
                         {
                             this.m_ActionCount--;
-                            this.StartTime = DateTime.Now;
+                            this.m_LastTime = DateTime.Now;
                             return true;
                         }
                     }
@@ -203,7 +203,7 @@ namespace RakutenWatcher
         [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
         public void ResetDueState()
         {
-            this.StartTime = DateTime.Now;
+            this.m_LastTime = DateTime.Now;
             this.m_ActionCount = 0;
         }
         #endregion

@@ -35,22 +35,22 @@ namespace RakutenWatcher
 		/// <summary>
 		/// 0:00からの経過時間
 		/// </summary>
-		protected DateTime StartTime;
+		protected DateTime m_LastTime;
 
 		/// <summary>
 		/// 0:00からの経過時間
 		/// </summary>
-		protected DateTime EndTime;
+		protected DateTime m_ActionTime;
 
 		/// <summary>
 		/// 繰り返し
 		/// </summary>
-		protected Repeats Repeat2;
+		protected Repeats m_Repeat;
 
 		/// <summary>
 		/// 動作
 		/// </summary>
-		protected Actions Action2;
+		protected Actions m_Action;
 		#endregion
 	}
 }
