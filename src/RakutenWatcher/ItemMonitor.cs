@@ -168,7 +168,7 @@ namespace RakutenWatcher
         /// <summary>
         /// 最終アクセスからの残時間
         /// </summary>
-        public long SecondsUntilNextCheck
+        public long SecondsOverdue
         {
             get
             {
@@ -195,8 +195,7 @@ namespace RakutenWatcher
                 // itself is used.
                 if (isError && Interval < 60)
                 {
-                    DateTime last = LastAccess;
-                    next = last.AddSeconds(60);
+                    next = LastAccess.AddSeconds(60);
                     // The warning is written once and IsErrorMsg is shared through the account, so
                     // only the first item to hit this condition logs it.
                     if (Watcher.Core.Options.Account.WebServiceError && !Watcher.Core.Options.Account.IsErrorMsg)
@@ -204,7 +203,7 @@ namespace RakutenWatcher
                         Watcher.Core.Options.Account.IsErrorMsg = true;
                         Log log = new Log();
                         log.Type = LogTypes.Warning;
-                        log.Message = "楽天ウェブサービスの設定が無効のため、最小「1分毎」で監視します。";
+                        log.Message = MinimumIntervalMessage;
                         WriteLog(log);
                     }
                 }
@@ -332,13 +331,12 @@ namespace RakutenWatcher
                         item.WriteLog(log);
 
                         item.errorLogged = true;
-                        AppConfig context = AppConfig.GetInstance();
-                        context.LastTime = DateTime.Now.AddSeconds(5);
+                        AppConfig.GetInstance().LastTime = DateTime.Now.AddSeconds(5);
                     }
 
                     // An invalid developer ID sets the account-wide WebServiceError flag, so from
                     // then on every item falls back to browser checks with the 60-second floor in
-                    // SecondsUntilNextCheck.
+                    // SecondsOverdue.
                     if (client.DeveloperIdInvalid)
                     {
                         // デベロッパーIDが無効
@@ -416,8 +414,8 @@ namespace RakutenWatcher
                     // until CheckByWebService clears running.
                     phase = Phase.WebService;
                     running = true;
-                    WaitCallback item = new WaitCallback(CheckByWebService);
-                    ThreadPool.QueueUserWorkItem(item, this);
+                    WaitCallback callback = new WaitCallback(CheckByWebService);
+                    ThreadPool.QueueUserWorkItem(callback, this);
                 }
             }
         }
@@ -896,14 +894,14 @@ namespace RakutenWatcher
             // The timestamp is set before queueing, so a send that fails still counts toward the
             // 300-second limit.
             lastNotify = DateTime.Now;
-            WaitCallback item = new WaitCallback(SendOnSaleMail);
-            ThreadPool.QueueUserWorkItem(item, this);
+            WaitCallback callback = new WaitCallback(SendOnSaleMail);
+            ThreadPool.QueueUserWorkItem(callback, this);
         }
 
         private void QueueOrderMail()
         {
-            WaitCallback item = new WaitCallback(SendOrderMail);
-            ThreadPool.QueueUserWorkItem(item, this);
+            WaitCallback callback = new WaitCallback(SendOrderMail);
+            ThreadPool.QueueUserWorkItem(callback, this);
         }
 
         /// <summary>
@@ -986,8 +984,7 @@ namespace RakutenWatcher
                     case Phase.Basket:
                         // かごに入れる処理中
                         {
-                            Slot current = this.slot;
-                            switch (current)
+                            switch (slot)
                             {
                                 case Slot.Item:
                                     HandleItemPage(pDisp, ref URL);
@@ -1724,7 +1721,7 @@ namespace RakutenWatcher
                             {
                                 for (int jj = 2; jj < ZenvaRa.THTML.length(trs); jj += 2)
                                 {
-                                    Object respectivnumber = ZenvaRa.THTML.getItem(trs, jj - 1);
+                                    Object labelRow = ZenvaRa.THTML.getItem(trs, jj - 1);
                                     Object items2 = ZenvaRa.THTML.getItem(trs, jj);
                                     Object cells2 = ZenvaRa.THTML.getElementsByTagName(items2, "textarea");
                                     if (ZenvaRa.THTML.length(cells2) == 1)
@@ -1733,7 +1730,7 @@ namespace RakutenWatcher
                                         Note nt = new Note();
                                         nt.Name = (string)ZenvaRa.THTML.getProperty(item, "name");
                                         nt.Value = (string)ZenvaRa.THTML.getProperty(item, "innerText");
-                                        nt.Label = (string)ZenvaRa.THTML.getProperty(respectivnumber, "innerText");
+                                        nt.Label = (string)ZenvaRa.THTML.getProperty(labelRow, "innerText");
                                         notes.Add(nt);
                                     }
                                 }
@@ -1935,7 +1932,7 @@ namespace RakutenWatcher
                 {
                     Log log = new Log();
                     log.Type = LogTypes.Debug;
-                    log.Message = string.Format("デバッグモードのため注文処理を停止します。");
+                    log.Message = DebugStopMessage;
                     WriteLog(log);
                     CompleteOrder(browser);
                     return;
@@ -2121,7 +2118,7 @@ namespace RakutenWatcher
                     }
                     else
                     {
-                        retryCount = 5;
+                        retryCount = AppConstants.MaxRetryCount;
                     }
                     SubmitItemForm();
                 }
@@ -2136,7 +2133,7 @@ namespace RakutenWatcher
                         running = false;
                         ReleaseWatcher();
                     }
-                    // Until holdUntil passes, SecondsUntilNextCheck returns -1 for this item.
+                    // Until holdUntil passes, SecondsOverdue returns -1 for this item.
                     holdUntil = DateTime.Now.AddSeconds(5);
                     lastNotify = DateTime.Now;
                 }
@@ -2316,8 +2313,7 @@ namespace RakutenWatcher
             // The page counts as busy when its text contains either the access-concentration
             // notice or the not-accepting-orders notice.
             string str1 = ZenvaRa.THTML.getProperty(body, "innerText").ToString();
-            string str2 = "現在、アクセスが集中し、ページを閲覧しにくい状態になっております";
-            if (str1.IndexOf(str2) >= 0)
+            if (str1.IndexOf("現在、アクセスが集中し、ページを閲覧しにくい状態になっております") >= 0)
             {
                 return true;
             }

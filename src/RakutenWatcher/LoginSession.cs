@@ -66,7 +66,7 @@ namespace RakutenWatcher
 			IsSuccess = false;
 			submitted = false;
 			IsBusy = true;
-			timeoutAt = DateTime.Now.AddSeconds(30);
+			timeoutAt = DateTime.Now.AddSeconds(AppConstants.PageLoadTimeoutSeconds);
 			browser.Navigate(LOGIN_URL);
 		}
 
@@ -109,7 +109,7 @@ namespace RakutenWatcher
 				return;
 			}
 			submitted = true;
-			timeoutAt = DateTime.Now.AddSeconds(30);
+			timeoutAt = DateTime.Now.AddSeconds(AppConstants.PageLoadTimeoutSeconds);
 			THTML.callFunction(button, "click");
 		}
 

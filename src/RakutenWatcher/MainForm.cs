@@ -2241,11 +2241,11 @@ namespace RakutenWatcher
 				if (item.IsRunning) {
 					actionedItemNum++;
 				}
-				// Among idle watched items, the one with the largest SecondsUntilNextCheck is
+				// Among idle watched items, the one with the largest SecondsOverdue is
 				// chosen. On a tie, the earlier index wins. Starting from -1 lets a value of 0
 				// qualify.
 				if (exceed && !item.IsRunning) {
-					long tmp = item.SecondsUntilNextCheck;
+					long tmp = item.SecondsOverdue;
 					if (lastAccessBiggest < tmp) {
 						lastAccessBiggest = tmp;
 						LABIndex = i;

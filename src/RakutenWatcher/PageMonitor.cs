@@ -136,7 +136,7 @@ namespace RakutenWatcher
 			this.armed = true;
 			// The wait deadline is 30 seconds from now; IsWaitOver turns true after that while
 			// still armed.
-			this.waitUntil = System.DateTime.Now.AddSeconds(30.0);
+			this.waitUntil = System.DateTime.Now.AddSeconds(AppConstants.PageLoadTimeoutSeconds);
 		}
 
 		/// <summary>

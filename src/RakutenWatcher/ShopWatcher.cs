@@ -114,7 +114,7 @@ namespace RakutenWatcher
         public void StartWait()
         {
             this.waiting = true;
-            this.timeoutAt = DateTime.Now.AddSeconds(30);
+            this.timeoutAt = DateTime.Now.AddSeconds(AppConstants.PageLoadTimeoutSeconds);
         }
 
         public void CloseBrowser()

@@ -146,7 +146,7 @@ namespace RakutenWatcher.Tests
 			{
 				core.Options.Account.WebServiceError = true;
 				ItemMonitor item = new ItemMonitor { Watcher = main, Interval = 5, LastAccess = DateTime.Now.AddSeconds(-10) };
-				Assert.InRange(item.SecondsUntilNextCheck, -51, -49);
+				Assert.InRange(item.SecondsOverdue, -51, -49);
 				Assert.Equal("楽天ウェブサービスの設定が無効のため、最小「1分毎」で監視します。", core.Logs[0].Message);
 			}
 		}

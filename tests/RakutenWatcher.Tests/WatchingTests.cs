@@ -229,7 +229,7 @@ namespace RakutenWatcher.Tests
 			item.ScheduleList.AddSchedule(new Schedule { Action = Actions.Basket, ActionTime = DateTime.Now.AddSeconds(4) });
 			item = Start(null, item);
 			// -1 only while the hold set on the unbuyable item page lasts
-			WaitFor(() => item.SecondsUntilNextCheck == -1, 30);
+			WaitFor(() => item.SecondsOverdue == -1, 30);
 			Assert.False(item.IsRunning);
 		}
 	}
