@@ -1155,9 +1155,8 @@ namespace RakutenWatcher
 		/// </summary>
 		private TreeNode BackTreeNode {
 			get {
-				ContextMenuStrip mnu = mnuTreeContext;
 				// Turns the context menu's screen position into tree-view client coordinates.
-				TreeNode node = trvMainTree.GetNodeAt(trvMainTree.PointToClient(mnu.Location));
+				TreeNode node = trvMainTree.GetNodeAt(trvMainTree.PointToClient(mnuTreeContext.Location));
 				// 見つからないときは選択中のノード
 				if (node == null) {
 					node = trvMainTree.SelectedNode;
@@ -1415,7 +1414,7 @@ namespace RakutenWatcher
 					(System.Windows.Forms.DataGridViewTextBoxCell)row.Cells[1];
 				ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
 				chkWatch.Value = item.Watched;
-				lblRunStatus.Value = item.GetStatusText(IsExeced((Item)item));
+				lblRunStatus.Value = item.GetStatusText(IsExeced(item));
 			}
 		}
 
@@ -1450,7 +1449,7 @@ namespace RakutenWatcher
 			row.Cells.Add(watchCell);
 
 			System.Windows.Forms.DataGridViewTextBoxCell statusCell = new System.Windows.Forms.DataGridViewTextBoxCell();
-			statusCell.Value = item.GetStatusText(IsExeced((Item)item));
+			statusCell.Value = item.GetStatusText(IsExeced(item));
 			row.Cells.Add(statusCell);
 
 			System.Windows.Forms.DataGridViewTextBoxCell lcell = new System.Windows.Forms.DataGridViewTextBoxCell();
@@ -1822,8 +1821,8 @@ namespace RakutenWatcher
 					// The newest entry goes to the top. Only 1000 rows are kept: the 1001st, the
 					// oldest, is dropped.
 					infoList.Items.Insert(0, lvItem);
-					if (infoList.Items.Count > 1000) {
-						infoList.Items.RemoveAt(1000);
+					if (infoList.Items.Count > Log.MAX_LOGS) {
+						infoList.Items.RemoveAt(Log.MAX_LOGS);
 					}
 				}
 			}
@@ -2091,7 +2090,6 @@ namespace RakutenWatcher
 		/// <param name="sender">イベント発生元</param>
 		/// <param name="e">イベント引数</param>
 		private void mnuTreeContext_Opening(object sender, CancelEventArgs e) {
-			var menuSender = (ContextMenuStrip)sender;
 			TreeNode node = BackTreeNode;
 			if (node == null) {
 				e.Cancel = true;
@@ -2191,7 +2189,7 @@ namespace RakutenWatcher
 			var check = (System.Windows.Forms.CheckBox)sender;
 			ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(check.Name);
 			item.Watched = check.Checked;
-			check.Text = item.GetStatusText(IsExeced((Item)item));
+			check.Text = item.GetStatusText(IsExeced(item));
 
 			TreeNode node = GetTreeNode(trvMainTree.Nodes[0], item.UniqueKey);
 			node.Checked = check.Checked;
@@ -2213,8 +2211,7 @@ namespace RakutenWatcher
 			if (e.Button == MouseButtons.Left) {
 				var link = (System.Windows.Forms.LinkLabel)sender;
 				ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(link.Name);
-				string url = item.URL;
-				url = Core.ConvertUrl(item.URL);
+				string url = Core.ConvertUrl(item.URL);
 				System.Diagnostics.Process.Start(url);
 			}
 		}
@@ -2231,7 +2228,7 @@ namespace RakutenWatcher
 			int actionedItemNum = 0;
 			for (int i = 0; i < allItems.Count; i++) {
 				ItemMonitor item = (ItemMonitor)allItems[i];
-				bool exceed = IsExeced((Item)item);
+				bool exceed = IsExeced(item);
 				// Items no longer watched have any running job cancelled on every tick.
 				if (exceed) {
 					execedItemNum++;
@@ -2253,7 +2250,7 @@ namespace RakutenWatcher
 				}
 				// Order and basket each try to borrow a worker. With a one-worker pool, only the
 				// first to ask gets one on a tick.
-				if (IsExeced((Item)item) && !item.IsRunning && item.ScheduleList.HasDueOrder()) {
+				if (IsExeced(item) && !item.IsRunning && item.ScheduleList.HasDueOrder()) {
 					ShopWatcher thread = GetThread();
 					if (thread != null) {
 						item.StartOrderWithSession(thread);
@@ -2263,7 +2260,7 @@ namespace RakutenWatcher
 						}
 					}
 				}
-				if (IsExeced((Item)item) && !item.IsRunning && item.ScheduleList.HasDueBasket()) {
+				if (IsExeced(item) && !item.IsRunning && item.ScheduleList.HasDueBasket()) {
 					ShopWatcher thread = GetThread();
 					if (thread != null) {
 						item.AttachBasketSession(thread);
@@ -2644,7 +2641,7 @@ namespace RakutenWatcher
 					// skipped, and so is any row when no worker is free.
 					if (cell.Selected) {
 						ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
-						if (!IsExeced((Item)item) || item.IsRunning) {
+						if (!IsExeced(item) || item.IsRunning) {
 							break;
 						}
 						ShopWatcher thread = GetThread();
@@ -2676,7 +2673,7 @@ namespace RakutenWatcher
 			// CurrentRow.
 			if (selectedCount == 1) {
 				ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(dgvMainList.CurrentRow.Tag);
-				if (IsExeced((Item)item) && !item.IsRunning) {
+				if (IsExeced(item) && !item.IsRunning) {
 					mnuListReload.Enabled = true;
 					mnuListOrder.Enabled = true;
 					mnuListBasket.Enabled = true;
@@ -2717,7 +2714,7 @@ namespace RakutenWatcher
 				foreach (DataGridViewCell cell in row.Cells) {
 					if (cell.Selected) {
 						ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
-						if (!IsExeced((Item)item) || item.IsRunning) {
+						if (!IsExeced(item) || item.IsRunning) {
 							break;
 						}
 						ShopWatcher thread = GetThread();
@@ -2783,10 +2780,9 @@ namespace RakutenWatcher
 		/// チェックボックスの変更をすぐに確定する
 		/// </summary>
 		private void dgvMainList_CurrentCellDirtyStateChanged(object sender, EventArgs e) {
-			Point p = dgvMainList.CurrentCellAddress;
 			// Columns 0 and 7 are checkboxes. Committing at once makes CellValueChanged fire on
 			// the click rather than when the cell is left.
-			if (p.X == 0 || dgvMainList.CurrentCellAddress.X == 7) {
+			if (dgvMainList.CurrentCellAddress.X == 0 || dgvMainList.CurrentCellAddress.X == 7) {
 				if (dgvMainList.IsCurrentCellDirty) {
 					dgvMainList.CommitEdit(DataGridViewDataErrorContexts.Commit);
 				}
@@ -2808,7 +2804,7 @@ namespace RakutenWatcher
 				var ckWatch = (DataGridViewCheckBoxCell)row.Cells[0];
 				var lbStatus = (DataGridViewTextBoxCell)row.Cells[1];
 				item.Watched = (bool)ckWatch.Value;
-				lbStatus.Value = item.GetStatusText(IsExeced((Item)item));
+				lbStatus.Value = item.GetStatusText(IsExeced(item));
 
 				TreeNode node = GetTreeNode(trvMainTree.Nodes[0], row.Tag);
 				node.Checked = item.Watched;
@@ -3010,7 +3006,7 @@ namespace RakutenWatcher
 				foreach (DataGridViewCell cell in row.Cells) {
 					if (cell.Selected) {
 						ItemMonitor item = (ItemMonitor)Core.Document.Root.FindItem(row.Tag);
-						if (!IsExeced((Item)item) || item.IsRunning) {
+						if (!IsExeced(item) || item.IsRunning) {
 							break;
 						}
 						ShopWatcher thread = GetThread();
