@@ -2766,7 +2766,7 @@ namespace RakutenWatcher
 		/// </summary>
 		private void OpenItem(Item item) {
 			if (!operationForm.Visible) {
-				operationForm.Shops = this;
+				operationForm.MainForm = this;
 				operationForm.CurrentItem = item;
 				operationForm.ShowItem();
 				operationForm.ShowDialog(this);

@@ -16,7 +16,7 @@ namespace RakutenWatcher
     {
         private Item currentItem;
 
-        public MainForm Shops;
+        public MainForm MainForm;
 
         private RwScheduleList scheduleList;
 
@@ -208,7 +208,7 @@ namespace RakutenWatcher
         }
 
         /// <summary>
-        /// Loads CurrentItem into every tab and starts loading its page. CurrentItem and Shops must
+        /// Loads CurrentItem into every tab and starts loading its page. CurrentItem and MainForm must
         /// be set first.
         /// </summary>
         public void ShowItem()
@@ -263,8 +263,8 @@ namespace RakutenWatcher
             this.cmbTimerAction.Items.Clear();
             // Item order matters: index 0 stands for Actions.Order and index 1 for Actions.Basket,
             // both in UpdateScheduleControls and in cmbTimerAction_SelectedIndexChanged.
-            this.cmbTimerAction.Items.Add(AppConstants.ActionLabels[3]);
-            this.cmbTimerAction.Items.Add(AppConstants.ActionLabels[2]);
+            this.cmbTimerAction.Items.Add(AppConstants.ActionLabels[(int)Actions.Order]);
+            this.cmbTimerAction.Items.Add(AppConstants.ActionLabels[(int)Actions.Basket]);
             this.cmbTimer.Items.Clear();
             for (int i = 0; i < this.scheduleList.Count; i++)
             {
@@ -287,7 +287,7 @@ namespace RakutenWatcher
             this.notes = this.CurrentItem.Notes;
             // When shop is null, only the blank payment and delivery entries remain, and notes
             // come from the item alone.
-            Shop shop = this.Shops.Core.ShopInfo.FindShop(this.CurrentItem.ShopCode);
+            Shop shop = this.MainForm.Core.ShopInfo.FindShop(this.CurrentItem.ShopCode);
             this.cmbPayment.Text = "";
             this.cmbPayment.Items.Clear();
             // Index 0 is always a blank entry, so a count of 1 means there are no choices and the
@@ -318,10 +318,8 @@ namespace RakutenWatcher
                 // Edits made through txtNote_TextChanged go to a copy, so Cancel leaves the item's
                 // and the shop's notes as they were; btnOK_Click saves the copy to the item.
                 this.notes = this.notes.Select(n => new Note { Name = n.Name, Label = n.Label, Value = n.Value }).ToArray();
-                Note[] array = this.notes;
-                for (int i = 0; i < array.Length; i++)
+                foreach (Note note in this.notes)
                 {
-                    Note note = array[i];
                     this.cmbNote.Items.Add(note.Label);
                 }
             }
@@ -659,13 +657,13 @@ namespace RakutenWatcher
                         {
                             string value = ZenvaRa.THTML.getProperty(input, "value").ToString();
                             string decodedValue = HttpUtility.UrlDecode(value, this.eucJp);
-                            ListViewItem listViewItem2 = new ListViewItem(inputName.ToString());
-                            listViewItem2.SubItems.Add(decodedValue);
-                            this.lsvOperation.Items.Add(listViewItem2);
-                            Operation operation2 = new Operation();
-                            operation2.Name = (string)inputName;
-                            operation2.Value = value;
-                            this.operations.AddOperation(operation2);
+                            ListViewItem listViewItem = new ListViewItem(inputName.ToString());
+                            listViewItem.SubItems.Add(decodedValue);
+                            this.lsvOperation.Items.Add(listViewItem);
+                            Operation operation = new Operation();
+                            operation.Name = (string)inputName;
+                            operation.Value = value;
+                            this.operations.AddOperation(operation);
                         }
                     }
                 }
@@ -678,7 +676,7 @@ namespace RakutenWatcher
             // Polling continues every 10 ms until three things hold: the page text contains
             // "form", it ends with </html> (taken as fully loaded), and an order form is found.
             // Then polling stops, the item page load is cut off and btnSetOperation is enabled.
-            if (documentText.IndexOf("form") > 0 && documentText.TrimEnd(new char[0]).EndsWith("</html>") && this.ExtractOrderForm(this.itemPageBrowser.Document.DomDocument))
+            if (documentText.IndexOf("form") > 0 && documentText.TrimEnd().EndsWith("</html>") && this.ExtractOrderForm(this.itemPageBrowser.Document.DomDocument))
             {
                 this.pageLoadTimer.Enabled = false;
                 this.itemPageBrowser.Stop();
@@ -938,33 +936,33 @@ namespace RakutenWatcher
         private void cmbPointUse_SelectedIndexChanged(object sender, EventArgs e)
         {
             ComboBox comboBox = (ComboBox)sender;
-            bool enabled;
-            bool enabled2;
+            bool countEnabled;
+            bool priorityEnabled;
             // 0 uses no points, so neither count nor priority applies. 1 uses all points, so only
             // the priority applies. 2 uses some points, so both apply. Any other index disables
             // both.
             switch (comboBox.SelectedIndex)
             {
             case 0:
-                enabled = false;
-                enabled2 = false;
+                countEnabled = false;
+                priorityEnabled = false;
                 break;
             case 1:
-                enabled = false;
-                enabled2 = true;
+                countEnabled = false;
+                priorityEnabled = true;
                 break;
             case 2:
-                enabled = true;
-                enabled2 = true;
+                countEnabled = true;
+                priorityEnabled = true;
                 break;
             default:
-                enabled = false;
-                enabled2 = false;
+                countEnabled = false;
+                priorityEnabled = false;
                 break;
             }
-            this.lblPointNum.Enabled = enabled;
-            this.txtPointNum.Enabled = enabled;
-            this.cmbPointPriority.Enabled = enabled2;
+            this.lblPointNum.Enabled = countEnabled;
+            this.txtPointNum.Enabled = countEnabled;
+            this.cmbPointPriority.Enabled = priorityEnabled;
         }
 
         private void cmbNote_SelectedIndexChanged(object sender, EventArgs e)

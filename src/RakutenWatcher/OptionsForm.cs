@@ -1006,18 +1006,18 @@ namespace RakutenWatcher
                 MessageBox.Show(this, "メール送信に失敗しました。", "楽天Watcher", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
-            ZenvaRa.SmtpUtil sender2 = new ZenvaRa.SmtpUtil(text, port);
+            ZenvaRa.SmtpUtil smtp = new ZenvaRa.SmtpUtil(text, port);
             try
             {
-                sender2.From = new MailAddress(this.txtFromAddress.Text, this.txtFromName.Text);
+                smtp.From = new MailAddress(this.txtFromAddress.Text, this.txtFromName.Text);
             }
             catch (Exception)
             {
                 MessageBox.Show(this, "送信元メールアドレスが不正です。", "楽天Watcher", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
-            sender2.Subject = "メール送信テスト【楽天Watcher】";
-            sender2.Body = "メール送信テスト【楽天Watcher】\n";
+            smtp.Subject = "メール送信テスト【楽天Watcher】";
+            smtp.Body = "メール送信テスト【楽天Watcher】\n";
             foreach (ListViewItem listViewItem in this.lsvAddressList.Items)
             {
                 // Tag holds the MailTypes value set in OptionsForm_Load or AddAddress. Sub-item 1
@@ -1038,13 +1038,13 @@ namespace RakutenWatcher
                 switch (mailTypes)
                 {
                     case MailTypes.To:
-                        sender2.To.Add(mailAddress);
+                        smtp.To.Add(mailAddress);
                         break;
                     case MailTypes.Cc:
-                        sender2.CC.Add(mailAddress);
+                        smtp.CC.Add(mailAddress);
                         break;
                     case MailTypes.Bcc:
-                        sender2.Bcc.Add(mailAddress);
+                        smtp.Bcc.Add(mailAddress);
                         break;
                 }
             }
@@ -1052,11 +1052,11 @@ namespace RakutenWatcher
             // user and password fields are ignored for the test.
             if (this.chkSmtpAuth.Checked)
             {
-                sender2.Credentials = new NetworkCredential(this.txtSmtpUser.Text, this.txtSmtpPass.Text);
+                smtp.Credentials = new NetworkCredential(this.txtSmtpUser.Text, this.txtSmtpPass.Text);
             }
             try
             {
-                sender2.Send();
+                smtp.Send();
             }
             catch (Exception)
             {
@@ -1398,10 +1398,10 @@ namespace RakutenWatcher
             client.DeveloperId = this.txtDeveloperId.Text;
             this.tabOptions.Enabled = false;
             base.UseWaitCursor = true;
-            bool flag = client.VerifyDeveloperId();
+            bool verified = client.VerifyDeveloperId();
             base.UseWaitCursor = false;
             this.tabOptions.Enabled = true;
-            if (flag)
+            if (verified)
             {
                 MessageBox.Show(this, "検索テストに成功しました。", "楽天Watcher", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
