@@ -416,32 +416,32 @@ namespace RakutenWatcher
 		/// <summary>
 		/// WEB Serviceから商品一覧を検索する
 		/// </summary>
-		/// <param name="p_Webs"></param>
+		/// <param name="p_Condition"></param>
 		/// <returns></returns>
-		public Product[] SearchItems(SearchCondition p_Webs)
+		public Product[] SearchItems(SearchCondition p_Condition)
 		{
 			try 
 			{
 				// Argument order differs from placeholder order: {2} is Page, {3} Sort, {4}
 				// GenreId. The keyword, like the NG keyword below, is URL-encoded.
-				string webUrl =  String.Format( ItemSearchUrl , DeveloperId, ParseEncoding( p_Webs.Keyword ), p_Webs.Page, p_Webs.Sort
-					, p_Webs.GenreId, p_Webs.OrSearchValue, p_Webs.FieldValue );
+				string webUrl =  String.Format( ItemSearchUrl , DeveloperId, UrlEncode( p_Condition.Keyword ), p_Condition.Page, p_Condition.Sort
+					, p_Condition.GenreId, p_Condition.OrSearchValue, p_Condition.FieldValue );
 
 				// Optional parameters are appended only when non-empty so the service applies no
 				// bound at all rather than receiving an empty value.
-				if ( p_Webs.MinPrice.Equals( "" ) == false )
+				if ( p_Condition.MinPrice.Equals( "" ) == false )
 				{
-					webUrl += String.Format( MinPriceParam, p_Webs.MinPrice );
+					webUrl += String.Format( MinPriceParam, p_Condition.MinPrice );
 				}
 
-				if ( p_Webs.MaxPrice.Equals( "" ) == false )
+				if ( p_Condition.MaxPrice.Equals( "" ) == false )
 				{
-					webUrl += String.Format( MaxPriceParam, p_Webs.MaxPrice );
+					webUrl += String.Format( MaxPriceParam, p_Condition.MaxPrice );
 				}
 
-				if ( p_Webs.NgKeyword.Equals( "" ) == false )
+				if ( p_Condition.NgKeyword.Equals( "" ) == false )
 				{
-					webUrl += String.Format( NgKeywordParam, ParseEncoding( p_Webs.NgKeyword ) );
+					webUrl += String.Format( NgKeywordParam, UrlEncode( p_Condition.NgKeyword ) );
 				}
 
 				XmlDocument p_XmlDocument = new XmlDocument();
@@ -457,7 +457,7 @@ namespace RakutenWatcher
 					exceptionLog.Message = exception.Message;
 					AddErrorLog( exceptionLog );
 					// Setting the last access time ten seconds ahead delays the next search by
-					// whatever interval the caller enforces from LastAccessTime.
+					// whatever interval the caller enforces from LastTime.
 					App.Core.LastTime = DateTime.Now.AddSeconds(10);
 					return ( null );
 				}
@@ -473,7 +473,7 @@ namespace RakutenWatcher
 
 				// Must run before the items are read; it updates Count, PageCount and the genre
 				// list on the caller's condition object.
-				ReadConditionWebServices( p_Webs, p_XmlDocument );
+				ReadConditionWebServices( p_Condition, p_XmlDocument );
 
 				// Only a fully successful request resets the access time to now.
 				App.Core.LastTime = DateTime.Now;
@@ -503,10 +503,10 @@ namespace RakutenWatcher
 			{ 
 
 				XmlElement p_XmlElement = (XmlElement)items.Item( i );
-				Product p_Items = new Product();
-				p_ReturnItems[i] = p_Items;
+				Product p_Product = new Product();
+				p_ReturnItems[i] = p_Product;
 
-				p_Items.ItemName = GetXmlElementValue( p_XmlElement, ItemNameElement );
+				p_Product.ItemName = GetXmlElementValue( p_XmlElement, ItemNameElement );
 				string p_ItemCode = GetXmlElementValue( p_XmlElement, ItemCodeElement );
 
 				// A code without ':' leaves one part, and indexing [1] throws
@@ -514,27 +514,27 @@ namespace RakutenWatcher
 				// the whole page.
 				string[] p_Split = p_ItemCode.Split( ':' );
 
-				p_Items.ShopCode = p_Split[0];
-				p_Items.ItemId = p_Split[1];
-				p_Items.Price = GetXmlElementValue( p_XmlElement, ItemPriceElement );
-				p_Items.ItemCaption = GetXmlElementValue( p_XmlElement, ItemCaptionElement );
-				p_Items.URL = GetXmlElementValue( p_XmlElement, ItemUrlElement );
-				p_Items.SmallImageUrl = GetXmlElementValue( p_XmlElement, SmallImageUrlElement );
-				p_Items.MediumImageUrl = GetXmlElementValue( p_XmlElement, MediumImageUrlElement );
-				p_Items.ShopName = GetXmlElementValue( p_XmlElement, ShopNameElement );
-				p_Items.ShopUrl = GetXmlElementValue( p_XmlElement, ShopUrlElement );
-				p_Items.TaxFlag = GetXmlElementValue( p_XmlElement, TaxFlagElement ).Equals( "1" );
-				p_Items.PostageFlag = GetXmlElementValue( p_XmlElement, PostageFlagElement ).Equals( "1" );
-				p_Items.CreditCardFlag = GetXmlElementValue( p_XmlElement, CreditCardFlagElement ).Equals( "1" );
-				p_Items.ReviewCount = GetXmlElementValue( p_XmlElement, ReviewCountElement );
-				p_Items.ReviewAverage = GetXmlElementValue( p_XmlElement, ReviewAverageElement );
-				p_Items.Basket = GetXmlElementValue( p_XmlElement, AvailabilityElement ).Equals( "1" );
+				p_Product.ShopCode = p_Split[0];
+				p_Product.ItemId = p_Split[1];
+				p_Product.Price = GetXmlElementValue( p_XmlElement, ItemPriceElement );
+				p_Product.ItemCaption = GetXmlElementValue( p_XmlElement, ItemCaptionElement );
+				p_Product.URL = GetXmlElementValue( p_XmlElement, ItemUrlElement );
+				p_Product.SmallImageUrl = GetXmlElementValue( p_XmlElement, SmallImageUrlElement );
+				p_Product.MediumImageUrl = GetXmlElementValue( p_XmlElement, MediumImageUrlElement );
+				p_Product.ShopName = GetXmlElementValue( p_XmlElement, ShopNameElement );
+				p_Product.ShopUrl = GetXmlElementValue( p_XmlElement, ShopUrlElement );
+				p_Product.TaxFlag = GetXmlElementValue( p_XmlElement, TaxFlagElement ).Equals( "1" );
+				p_Product.PostageFlag = GetXmlElementValue( p_XmlElement, PostageFlagElement ).Equals( "1" );
+				p_Product.CreditCardFlag = GetXmlElementValue( p_XmlElement, CreditCardFlagElement ).Equals( "1" );
+				p_Product.ReviewCount = GetXmlElementValue( p_XmlElement, ReviewCountElement );
+				p_Product.ReviewAverage = GetXmlElementValue( p_XmlElement, ReviewAverageElement );
+				p_Product.Basket = GetXmlElementValue( p_XmlElement, AvailabilityElement ).Equals( "1" );
 				
 				string p_TimeStart = GetXmlElementValue( p_XmlElement, StartTimeElement );
 				string p_TimeEnd = GetXmlElementValue( p_XmlElement, EndTimeElement );
-				p_Items.TimeSale = ParseTimeSale( p_TimeStart, p_TimeEnd );
+				p_Product.TimeSale = ParseTimeSale( p_TimeStart, p_TimeEnd );
 				// Stamped per item with the read time, not the response time.
-				p_Items.LastAccess = DateTime.Now;
+				p_Product.LastAccess = DateTime.Now;
 
 			}
 
@@ -639,8 +639,8 @@ namespace RakutenWatcher
 			XmlNodeList p_NodeChilds = p_ElemGenreInformations.GetElementsByTagName( ChildElement );
 			for ( int i = 0 ; i < p_NodeChilds.Count ; i++ )
 			{
-				XmlElement p_ElmeId = (XmlElement)p_NodeChilds.Item( i );
-				Genre p_Information = ReadGenreInformation( p_ElmeId );
+				XmlElement p_ElemChild = (XmlElement)p_NodeChilds.Item( i );
+				Genre p_Information = ReadGenreInformation( p_ElemChild );
 
 				if ( p_Information.ItemCount > 0 )
 				{
@@ -850,7 +850,7 @@ namespace RakutenWatcher
 		/// </summary>
 		/// <param name="p_Words"></param>
 		/// <returns></returns>
-		private string ParseEncoding(string p_Words)
+		private string UrlEncode(string p_Words)
 		{
 			// Spaces become '+' and multibyte characters are percent-encoded as UTF-8.
 			return HttpUtility.UrlEncode( p_Words );

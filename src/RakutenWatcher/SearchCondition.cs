@@ -110,8 +110,6 @@ namespace RakutenWatcher
 		/// </summary>
 		public string NgKeyword
 		{
-			// Appended to the URL without URL encoding, unlike Keyword, so spaces or '&' in it
-			// change the query.
 			get { return m_NgKeyword; }
 			set { m_NgKeyword = value; }
 		}

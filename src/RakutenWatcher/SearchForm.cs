@@ -892,10 +892,10 @@ namespace RakutenWatcher
             }
 
             this.wbrItemInfo.Tag = item;
-            string mediumImageUrlQuery;
+            string imageHtml;
             // Every value placed into the template is HTML-encoded. The image link HTML is built
             // from already encoded parts and is inserted as is, without encoding it a second time.
-            string affUrlQuery = WebUtility.HtmlEncode(this.appConfig.GetAffiliateUrl(item.URL));
+            string affiliateUrl = WebUtility.HtmlEncode(this.appConfig.GetAffiliateUrl(item.URL));
             string price = item.Price;
             try
             {
@@ -909,11 +909,11 @@ namespace RakutenWatcher
 
             if (item.MediumImageUrl == null)
             {
-                mediumImageUrlQuery = "なし";
+                imageHtml = "なし";
             }
             else
             {
-                mediumImageUrlQuery = string.Format(SearchForm.ImageLinkHtml, affUrlQuery, WebUtility.HtmlEncode(item.MediumImageUrl));
+                imageHtml = string.Format(SearchForm.ImageLinkHtml, affiliateUrl, WebUtility.HtmlEncode(item.MediumImageUrl));
             }
 
             string strCard;
@@ -955,7 +955,7 @@ namespace RakutenWatcher
             // The arguments must follow the template placeholders: {0} name, {1} item link, {2}
             // image, {3} price, {4} tax, {5} postage, {6} caption, {7} shop name, {8} shop link,
             // {9} card, {10} status, {11} review.
-            string html = string.Format(ItemHtml, WebUtility.HtmlEncode(item.ItemName), affUrlQuery, mediumImageUrlQuery, price, WebUtility.HtmlEncode(item.TaxText), WebUtility.HtmlEncode(item.PostageText), WebUtility.HtmlEncode(item.ItemCaption), WebUtility.HtmlEncode(item.ShopName), WebUtility.HtmlEncode(this.appConfig.GetAffiliateUrl(item.ShopUrl)), strCard, jotai, review);
+            string html = string.Format(ItemHtml, WebUtility.HtmlEncode(item.ItemName), affiliateUrl, imageHtml, price, WebUtility.HtmlEncode(item.TaxText), WebUtility.HtmlEncode(item.PostageText), WebUtility.HtmlEncode(item.ItemCaption), WebUtility.HtmlEncode(item.ShopName), WebUtility.HtmlEncode(this.appConfig.GetAffiliateUrl(item.ShopUrl)), strCard, jotai, review);
 
             this.ShowHtml(html);
         }
