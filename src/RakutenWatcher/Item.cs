@@ -627,9 +627,8 @@ namespace RakutenWatcher
                 strHour = split[3];
                 strMinute = split[4];
             }
-            DateTime r1 = new DateTime(
+            return new DateTime(
                 int.Parse(strYear), int.Parse(strMonth), int.Parse(strDay), int.Parse(strHour), int.Parse(strMinute), 0);
-            return r1;
         }
 
         /// <summary>
@@ -723,8 +722,7 @@ namespace RakutenWatcher
             {
                 return "";
             }
-            string strUrl = URL.Substring(iTopIndex, iEndIndex - iTopIndex);
-            return strUrl;
+            return URL.Substring(iTopIndex, iEndIndex - iTopIndex);
         }
     }
 

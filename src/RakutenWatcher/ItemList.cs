@@ -64,8 +64,7 @@ namespace RakutenWatcher
 			get
 			{
 				// Throws ArgumentOutOfRangeException when index is outside 0..ItemCount-1.
-				OrderItem item = (OrderItem)this.items[index];
-				return item;
+				return (OrderItem)this.items[index];
 			}
 		}
 

@@ -56,9 +56,9 @@ namespace RakutenWatcher
 				if (RakutenUrlChecker.IsRakutenMallUrl(ZenvaRa.THTML.getProperty(formElem, "action")))
 				{
 					object input = ZenvaRa.THTML.getElementsByTagName(formElem, "input");
-					bool flag1 = false;
-					bool flag2 = false;
-					// flag2 records any submit control and flag1 a control named item_id whose
+					bool hasItemId = false;
+					bool hasSubmit = false;
+					// hasSubmit records any submit control and hasItemId a control named item_id whose
 					// value equals m_ItemId; both must be found within the same form.
 					for (int j = 0; j < ZenvaRa.THTML.length(input); j++)
 					{
@@ -66,12 +66,12 @@ namespace RakutenWatcher
 						// <input type="submit"> 要素に [Submit] があるかどうか
 						if ("submit".Equals(ZenvaRa.THTML.getProperty(inputElem, "type")))
 						{
-							flag2 = true;
+							hasSubmit = true;
 						}
 						// <input name="item_id"> 要素に [商品ID] があるかどうか
 						if ("item_id".Equals(ZenvaRa.THTML.getProperty(inputElem, "name")) && this.m_ItemId.Equals(ZenvaRa.THTML.getProperty(inputElem, "value")))
 						{
-							flag1 = true;
+							hasItemId = true;
 						}
 					}
 
@@ -82,12 +82,12 @@ namespace RakutenWatcher
 						// <button type="submit"> 要素に [Submit] があるかどうか
 						if ("submit".Equals(ZenvaRa.THTML.getProperty(buttonElem, "type")))
 						{
-							flag2 = true;
+							hasSubmit = true;
 						}
 						// <button name="item_id"> 要素に [商品ID] があるかどうか
 						if ("item_id".Equals(ZenvaRa.THTML.getProperty(buttonElem, "name")) && this.m_ItemId.Equals(ZenvaRa.THTML.getProperty(buttonElem, "value")))
 						{
-							flag1 = true;
+							hasItemId = true;
 						}
 					}
 					bool autoSelect = true;
@@ -97,9 +97,9 @@ namespace RakutenWatcher
 					{
 						autoSelect = item.OperationList.ApplyAll(formElem);
 					}
-					if (flag1)
+					if (hasItemId)
 					{
-						if (flag2)
+						if (hasSubmit)
 						{
 							// かごに入れられると判定
 							if (autoSelect)

@@ -567,14 +567,14 @@ namespace RakutenWatcher
 		{
 			object document = webBrowser.Document;
 			object body = ZenvaRa.THTML.getProperty(document, "body");
-			object eleentList = ZenvaRa.THTML.getElementsByTagName(body, "input");
+			object inputList = ZenvaRa.THTML.getElementsByTagName(body, "input");
 
 			ArrayList list = new ArrayList();
 			// 行を処理する
-			for (int i = 0; i < ZenvaRa.THTML.length(eleentList); i++)
+			for (int i = 0; i < ZenvaRa.THTML.length(inputList); i++)
 			{
 				// 行の取得
-				object elem = ZenvaRa.THTML.getItem(eleentList, i);
+				object elem = ZenvaRa.THTML.getItem(inputList, i);
 				if (variable.Equals(ZenvaRa.THTML.getProperty(elem, "name")))
 				{
 					// Input values are URL-decoded as EUC-JP before use as names or numbers.

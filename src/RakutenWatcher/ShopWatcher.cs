@@ -433,9 +433,9 @@ namespace RakutenWatcher
 				    {
 					    '&'
 				    });
-                    string text2 = null;
-                    string text3 = null;
-                    string text4 = null;
+                    string itemId = null;
+                    string shopBid = null;
+                    string cid = null;
                     for (i = 0; i < array.Length; i++)
                     {
                         string[] array2 = array[i].Split(new char[]
@@ -447,25 +447,25 @@ namespace RakutenWatcher
                         {
                             if ("item_id".Equals(array2[0]))
                             {
-                                text2 = array2[1];
+                                itemId = array2[1];
                             }
                             else if ("shop_bid".Equals(array2[0]))
                             {
-                                text3 = array2[1];
+                                shopBid = array2[1];
                             }
                             else if ("cid".Equals(array2[0]))
                             {
-                                text4 = array2[1];
+                                cid = array2[1];
                             }
                         }
                     }
-                    if (text2 != null && text3 != null && text4 != null)
+                    if (itemId != null && shopBid != null && cid != null)
                     {
                         bool flag = false;
                         int num2;
                         for (num2 = 0; num2 < list.ItemCount; num2++)
                         {
-                            if (list[num2].ItemId == text2)
+                            if (list[num2].ItemId == itemId)
                             {
                                 flag = true;
                             }
@@ -473,8 +473,8 @@ namespace RakutenWatcher
                         if (!flag)
                         {
                             OrderItem item = new OrderItem(list);
-                            item.ItemId = text2;
-                            item.ShopBid = text3;
+                            item.ItemId = itemId;
+                            item.ShopBid = shopBid;
                             list.AddItem(item);
                         }
                     }
