@@ -81,13 +81,13 @@ namespace RakutenWatcher
 		//==================================================
 		// メソッド
 		//==================================================
-        #region public bool MatchesForm(object doc)
+        #region public bool Apply(object doc)
         /// <summary>
         /// ドキュメントに対し商品に関係の無い要素項目に入力する
         /// </summary>
         /// <param name="doc">対象のドキュメント</param>
         [Obfuscation(Exclude = false, StripAfterObfuscation = false)]
-        public bool MatchesForm(object doc)
+        public bool Apply(object doc)
         {
         //////////////////////////////////////////////////
             // ドロップダウングループボックスの選択

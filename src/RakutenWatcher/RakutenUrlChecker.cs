@@ -13,15 +13,15 @@ namespace RakutenWatcher
 		//==================================================
 		// メソッド
 		//==================================================
-        #region bool IsRakutenMallUrl(object doc)
+        #region bool IsRakutenMallUrl(object address)
         /// <summary>
         /// 楽天サイトに正常に入ったかを判定する
         /// </summary>
-		public static bool IsRakutenMallUrl ( object doc )
+		public static bool IsRakutenMallUrl ( object address )
 		{
-			if ( doc == null ) return false;
+			if ( address == null ) return false;
 
-            String url = doc.ToString();
+            String url = address.ToString();
             if (url.IndexOf(MALL_PATH) >= 0)
             {
                 // 念のため

@@ -131,7 +131,7 @@ namespace RakutenWatcher
             {
                 Operation item = this[i];
 
-                if (!item.MatchesForm(doc))
+                if (!item.Apply(doc))
                     result = false;
             }
 
