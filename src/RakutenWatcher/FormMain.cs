@@ -1211,9 +1211,7 @@ namespace RakutenWatcher
 					}
 				}
 			}
-			string reuslt = name;		
-			
-			return reuslt;
+			return name;
 		}
 
 		/// <summary>
@@ -1309,7 +1307,7 @@ namespace RakutenWatcher
 			RwGroup parent = App.Document.Root.findGroup(node.Parent.Tag);
 			if(isGroup(node))
 			{
-				RwGroup remove = (RwGroup)parent.findGroup(node.Tag);
+				RwGroup remove = parent.findGroup(node.Tag);
 				parent.Groups.Remove(remove);
 			}
 			else
@@ -1656,15 +1654,15 @@ namespace RakutenWatcher
 		/// </summary>
 		private void trvMainTree_AfterCheck(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
-			TreeNode node = (TreeNode)e.Node;
+			TreeNode node = e.Node;
 			if(isItem(node))
 			{
-				RwItem item = (RwItem)App.Document.Root.findItem(node.Tag);
+				RwItem item = App.Document.Root.findItem(node.Tag);
 				item.Watched = node.Checked;
 			}
 			else
 			{
-				RwGroup group = (RwGroup)App.Document.Root.findGroup(node.Tag);
+				RwGroup group = App.Document.Root.findGroup(node.Tag);
 				group.Watched = node.Checked;
 			}
 		

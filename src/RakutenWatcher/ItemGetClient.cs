@@ -386,11 +386,11 @@ namespace RakutenWatcher
 		{
 			object doc = web.Document;
 			object all = THTML.getProperty(doc, "body");
-			object spans = THTML.getElementsByTagName(all, "input");
+			object inputs = THTML.getElementsByTagName(all, "input");
 			ArrayList lst = new ArrayList();
-			for (int i = 0; i < THTML.length(spans); i++)
+			for (int i = 0; i < THTML.length(inputs); i++)
 			{
-				object o = THTML.getItem(spans, i);
+				object o = THTML.getItem(inputs, i);
 				if (key.Equals(THTML.getProperty(o, "name")))
 				{
 					// Hidden input values are URL-encoded in EUC-JP and must be decoded with that

@@ -806,20 +806,20 @@ namespace RakutenWatcher
           // variants both match.
           if (action.ToString().IndexOf("order.step.rakuten.co.jp/rms/mall/basket/vc") >= 0)
           {
-            object input = THTML.getElementsByTagName(form, "input");
-            int len = THTML.length(input);
+            object inputs = THTML.getElementsByTagName(form, "input");
+            int len = THTML.length(inputs);
             bool hasItemId = false;
             bool hasSubmit = false;
             for (int j = 0; j < len; j++)
             {
-              object value2 = THTML.getItem(input, j);
-              if ("submit".Equals(THTML.getProperty(value2, "type")))
+              object input = THTML.getItem(inputs, j);
+              if ("submit".Equals(THTML.getProperty(input, "type")))
               {
                 hasSubmit = true;
               }
-              if ("item_id".Equals(THTML.getProperty(value2, "name")))
+              if ("item_id".Equals(THTML.getProperty(input, "name")))
               {
-                string tmp = THTML.getProperty(value2, "value") as string;
+                string tmp = THTML.getProperty(input, "value") as string;
                 // Requires a hidden item_id equal to this item's id, so a cart form for a
                 // different product on the same page does not count.
                 if (m_ItemId.Equals(tmp))

@@ -367,7 +367,7 @@ namespace RakutenWatcher
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            m_Item = new WatchItem((RwItem) pi);
+            m_Item = new WatchItem(pi);
             m_Item.IntervalIndex = cmbSpeed.SelectedIndex;
             m_Item.Action = (Actions) cmbAction.SelectedIndex;
             m_Item.SendMail = chkSendMail.Checked;
