@@ -2221,8 +2221,8 @@ namespace RakutenWatcher
 		/// </summary>
 		private void Object_TimerProc() {
 			RwItems allItems = Core.Document.AllItems;
-			long lastAccessBiggest = -1;
-			int LABIndex = -1;
+			long maxOverdue = -1;
+			int overdueIndex = -1;
 			int itemsCount = allItems.Count;
 			int execedItemNum = 0;
 			int actionedItemNum = 0;
@@ -2243,9 +2243,9 @@ namespace RakutenWatcher
 				// qualify.
 				if (exceed && !item.IsRunning) {
 					long tmp = item.SecondsOverdue;
-					if (lastAccessBiggest < tmp) {
-						lastAccessBiggest = tmp;
-						LABIndex = i;
+					if (maxOverdue < tmp) {
+						maxOverdue = tmp;
+						overdueIndex = i;
 					}
 				}
 				// Order and basket each try to borrow a worker. With a one-worker pool, only the
@@ -2271,13 +2271,13 @@ namespace RakutenWatcher
 					}
 				}
 			}
-			if (LABIndex >= 0) {
+			if (overdueIndex >= 0) {
 				DateTime lastTime = core.LastTime;
 				// No more than one new check starts per 1000 ms across all items. With the 501 ms
 				// timer, that is about every second tick.
 				if (lastTime.AddMilliseconds(1000) <= DateTime.Now) {
 					core.LastTime = DateTime.Now;
-					ItemMonitor item = (ItemMonitor)allItems[LABIndex];
+					ItemMonitor item = (ItemMonitor)allItems[overdueIndex];
 					ShopWatcher thread = GetThread();
 					if (thread != null) {
 						item.StartWatching(thread);
